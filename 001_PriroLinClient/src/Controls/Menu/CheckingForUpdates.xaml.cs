@@ -1,0 +1,75 @@
+namespace PriroLin.Client.Controls.Menu;
+
+using System.Net;
+using System.Threading.Tasks;
+using System.Windows;
+using PriroLin.Client.Classes;
+using PriroLin.Common;
+using PriroLin.Common.Client;
+using PriroLin.Common.Resources.Text;
+using Velopack;
+
+public partial class CheckingForUpdates {
+    public CheckingForUpdates ()
+    {
+        InitializeComponent();
+    }
+
+    private IPriroLinClient Client => this.GetParentClient();
+
+    private async void CheckingForUpdatesLoaded (object sender, RoutedEventArgs e) => await this.CheckForUpdates();
+    private async Task CheckForUpdates ()
+    {
+        var tryCount = 1;
+        var forceClose = true;
+        var errorTitle = Strings.UpdateGeneralFailureTitle;
+        var errorMessage = Strings.UpdateGeneralFailureMessage;
+        // Only non-network failures increment tryCount, so after three of those the loop ends with
+        // the general-failure dialog, which closes the application.
+        while (tryCount <= 3) {
+            try {
+                var manager = new UpdateManager(Website.HomeWithTail + "PriroLinClient");
+                var newVersion = await manager.CheckForUpdatesAsync();
+
+                if (newVersion != null) {
+                    await this.Client.ChangeState(this, ClientState.Updating, "", newVersion);
+                    return;
+                }
+            } catch (WebException e) when (e.Message.Contains("Unable to connect to the remote server") || e.Message.Contains("The remote name could not be resolved") || e.Message.Contains("The underlying connection was closed: Could not establish trust relationship for the SSL/TLS secure channel.")) {
+                // The first matching network error switches to the alternate port and retries
+                // without using up an attempt; a second one on that port ends the loop.
+                if (!Website.UseAlternatePort) {
+                    Website.UseAlternatePort = true;
+                    continue;
+                }
+                // A network failure still shows the dialog but lets the client continue to the
+                // main menu instead of shutting down.
+                forceClose = false;
+                errorTitle = Strings.UpdateNetworkFailureTitle;
+                errorMessage = Strings.UpdateNetworkFailureMessage;
+                break;
+            }
+            catch {
+                tryCount++;
+                continue;
+            }
+            // Reached only when the check succeeded and returned no newer version.
+            await this.Client.ChangeState(this, ClientState.InMainMenu, "", null);
+            return;
+        }
+
+        // An empty link is passed when none is known, so VersionInfo never gets null.
+        var link = Website.DownloadLink ?? "";
+        var info = new VersionInfo(VersionGetter.GetVersion, link) { Message = errorMessage };
+        var upgradeDisplay = new Upgrade(info) {
+            Title = errorTitle
+        };
+        upgradeDisplay.ShowDialog();
+
+        if (forceClose) {
+            Application.Current.Shutdown();
+        }
+
+        await this.Client.ChangeState(this, ClientState.InMainMenu, "", null);
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Runtime.Serialization;
+using System.Text;
+using PriroLin.Common.Networking;
+using PriroLin.Common.Networking.Packets;
+
+namespace PriroLin.Common.FlightService.Packets.ServerToClient;
+
+/// <summary>
+/// This packet is sent from the flight service to the client to indicate whether a team disband succeeded
+/// or not.
+/// </summary>
+[DataContract]
+public record DisbandTeamResultPacket : IFlightServiceClientPayload
+{
+    /// <summary>
+    /// Creates a new team disband result packet.
+    /// </summary>
+    /// <param name="result">Whether the requested team disband succeeded or not</param>
+    public DisbandTeamResultPacket(TeamManagementResult result)
+    {
+        // Result is the only data member, so the client learns the outcome from it alone.
+        // PacketType is kept out of the contract and is fixed for this type.
+        this.Result = result;
+    }
+
+    /// <summary>
+    /// <inheritdoc />
+    /// </summary>
+    [IgnoreDataMember]
+    GenericPacketType IGenericPayload.PacketType => throw new NotSupportedException();
+    
+    /// <summary>
+    /// <inheritdoc />
+    /// </summary>
+    [IgnoreDataMember]
+    public FlightServiceClientPacketType PacketType => FlightServiceClientPacketType.DisbandTeamResult;
+
+    /// <summary>
+    /// Whether the requested team disband succeeded or not
+    /// </summary>
+    [DataMember(
+        Order = 0
+    )]
+    public TeamManagementResult Result { get; init; }
+
+    /// <summary>
+    /// <inheritdoc />
+    /// </summary>
+    public override string ToString()
+    {
+        var str = new StringBuilder();
+                       str.Append(value: "DisbandTeamResultPacket");
+                       str.Append(value: " { ");
+                       // PrintMembers returns true only if it wrote a member, which adds the space
+                       // before the closing brace, e.g. "DisbandTeamResultPacket { PacketType =
+                       // DisbandTeamResult, Result = ... }".
+                       if (this.PrintMembers(builder: str))
+                           str.Append(value: ' ');
+                       str.Append(value: '}');
+
+                       return str.ToString();
+    }
+}

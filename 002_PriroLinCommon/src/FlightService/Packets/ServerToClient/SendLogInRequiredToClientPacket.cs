@@ -1,0 +1,20 @@
+using PriroLin.Common.Networking;
+using PriroLin.Common.Networking.Packets;
+using System.Runtime.Serialization;
+
+namespace PriroLin.Common.FlightService.Packets.ServerToClient;
+
+[DataContract]
+public record SendLogInRequiredToClientPacket : IFlightServiceClientPayload
+{
+    /// <summary>
+    /// Reading this through IGenericPayload always throws; callers must use the flight-service
+    /// PacketType below.
+    /// </summary>
+    [IgnoreDataMember]
+    GenericPacketType IGenericPayload.PacketType => throw new NotSupportedException();
+
+    [IgnoreDataMember]
+    public FlightServiceClientPacketType PacketType =>
+        FlightServiceClientPacketType.SendLogInRequiredToClient;
+}

@@ -1,0 +1,70 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml.Serialization;
+using PriroLin.Common.GalaxyData;
+
+namespace PriroLin.Common.GalaxyData
+{
+    [Serializable]
+    public sealed class ColorsList
+    {
+        [XmlArray]
+        public List<ColorItem> ColorItems { get; set; }
+
+        public ColorsList()
+        {
+            ColorItems = new List<ColorItem>();
+        }
+
+        /// <summary>
+        /// Removes duplicate Id and Type pairs from ColorItems itself, then writes the XML. Because
+        /// of this, calling it changes the in-memory list as well as the file.
+        /// </summary>
+        public void Serialize(string filename)
+        {
+            // Remove duplicates prior to serializing
+            List<int[]> list = new List<int[]>();
+
+            // Walking backwards keeps RemoveAt from shifting entries not yet visited. When
+            // duplicates occur, the later one in the list is kept.
+            for (int i = ColorItems.Count - 1; i >= 0; i--)
+            {
+                int[] li = new int[2];
+                li[0] = ColorItems[i].Id;
+                li[1] = (byte)ColorItems[i].Type;
+
+                if (list.Exists(li2 => { return ((li2[0] == li[0]) && (li2[1] == li[1])); }))
+                {
+                    // Duplicate
+                    ColorItems.RemoveAt(i);
+                }
+                else
+                {
+                    // New
+                    list.Add(li);
+                }
+            }
+
+            // Serialize
+            XmlSerializer serializer = new XmlSerializer(GetType());
+
+            // Passing false overwrites any existing file instead of appending to it.
+            using (TextWriter tw = new StreamWriter(filename, false))
+            {
+                serializer.Serialize(tw, this);
+            }
+        }
+
+        public void LoadFromFile(string filename)
+        {
+            XmlSerializer serializer = new XmlSerializer(GetType());
+
+            using (TextReader tr = new StreamReader(filename))
+            {
+                // Replaces the whole list with the file's contents rather than merging them.
+                ColorItems = ((ColorsList)serializer.Deserialize(tr)).ColorItems;
+            }
+        }
+    }
+}
