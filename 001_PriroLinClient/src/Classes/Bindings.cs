@@ -17,7 +17,7 @@ internal static class Bindings
     /// Only direct TextBox children are checked; shows a message and returns true when any of them
     /// has a validation error.
     /// </summary>
-    public static bool HasInvalidValues(UIElementCollection elementCollection)
+    public static bool HasInvalidValues(this UIElementCollection elementCollection)
     {
         var allClean = elementCollection.OfType<TextBox>().Select(tb => tb.GetBindingExpression(TextBox.TextProperty)).All(bindingExpression => bindingExpression?.ValidationError == null);
 
@@ -31,14 +31,21 @@ internal static class Bindings
         return false;
     }
 
+    /// <summary>
+    /// Number and Decimal show the value as it is; ThousandSeparator is another name for
+    /// Formatted.
+    /// </summary>
     internal enum DisplayType : byte
     {
         String = 1,
         Formatted = 2,
-        Percentage = 3
+        Percentage = 3,
+        Number = 4,
+        Decimal = 5,
+        ThousandSeparator = Formatted
     }
 
-    internal static void Bind(object target, object stringObject, string path, DisplayType displayType)
+    internal static void Bind(this FrameworkElement target, object stringObject, string path, DisplayType displayType = DisplayType.String)
     {
         var binding = CreateBinding(stringObject, path);
 
@@ -47,30 +54,30 @@ internal static class Bindings
         UpdateTarget(target, binding, null, displayType);
     }
 
-    internal static void Bind(object target, object intObject, string path, int minVal, int maxVal, bool enforceMinMax, DisplayType displayType)
+    internal static void Bind(this FrameworkElement target, object intObject, string path, int minVal, int maxVal, bool required = false, DisplayType displayType = DisplayType.Number)
     {
         var binding = CreateBinding(intObject, path);
 
-        binding.ValidationRules.Add(new CustomValidationRule(target, CustomValidationRule.ValType.Integer, displayType, minVal, maxVal, enforceMinMax));
+        binding.ValidationRules.Add(new CustomValidationRule(target, CustomValidationRule.ValType.Integer, displayType, minVal, maxVal, required));
 
         // The text length cap for integers is 13 characters, for longs 25 and for decimals 18.
         UpdateTarget(target, binding, 13, displayType);
     }
 
-    internal static void Bind(object target, object longObject, string path, long minVal, long maxVal, bool enforceMinMax, DisplayType displayType)
+    internal static void Bind(this FrameworkElement target, object longObject, string path, long minVal, long maxVal, bool required, DisplayType displayType)
     {
         var binding = CreateBinding(longObject, path);
 
-        binding.ValidationRules.Add(new CustomValidationRule(target, CustomValidationRule.ValType.Long, displayType, minVal, maxVal, enforceMinMax));
+        binding.ValidationRules.Add(new CustomValidationRule(target, CustomValidationRule.ValType.Long, displayType, minVal, maxVal, required));
 
         UpdateTarget(target, binding, 25, displayType);
     }
 
-    internal static void Bind(object target, object decimalObject, string path, decimal minVal, decimal maxVal, bool enforceMinMax, DisplayType displayType)
+    internal static void Bind(this FrameworkElement target, object decimalObject, string path, decimal minVal, decimal maxVal, bool required = false, DisplayType displayType = DisplayType.Decimal)
     {
         var binding = CreateBinding(decimalObject, path);
 
-        binding.ValidationRules.Add(new CustomValidationRule(target, CustomValidationRule.ValType.Decimal, displayType, minVal, maxVal, enforceMinMax));
+        binding.ValidationRules.Add(new CustomValidationRule(target, CustomValidationRule.ValType.Decimal, displayType, minVal, maxVal, required));
 
         UpdateTarget(target, binding, 18, displayType);
     }
@@ -90,7 +97,7 @@ internal static class Bindings
         return binding;
     }
 
-    private static void UpdateTarget(object target, Binding binding, int? maxLength, DisplayType displayType)
+    private static void UpdateTarget(FrameworkElement target, Binding binding, int? maxLength, DisplayType displayType)
     {
         // Formatted shows group separators and up to two decimals, so 1234567.891 displays as
         // 1,234,567.89. A percentage in a TextBox keeps up to four decimals of the percent, while

@@ -1,13 +1,8 @@
-using PriroLin.Common.Client.ClientObjects;
-using PriroLin.Common.Client.Data;
-using PriroLin.Common.ExtensionClasses;
 using PriroLin.Common.Resources.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Linq;
-using PriroLin.Client.Controls.Galaxy;
 using PriroLin.Common.Client;
-using PriroLin.Common.Client.Interface;
 using PriroLin.Client.Controls.Flight;
 
 namespace PriroLin.Client.Classes;

@@ -5,6 +5,7 @@ using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using System.Windows.Input;
 using System.Linq;
 
 namespace PriroLin.Client.Classes;
@@ -48,6 +49,10 @@ internal static class CustomSpellCheck
                 }
                 textBox.Text = oldText;
             }
+
+            // A box without a menu of its own gets the standard editing one, so the spelling
+            // entries have a menu to go into.
+            textBox.ContextMenu ??= new ContextMenu { Items = { new MenuItem { Command = ApplicationCommands.Cut }, new MenuItem { Command = ApplicationCommands.Copy }, new MenuItem { Command = ApplicationCommands.Paste } } };
 
             // Subscribes every time the method runs, so calling it twice for the same box adds the
             // handler twice.

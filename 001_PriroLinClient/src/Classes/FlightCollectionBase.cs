@@ -1,4 +1,4 @@
-using PriroLin.Client.Classes.Resources;
+using static PriroLin.Client.Classes.Resources;
 using PriroLin.Client.Controls;
 using PriroLin.Client.Controls.Flight;
 using PriroLin.Common;
@@ -7,14 +7,12 @@ using PriroLin.Common.Client.WPFClient;
 using PriroLin.Common.GalaxyData;
 using PriroLin.Common.PlayerData;
 using PriroLin.Common.Resources.Text;
-using PriroLin.Common.Servers;
 using System;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using static PriroLin.Common.Client.IClientData;
 
 namespace PriroLin.Client.Classes
 {
@@ -462,7 +460,7 @@ namespace PriroLin.Client.Classes
                     // so the lowercase 'd' in "NumPad" is kept. A failed parse leaves 0, which the
                     // range check drops.
                     int.TryParse(key.ToString().Replace("D", string.Empty).Replace("NumPad", string.Empty), out int menuOption);
-                    if (menuOption > 0 && menuOption <= 9) { _ = ComputerMenu.SelectMenuOption(menuOption); }
+                    if (menuOption > 0 && menuOption <= 9) { ComputerMenu.SelectMenuOption(menuOption); }
                     break;
                 case Key.Escape:
                     await Client.UI.FlightCollection.RightPanel.ClearRightPanel();
@@ -681,7 +679,7 @@ namespace PriroLin.Client.Classes
             await Client.UI.InputBox.UpdateBuffer(Client.ClientData.CommandBufferCount);
         }
 
-        public Task UpdateChat(string text, SEColor color = null)
+        public Task UpdateChat(string text, SEColor? color = null)
         {
             Client.UI.ChatBox.AddChatText(text, color);
             return Task.CompletedTask;
@@ -727,7 +725,7 @@ namespace PriroLin.Client.Classes
         /// <summary>
         /// Before the Flight state, info text is routed to the chat box instead.
         /// </summary>
-        public Task UpdateInfo(string text, SEColor color = null)
+        public Task UpdateInfo(string text, SEColor? color = null)
         {
             if (Client.ClientData.State >= ClientState.Flight)
             {
@@ -754,8 +752,8 @@ namespace PriroLin.Client.Classes
                 case ClientState.Chat:
                     Sounds.UpdateLoopingSounds(Client);
                     _ = ClearChatInfoVisuals();
-                    ChatViewChatBox.Children.Add(Client.UI.ChatBox);
-                    ChatViewInputBox.Children.Add(Client.UI.InputBox);
+                    ChatViewChatBox.Children.Add((UIElement)Client.UI.ChatBox);
+                    ChatViewInputBox.Children.Add((UIElement)Client.UI.InputBox);
                     Client.UI.ChatBox.ScrollToEnd();
                     FlightGridVisibility = false;
                     InfoViewGridVisibility = false;
@@ -763,7 +761,7 @@ namespace PriroLin.Client.Classes
                     break;
                 case ClientState.Info:
                     _ = ClearChatInfoVisuals();
-                    InfoViewInfoBox.Children.Add(Client.UI.InfoBox);
+                    InfoViewInfoBox.Children.Add((UIElement)Client.UI.InfoBox);
                     Client.UI.InfoBox.ScrollToEnd();
                     FlightGridVisibility = false;
                     ChatViewGridVisibility = false;
@@ -772,9 +770,9 @@ namespace PriroLin.Client.Classes
                 default:
                     Sounds.UpdateLoopingSounds(Client);
                     _ = ClearChatInfoVisuals();
-                    FlightViewChatBox.Children.Add(Client.UI.ChatBox);
-                    FlightViewInputBox.Children.Add(Client.UI.InputBox);
-                    FlightViewInfoBox.Children.Add(Client.UI.InfoBox);
+                    FlightViewChatBox.Children.Add((UIElement)Client.UI.ChatBox);
+                    FlightViewInputBox.Children.Add((UIElement)Client.UI.InputBox);
+                    FlightViewInfoBox.Children.Add((UIElement)Client.UI.InfoBox);
                     Client.UI.ChatBox.ScrollToEnd();
                     Client.UI.InfoBox.ScrollToEnd();
                     ChatViewGridVisibility = false;

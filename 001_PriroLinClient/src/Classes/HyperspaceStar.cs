@@ -10,6 +10,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using Rectangle = System.Windows.Shapes.Rectangle;
+using WPFClient = PriroLin.Common.Client.WPFClient;
 
 namespace PriroLin.Client.Classes;
 
@@ -52,30 +53,30 @@ internal sealed class HyperspaceStar : Canvas
 		{
 			// A missing star image falls back to a 3 by 3 filled square so the star stays visible
 			// and clickable.
-			if (PriroLin.Client.Resources.Images.Stars.Hyperspace.Normal is null)
+			if (PriroLin.Client.Classes.Resources.Images.Stars.Hyperspace.Normal is null)
 			{
 				Image.Height = Image.Width = 3;
 				Image.Fill = SEColors.AntiqueWhite.ToBrushColor();
 			}
 			else
 			{
-				Image.Height = PriroLin.Client.Resources.Images.Stars.Hyperspace.Normal.ImageSource.Height;
-				Image.Width = PriroLin.Client.Resources.Images.Stars.Hyperspace.Normal.ImageSource.Width;
-				Image.Fill = PriroLin.Client.Resources.Images.Stars.Hyperspace.Normal;
+				Image.Height = PriroLin.Client.Classes.Resources.Images.Stars.Hyperspace.Normal.ImageSource.Height;
+				Image.Width = PriroLin.Client.Classes.Resources.Images.Stars.Hyperspace.Normal.ImageSource.Width;
+				Image.Fill = PriroLin.Client.Classes.Resources.Images.Stars.Hyperspace.Normal;
 			}
 		}
 		else
 		{
-			if (PriroLin.Client.Resources.Images.Stars.Hyperspace.SmallYellow is null)
+			if (PriroLin.Client.Classes.Resources.Images.Stars.Hyperspace.SmallYellow is null)
 			{
 				Image.Height = Image.Width = 3;
 				Image.Fill = SEColors.Yellow.ToBrushColor();
 			}
 			else
 			{
-				Image.Height = PriroLin.Client.Resources.Images.Stars.Hyperspace.SmallYellow.ImageSource.Height;
-				Image.Width = PriroLin.Client.Resources.Images.Stars.Hyperspace.SmallYellow.ImageSource.Width;
-				Image.Fill = PriroLin.Client.Resources.Images.Stars.Hyperspace.SmallYellow;
+				Image.Height = PriroLin.Client.Classes.Resources.Images.Stars.Hyperspace.SmallYellow.ImageSource.Height;
+				Image.Width = PriroLin.Client.Classes.Resources.Images.Stars.Hyperspace.SmallYellow.ImageSource.Width;
+				Image.Fill = PriroLin.Client.Classes.Resources.Images.Stars.Hyperspace.SmallYellow;
 			}
 		}
 
@@ -231,8 +232,8 @@ internal sealed class HyperspaceStar : Canvas
 			_isVisited = true;
 
 			// Only the small yellow star image switches to green, so large stars keep their image.
-			if (Image.Fill.Equals(PriroLin.Client.Resources.Images.Stars.Hyperspace.SmallYellow))
-				Image.Fill = PriroLin.Client.Resources.Images.Stars.Hyperspace.SmallGreen;
+			if (Image.Fill.Equals(PriroLin.Client.Classes.Resources.Images.Stars.Hyperspace.SmallYellow))
+				Image.Fill = PriroLin.Client.Classes.Resources.Images.Stars.Hyperspace.SmallGreen;
 		}
 
 		return Task.CompletedTask;

@@ -74,47 +74,47 @@ internal sealed class Planet : Canvas
 		switch (Info.Type)
 		{
 			case PlanetType.Arctic:
-				SetImage(PriroLin.Client.Resources.Images.Planets.Icon.Arctic);
+				SetImage(PriroLin.Client.Classes.Resources.Images.Planets.Icon.Arctic);
 				break;
 
 			case PlanetType.Barren:
-				SetImage(PriroLin.Client.Resources.Images.Planets.Icon.Barren);
+				SetImage(PriroLin.Client.Classes.Resources.Images.Planets.Icon.Barren);
 				break;
 
 			case PlanetType.BlueGasGiant:
-				SetImage(PriroLin.Client.Resources.Images.Planets.Icon.BlueGasGiant);
+				SetImage(PriroLin.Client.Classes.Resources.Images.Planets.Icon.BlueGasGiant);
 				break;
 
 			case PlanetType.Desert:
-				SetImage(PriroLin.Client.Resources.Images.Planets.Icon.Desert);
+				SetImage(PriroLin.Client.Classes.Resources.Images.Planets.Icon.Desert);
 				break;
 
 			case PlanetType.Hostile:
-				SetImage(PriroLin.Client.Resources.Images.Planets.Icon.Hostile);
+				SetImage(PriroLin.Client.Classes.Resources.Images.Planets.Icon.Hostile);
 				break;
 
 			case PlanetType.Hostile2:
-				SetImage(PriroLin.Client.Resources.Images.Planets.Icon.Hostile2);
+				SetImage(PriroLin.Client.Classes.Resources.Images.Planets.Icon.Hostile2);
 				break;
 
 			case PlanetType.Jungle:
-				SetImage(PriroLin.Client.Resources.Images.Planets.Icon.Jungle);
+				SetImage(PriroLin.Client.Classes.Resources.Images.Planets.Icon.Jungle);
 				break;
 
 			case PlanetType.RedGasGiant:
-				SetImage(PriroLin.Client.Resources.Images.Planets.Icon.RedGasGiant);
+				SetImage(PriroLin.Client.Classes.Resources.Images.Planets.Icon.RedGasGiant);
 				break;
 
 			case PlanetType.TempDry:
-				SetImage(PriroLin.Client.Resources.Images.Planets.Icon.TempDry);
+				SetImage(PriroLin.Client.Classes.Resources.Images.Planets.Icon.TempDry);
 				break;
 
 			case PlanetType.TempWet:
-				SetImage(PriroLin.Client.Resources.Images.Planets.Icon.TempWet);
+				SetImage(PriroLin.Client.Classes.Resources.Images.Planets.Icon.TempWet);
 				break;
 
 			case PlanetType.Water:
-				SetImage(PriroLin.Client.Resources.Images.Planets.Icon.Water);
+				SetImage(PriroLin.Client.Classes.Resources.Images.Planets.Icon.Water);
 				break;
 
 			// Any type with no icon falls back to a blue radial gradient circle.

@@ -8,6 +8,7 @@ using PriroLin.Client.Classes.Converters;
 using PriroLin.Common;
 using PriroLin.Common.Client;
 using PriroLin.Common.Client.WPFClient;
+using WPFClient = PriroLin.Common.Client.WPFClient;
 
 namespace PriroLin.Client.Classes;
 
@@ -119,7 +120,11 @@ internal static class Resources
                     imageBrush.ViewportUnits = BrushMappingMode.Absolute;
                     imageBrush.Viewport = new Rect(0, 0, bitmapImage.PixelWidth, bitmapImage.PixelHeight);
                     break;
+                case ImageMode.KeepAspectRatio:
+                    imageBrush.Stretch = Stretch.Uniform;
+                    break;
                 case ImageMode.Stretch:
+                case ImageMode.Fill:
                 default:
                     break;
             }
@@ -578,6 +583,14 @@ internal static class Resources
     {
         Normal,
         Tile,
-        Stretch
+        Stretch,
+        /// <summary>
+        /// Scales the image to fit without distorting it.
+        /// </summary>
+        KeepAspectRatio,
+        /// <summary>
+        /// Stretches the image over the whole area, as Stretch does.
+        /// </summary>
+        Fill
     }
 }

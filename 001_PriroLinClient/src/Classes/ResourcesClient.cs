@@ -1,8 +1,8 @@
 using System.ComponentModel;
 using System.Windows.Media;
 using PriroLin.Common;
-using PriroLin.Common.Client.WPFClient.Settings;
-using Resources;
+using static PriroLin.Common.Client.WPFClient.Settings;
+using static PriroLin.Client.Classes.Resources;
 using PriroLin.Client.Classes.Converters;
 
 namespace PriroLin.Client.Classes

@@ -18,7 +18,7 @@ internal class RightPanelShip : StackPanel
 {
     private readonly TextBlock _textBlock = new()
     {
-        Foreground = PriroLin.Common.Resources.UI.TextBaseColor
+        Foreground = PriroLin.Client.Classes.Resources.UI.TextBaseColor
     };
 
     internal RightPanelShip(PlayerStatusOther item)

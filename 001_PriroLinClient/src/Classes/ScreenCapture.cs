@@ -1,3 +1,8 @@
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Windows;
+using Size = System.Drawing.Size;
+
 namespace PriroLin.Client.Classes;
 
 internal static class ScreenCapture
@@ -37,13 +42,13 @@ internal static class ScreenCapture
         adjustGamma.Save(client.BaseDataPath + "\\" + filenameVal, ImageFormat.Png);
 
         // The file is saved in every state; only the in-game notice waits for an authenticated
-        // connection.
-        if (client.ClientData.State < ConnectionState.Authenticated)
+        // connection, which the states before the global main menu do not have yet.
+        if (client.ClientData.State < PriroLin.Common.Client.ClientState.MenuGlobalMain)
         {
             return Task.CompletedTask;
         }
         
-        client.AddInfoText($"{Resources.Text.Strings.Screenshot} {filenameVal} {Resources.Text.Strings.Saved.ToLower()}.", SEColors.LawnGreen);
+        client.AddInfoText($"{PriroLin.Common.Resources.Text.Strings.Screenshot} {filenameVal} {PriroLin.Common.Resources.Text.Strings.Saved.ToLower()}.", PriroLin.Common.SEColors.LawnGreen);
         return Task.CompletedTask;
     }
 

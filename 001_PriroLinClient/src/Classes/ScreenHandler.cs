@@ -1,3 +1,8 @@
+using System.Windows;
+using System.Windows.Input;
+using PriroLin.Common.Client;
+using WPFClient = PriroLin.Common.Client.WPFClient;
+
 namespace PriroLin.Client.Classes;
 
 public static class ScreenHandler
@@ -40,7 +45,7 @@ public static class ScreenHandler
 
         if (Client.Width < 1024)
         {
-            WPFClient.Settings.Preferences.Layout = DisplayLayout.Classic;
+            WPFClient.Settings.Preferences.Layout = DisplayLayout.Original;
         }
 
         // If even the minimum height is taller than the work area the window goes fullscreen,

@@ -2,6 +2,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Media;
 using PriroLin.Common;
+using PriroLin.Client.Classes.Converters;
 
 namespace PriroLin.Client.Classes
 {
@@ -25,7 +26,7 @@ namespace PriroLin.Client.Classes
             Color[] colorCache = (Color[])info.GetValue(typeof(SystemColors));
             // Overwrites the cached entry in place, so later reads from that cache slot return the
             // game's blue.
-            colorCache[HighlightCacheSlot] = SEColors.Blue.MediaColor;
+            colorCache[HighlightCacheSlot] = SEColors.Blue.ToMediaColor();
 
         }
     }

@@ -1,3 +1,6 @@
+using PriroLin.Common.GalaxyData;
+using MessageType = PriroLin.Common.MessageData.MessageType;
+
 namespace PriroLin.Client.Classes;
 
 /// <summary>

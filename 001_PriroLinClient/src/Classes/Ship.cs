@@ -1,3 +1,14 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Media.Animation;
+using PriroLin.Client.Classes.Converters;
+using PriroLin.Common;
+using PriroLin.Common.Client;
+using PriroLin.Common.PlayerData;
+using WPFClient = PriroLin.Common.Client.WPFClient;
+
 namespace PriroLin.Client.Classes;
 
 /// <summary>
@@ -74,7 +85,7 @@ internal sealed class Ship : Canvas
     internal void ShipMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
     {
         // When a context menu is opened for this click, selection is skipped.
-        if (FieldViewHitTest.CreateContextMenu(Client.UI.FlightCollection.FlightView, e))
+        if (FieldViewHitTest.CreateContextMenu((IInputElement)Client.UI.FlightCollection.FlightView, e))
         {
             return;
         }

@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using System.Windows;
 using PriroLin.Common.Client.WPFClient;
+using ClientSettings = PriroLin.Common.Client.WPFClient.ClientSettings;
 
 namespace PriroLin.Client.Controls;
 

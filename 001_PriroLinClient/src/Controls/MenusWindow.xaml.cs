@@ -45,20 +45,20 @@ internal partial class MenusWindow : Window, IMenusWindow
     {
         switch (menu)
         {
-            case MainMenu.ReceivedMessages:
-                await ChangeState(ClientState.GalaxyMessageCenter, string.Empty, null);
+            case MainMenu.MessageCenter:
+                await ChangeState(ClientState.MenuGalaxyMessageCenter, string.Empty, null);
                 break;
 
-            case MainMenu.PlanetOrbitals:
-                await ChangeState(ClientState.PlanetaryManagement, string.Empty, null);
+            case MainMenu.PlanetaryManagement:
+                await ChangeState(ClientState.MenuPlanetaryManagementMenu, string.Empty, null);
                 break;
 
-            case MainMenu.Communications:
-                await ChangeState(ClientState.TeamsAndScores, string.Empty, null);
+            case MainMenu.TeamsAndScores:
+                await ChangeState(ClientState.MenuTeamsAndScores, string.Empty, null);
                 break;
 
             default:
-                await ChangeState(ClientState.GalaxyMain, string.Empty, null);
+                await ChangeState(ClientState.MenuGalaxyMain, string.Empty, null);
                 break;
         }
 
@@ -88,56 +88,56 @@ internal partial class MenusWindow : Window, IMenusWindow
         {
             // This case and the info-screen cases leave Title unchanged, so the previous screen's
             // title stays, along with its location suffix.
-            case ClientState.GalaxyHandleAssignment:
+            case ClientState.MenuChangeHandle:
                 MainContent.Children.Add(new ChangeHandle());
                 break;
 
-            case ClientState.ChangeCommunicationPreferences:
+            case ClientState.MenuChangeCommunicationPreferences:
                 MainContent.Children.Add(new ChangeCommunicationPreferences());
                 Title = "Galaxy Communication Preferences";
                 break;
 
-            case ClientState.GalaxyMain:
+            case ClientState.MenuGalaxyMain:
                 MainContent.Children.Add(new GalaxyMain());
                 Title = "Galaxy Main Menu";
                 break;
 
-            case ClientState.PlanetaryManagement:
+            case ClientState.MenuPlanetaryManagementMenu:
                 MainContent.Children.Add(new PlanetaryManagementMenu());
                 Title = AppendPlanetToTitle("Planetary Management");
                 break;
 
-            case ClientState.PlanetarySelectColony:
+            case ClientState.MenuPlanetaryManagementSelectColony:
                 MainContent.Children.Add(new SelectColony());
                 Title = "Select a colony";
                 break;
 
-            case ClientState.PlanetaryOperations:
+            case ClientState.MenuPlanetaryManagementOperations:
                 MainContent.Children.Add(new Operations());
                 Title = AppendPlanetToTitle("Planetary Management - Operations");
                 break;
 
-            case ClientState.PlanetaryLabor:
+            case ClientState.MenuPlanetaryManagementLabor:
                 MainContent.Children.Add(new Labor());
                 Title = AppendPlanetToTitle("Planetary Management - Labor");
                 break;
 
-            case ClientState.PlanetaryStockpiles:
+            case ClientState.MenuPlanetaryManagementStockpiles:
                 MainContent.Children.Add(new Stockpiles());
                 Title = AppendPlanetToTitle("Planetary Management - Stockpiles");
                 break;
 
-            case ClientState.PlanetaryShipyards:
+            case ClientState.MenuPlanetaryManagementShipyards:
                 MainContent.Children.Add(new Shipyards());
                 Title = AppendPlanetToTitle("Planetary Management - Shipyards");
                 break;
 
-            case ClientState.GalaxyMessageCenter:
+            case ClientState.MenuGalaxyMessageCenter:
                 MainContent.Children.Add(new GalaxyMessageCenter());
                 Title = "Message Center";
                 break;
 
-            case ClientState.GalaxySendMessage:
+            case ClientState.MenuSendMessage:
                 // Without a SendMessageBase, the grid stays empty and the old title is kept.
                 if (dataItem is SendMessageBase sendMessageBase)
                 {
@@ -146,25 +146,25 @@ internal partial class MenusWindow : Window, IMenusWindow
                 }
                 break;
 
-            case ClientState.TeamsAndScores:
+            case ClientState.MenuTeamsAndScores:
                 MainContent.Children.Add(new TeamsAndScores());
                 Title = "Teams and Scores";
                 break;
 
-            case ClientState.TeamsManagement:
+            case ClientState.MenuTeamManagement:
                 MainContent.Children.Add(new TeamManagement());
                 Title = "Team Management";
                 break;
 
-            case ClientState.GalaxyMain_PleaseWait:
-            case ClientState.Initial:
-            case ClientState.GalaxyHomeSystemSelection:
-            case ClientState.GalaxyIntroduction:
-            case ClientState.GalaxyIntroductionSetup:
-            case ClientState.GalaxyJudgements:
-            case ClientState.GalaxyPvpJudgements:
-            case ClientState.GalaxyPveJudgements:
-            case ClientState.GalaxyJudgements_CloseWindows:
+            case ClientState.MenuGalaxyInfo:
+            case ClientState.MenuPlanetaryManagementEconomicReport:
+            case ClientState.MenuPlanetaryManagementEconomicReportAll:
+            case ClientState.MenuScoresLeaderboard:
+            case ClientState.MenuScoresPlayers:
+            case ClientState.MenuScoresTeams:
+            case ClientState.MenuScoresPlayer:
+            case ClientState.MenuScoresTeam:
+            case ClientState.MenuScoresFinal:
                 MainContent.Children.Add(new InfoControl(newState, info, dataItem));
                 break;
         }
@@ -172,7 +172,7 @@ internal partial class MenusWindow : Window, IMenusWindow
         // Guards against adding the suffix twice when the title was not reassigned above.
         if (!Title.Contains("[You"))
         {
-            Title += $" [You are still in {(this.Client.ClientData.State == ClientState.MessageCenter ? "Radio Room" : "Flight")}!]";
+            Title += $" [You are still in {(this.Client.ClientData.State == ClientState.GalaxyRadioRoom ? "Radio Room" : "Flight")}!]";
         }
 
         Show();
@@ -188,7 +188,7 @@ internal partial class MenusWindow : Window, IMenusWindow
     {
         // Looks up the named bottom-button bar inside each hosted screen; screens without one give
         // null and are skipped by OfType.
-        var bottomButtons = MainContent.Children.OfType<FrameworkElement>().Select(fe => fe.FindName("galaxyBottomButtons")).OfType<GalaxyBottomButtons>();
+        var bottomButtons = MainContent.Children.OfType<FrameworkElement>().Select(fe => fe.FindName("GalaxyBottomButtons")).OfType<GalaxyBottomButtons>();
 
         foreach (GalaxyBottomButtons buttons in bottomButtons)
         {

@@ -3,7 +3,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using PriroLin.Client.Classes;
+using PriroLin.Common.Client;
 using PriroLin.Common.Client.WPFClient;
+using ClientSettings = PriroLin.Common.Client.WPFClient.ClientSettings;
 
 namespace PriroLin.Client.Controls
 {
@@ -22,6 +24,7 @@ namespace PriroLin.Client.Controls
         public Preferences()
         {
             InitializeComponent();
+            LayoutList.ItemsSource = Enum.GetValues<DisplayLayout>();
             DataContext = Settings.Preferences;
         }
 

@@ -12,12 +12,15 @@ internal sealed partial class SEMessageBox : Window
         InitializeComponent();
     }
 
-    public static void Show(string message)
+    public static bool? Show(string message)
     {
-        Show(message, string.Empty);
+        return Show(message, string.Empty);
     }
 
-    public static void Show(string message, string title)
+    /// <summary>
+    /// Returns the dialog's result once the player has closed it.
+    /// </summary>
+    public static bool? Show(string message, string title)
     {
         var dialog = new SEMessageBox();
 
@@ -47,6 +50,6 @@ internal sealed partial class SEMessageBox : Window
         dialog.OkButton.Focus();
         // Keep the box above other topmost windows.
         dialog.Topmost = true;
-        dialog.ShowDialog();
+        return dialog.ShowDialog();
     }
 }

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Input;
 using PriroLin.Common.Client.WPFClient;
-using PriroLin.Client.Classes.Resources;
+using static PriroLin.Client.Classes.Resources;
 using static PriroLin.Client.Classes.FrameworkElementExtensions;
 
 namespace PriroLin.Client.Controls {

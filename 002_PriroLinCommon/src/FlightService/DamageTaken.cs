@@ -35,13 +35,13 @@ namespace PriroLin.Common.FlightService
         public CombatType CombatType { get; set; }
 
         /// <summary>
-        /// Get-only, so it is set only by a constructor.
+        /// Settable, so deserializers can fill it in.
         /// </summary>
         [DataMember(Order = 1)]
-        public Collection<int> HitsTaken { get; }
+        public Collection<int> HitsTaken { get; set; }
 
         [DataMember(Order = 2)]
-        public PlayerWhoPartial Source { get; }
+        public PlayerWhoPartial Source { get; set; }
 
         [DataMember(Order = 3)]
         public Collection<string> AdditionalDamages { get; set; } = new Collection<string>();

@@ -131,8 +131,8 @@ public interface IFlightServiceClient
 
     Task<string?> GetGlobalOnlineUsers();
 
-    Task<HandleChangeResult?> ChangeGlobalHandle(ThreePartId newHandle);
-    Task<HandleChangeResult?> ChangeGalaxyHandle(ThreePartId newHandle);
+    Task<HandleChangeResult> ChangeGlobalHandle(ThreePartId newHandle);
+    Task<HandleChangeResult> ChangeGalaxyHandle(ThreePartId newHandle);
 
     /// <summary>
     /// Also reachable as a generic packet type, so it can be sent without a negotiated flight

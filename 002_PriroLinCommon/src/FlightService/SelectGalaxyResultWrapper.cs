@@ -72,10 +72,10 @@ public record SelectGalaxyResultWrapper
     }
 
     [DataMember (Order = 0)]
-    public SelectGalaxyResult Result => _result;
+    public SelectGalaxyResult Result { get => _result; init => _result = value; }
 
     [DataMember (Order = 1)]
-    public string Reason => _reason;
+    public string Reason { get => _reason; init => _reason = value; }
 
     [DataMember(Order = 2)]
     public Collection<Star> StarData

@@ -5,7 +5,7 @@ using Microsoft.EntityFrameworkCore;
 
 namespace PriroLin.Common.Migrations
 {
-    [Microsoft.EntityFrameworkCore.Infrastructure.DbContext(typeof(PriroLin.Common.Data.LocalDataContext))]
+    [Microsoft.EntityFrameworkCore.Infrastructure.DbContext(typeof(PriroLin.Common.LocalDataContext))]
     partial class LocalDataContextModelSnapshot : Microsoft.EntityFrameworkCore.Infrastructure.ModelSnapshot
     {
         /// <summary>

@@ -1,188 +1,123 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
-using System.Xml.Serialization;
+using System.Runtime.Serialization;
 
 namespace PriroLin.Common.PlanetaryData
 {
 	/// <summary>
-	/// Physical, orbital and atmosphere figures for one planet, loaded from a database row and sent
-	/// as XML.
+	/// Physical, orbital and atmosphere figures for one planet. Stored locally (table PlanetStat)
+	/// and sent by the server.
 	/// </summary>
-	[Serializable]
-	public sealed class PlanetStats
+	[DataContract]
+	public sealed class PlanetStat : IPlanetLocation
 	{
-		private PlanetStats() //for XML Serializer
-		{ }
-
-		/// <summary>
-		/// Takes the values in the same order as the properties, so the arguments must not be
-		/// shuffled.
-		/// </summary>
-		public PlanetStats(int planetId, int starId, int galaxyId, char planetLetter, string planetString, int ownerId, float orbit, float startLocation, float hab, float met, int planetType, float mass, float radius, float gravity, float pressure, float minTemp, float maxTemp, float dayLength, float methane, float carbonDioxide, float nitrogen, float hydrogen, float oxygen, float chlorine, float ammonia, float sulfuricAcid, float nobleGases, float helium)
-		{
-			PlanetId = planetId;
-			StarId = starId;
-			GalaxyId = galaxyId;
-			PlanetLetter = planetLetter;
-			PlanetString = planetString;
-			OwnerId = ownerId;
-			Orbit = orbit;
-			StartLocation = startLocation;
-			Hab = hab;
-			Met = met;
-			PlanetType = planetType;
-			Mass = mass;
-			Radius = radius;
-			Gravity = gravity;
-			Pressure = pressure;
-			MinTemp = minTemp;
-			MaxTemp = maxTemp;
-			DayLength = dayLength;
-			Methane = methane;
-			CarbonDioxide = carbonDioxide;
-			Nitrogen = nitrogen;
-			Hydrogen = hydrogen;
-			Oxygen = oxygen;
-			Chlorine = chlorine;
-			Ammonia = ammonia;
-			SulfuricAcid = sulfuricAcid;
-			NobleGases = nobleGases;
-			Helium = helium;
-		}
-
-		/// <summary>
-		/// All columns must be present and non-null; Convert throws on DBNull for char and numeric
-		/// types.
-		/// </summary>
-		public PlanetStats(DataRow dr)
-		{
-			PlanetId = Convert.ToInt32(dr["PlanetId"]);
-			StarId = Convert.ToInt32(dr["StarId"]);
-			GalaxyId = Convert.ToInt32(dr["GalaxyId"]);
-			PlanetLetter = Convert.ToChar(dr["PlanetLetter"]);
-			PlanetString = Convert.ToString(dr["PlanetString"]);
-			OwnerId = Convert.ToInt32(dr["OwnerId"]);
-			Orbit = Convert.ToSingle(dr["Orbit"]);
-			StartLocation = Convert.ToSingle(dr["StartLocation"]);
-			Hab = Convert.ToSingle(dr["Hab"]);
-			Met = Convert.ToSingle(dr["Met"]);
-			PlanetType = Convert.ToInt32(dr["PlanetType"]);
-			Mass = Convert.ToSingle(dr["Mass"]);
-			Radius = Convert.ToSingle(dr["Radius"]);
-			Gravity = Convert.ToSingle(dr["Gravity"]);
-			Pressure = Convert.ToSingle(dr["Pressure"]);
-			MinTemp = Convert.ToSingle(dr["MinTemp"]);
-			MaxTemp = Convert.ToSingle(dr["MaxTemp"]);
-			DayLength = Convert.ToSingle(dr["DayLength"]);
-			Methane = Convert.ToSingle(dr["Methane"]);
-			CarbonDioxide = Convert.ToSingle(dr["CarbonDioxide"]);
-			Nitrogen = Convert.ToSingle(dr["Nitrogen"]);
-			Hydrogen = Convert.ToSingle(dr["Hydrogen"]);
-			Oxygen = Convert.ToSingle(dr["Oxygen"]);
-			Chlorine = Convert.ToSingle(dr["Chlorine"]);
-			Ammonia = Convert.ToSingle(dr["Ammonia"]);
-			SulfuricAcid = Convert.ToSingle(dr["SulfuricAcid"]);
-			NobleGases = Convert.ToSingle(dr["NobleGases"]);
-			Helium = Convert.ToSingle(dr["Helium"]);
-		}
-
 		#region Properties
 
-		[XmlAttribute]
-		public int PlanetId { get; set; }
+		/// <summary>
+		/// The key is given by the server, in the form the surveys use, so the database does not
+		/// generate it.
+		/// </summary>
+		[DataMember(Order = 0)]
+		[Key]
+		public string PlanetId { get; set; }
 
-		[XmlAttribute]
+		[DataMember(Order = 1)]
 		public int StarId { get; set; }
 
-		[XmlAttribute]
+		[DataMember(Order = 2)]
 		public int GalaxyId { get; set; }
 
-		[XmlAttribute]
-		public char PlanetLetter { get; set; }
+		/// <summary>
+		/// Holds a single character that tells planets of one star apart.
+		/// </summary>
+		[DataMember(Order = 3)]
+		[Required]
+		[MaxLength(1)]
+		public string PlanetLetter { get; set; }
 
-		[XmlAttribute]
-		public string PlanetString { get; set; }
+		[DataMember(Order = 4)]
+		public PlanetType Type { get; set; }
 
-		[XmlAttribute]
-		public int OwnerId { get; set; }
-
-		[XmlAttribute]
+		[DataMember(Order = 5)]
 		public float Orbit { get; set; }
 
-		[XmlAttribute]
+		[DataMember(Order = 6)]
 		public float StartLocation { get; set; }
 
-		[XmlAttribute]
-		public float Hab { get; set; }
+		[DataMember(Order = 7)]
+		public float HabitabilityRating { get; set; }
 
-		[XmlAttribute]
-		public float Met { get; set; }
+		[DataMember(Order = 8)]
+		public float MetalRating { get; set; }
 
-		[XmlAttribute]
-		public int PlanetType { get; set; }
-
-		[XmlAttribute]
+		[DataMember(Order = 9)]
 		public float Mass { get; set; }
 
-		[XmlAttribute]
+		[DataMember(Order = 10)]
 		public float Radius { get; set; }
 
-		[XmlAttribute]
+		[DataMember(Order = 11)]
 		public float Gravity { get; set; }
 
-		[XmlAttribute]
+		[DataMember(Order = 12)]
 		public float Pressure { get; set; }
 
-		[XmlAttribute]
+		[DataMember(Order = 13)]
 		public float MinTemp { get; set; }
 
-		[XmlAttribute]
+		[DataMember(Order = 14)]
 		public float MaxTemp { get; set; }
 
-		[XmlAttribute]
+		[DataMember(Order = 15)]
 		public float DayLength { get; set; }
 
 		#region Atmosphere
 
-		[XmlAttribute]
+		[DataMember(Order = 16)]
 		public float Methane { get; set; }
 
-		[XmlAttribute]
+		[DataMember(Order = 17)]
 		public float CarbonDioxide { get; set; }
 
-		[XmlAttribute]
+		[DataMember(Order = 18)]
 		public float Nitrogen { get; set; }
 
-		[XmlAttribute]
+		[DataMember(Order = 19)]
 		public float Hydrogen { get; set; }
 
-		[XmlAttribute]
+		[DataMember(Order = 20)]
 		public float Oxygen { get; set; }
 
-		[XmlAttribute]
+		[DataMember(Order = 21)]
 		public float Chlorine { get; set; }
 
-		[XmlAttribute]
+		[DataMember(Order = 22)]
 		public float Ammonia { get; set; }
 
-		[XmlAttribute]
+		[DataMember(Order = 23)]
 		public float SulfuricAcid { get; set; }
 
-		[XmlAttribute]
+		[DataMember(Order = 24)]
 		public float NobleGases { get; set; }
 
-		[XmlAttribute]
+		[DataMember(Order = 25)]
 		public float Helium { get; set; }
 		#endregion
 		#endregion
 
-		#region Non-Serializabled Properties
-		[XmlIgnore]
-		public double YearLength { get { return Math.Sqrt(Math.Pow(Orbit, 3)) * 365.2421896698; } }
+		#region Derived Properties
+		/// <summary>
+		/// In Earth days, from the orbit in AU by Kepler's third law.
+		/// </summary>
+		[NotMapped]
+		[IgnoreDataMember]
+		public float YearLength { get { return (float)(Math.Sqrt(Math.Pow(Orbit, 3)) * 365.2421896698); } }
 
-		[XmlIgnore]
+		[NotMapped]
+		[IgnoreDataMember]
 		public SerializableDictionary<string, float> Atmosphere
 		{
 			get
@@ -216,42 +151,5 @@ namespace PriroLin.Common.PlanetaryData
 			}
 		}
 		#endregion
-
-		/// <summary>
-		/// Fills the given row in place and returns that same row; the table must have every
-		/// column.
-		/// </summary>
-		public DataRow ConvertToDataRow(DataRow dr)
-		{
-			dr["PlanetId"] = PlanetId;
-			dr["StarId"] = StarId;
-			dr["GalaxyId"] = GalaxyId;
-			dr["PlanetLetter"] = PlanetLetter;
-			dr["PlanetString"] = PlanetString;
-			dr["OwnerId"] = OwnerId;
-			dr["Orbit"] = Orbit;
-			dr["StartLocation"] = StartLocation;
-			dr["Hab"] = Hab;
-			dr["Met"] = Met;
-			dr["PlanetType"] = PlanetType;
-			dr["Mass"] = Mass;
-			dr["Radius"] = Radius;
-			dr["Gravity"] = Gravity;
-			dr["Pressure"] = Pressure;
-			dr["MinTemp"] = MinTemp;
-			dr["MaxTemp"] = MaxTemp;
-			dr["DayLength"] = DayLength;
-			dr["Methane"] = Methane;
-			dr["CarbonDioxide"] = CarbonDioxide;
-			dr["Nitrogen"] = Nitrogen;
-			dr["Hydrogen"] = Hydrogen;
-			dr["Oxygen"] = Oxygen;
-			dr["Chlorine"] = Chlorine;
-			dr["Ammonia"] = Ammonia;
-			dr["SulfuricAcid"] = SulfuricAcid;
-			dr["NobleGases"] = NobleGases;
-			dr["Helium"] = Helium;
-			return dr;
-		}
 	}
 }

@@ -1,21 +1,24 @@
 using System;
-using System.Xml.Serialization;
+using System.Runtime.Serialization;
 
 namespace PriroLin.Common.PlayerData
 {
 	/// <summary>
 	/// Where a ship is heading and how fast.
 	/// </summary>
-	[Serializable]
-	public sealed class NavTarget
+	[DataContract]
+	public sealed class NavigationTarget
 	{
-		private NavTarget() //for XML serializer
+		/// <summary>
+		/// Leaves NavType at its default and both numbers at 0 rather than NaN.
+		/// </summary>
+		public NavigationTarget()
 		{ }
 
 		/// <summary>
 		/// Passing false leaves NavType at its default and both numbers at 0 rather than NaN.
 		/// </summary>
-		public NavTarget(bool clear)
+		public NavigationTarget(bool clear)
 		{
 			if (clear)
 				ClearTarget();
@@ -23,13 +26,16 @@ namespace PriroLin.Common.PlayerData
 
 		#region Properties
 
-		[XmlAttribute]
+		[DataMember(Order = 0)]
 		public NavType NavType { get; set; }
 
-		[XmlAttribute]
+		/// <summary>
+		/// A star id, a planet letter's character code, or a heading in gradians, as NavType says.
+		/// </summary>
+		[DataMember(Order = 1)]
 		public float TargetId { get; set; }
 
-		[XmlAttribute]
+		[DataMember(Order = 2)]
 		public float Velocity { get; set; }
 		#endregion
 

@@ -1,3 +1,4 @@
+using System.Runtime.Serialization;
 using System.Collections.ObjectModel;
 
 namespace PriroLin.Common.PlayerData
@@ -24,5 +25,36 @@ namespace PriroLin.Common.PlayerData
         /// </summary>
         Collection<int> WinBoard { get; }
         int ShipConfigurationId { get; }
+    }
+}
+
+namespace PriroLin.Common.PlayerData
+{
+    /// <summary>
+    /// Everything the WHO command tells about a player.
+    /// </summary>
+    [DataContract]
+    public class PlayerWho : PlayerWhoPartial, IPlayerWho
+    {
+        [DataMember(Order = 4)]
+        public int TeamId { get; set; }
+
+        [DataMember(Order = 5)]
+        public string TeamName { get; set; }
+
+        [DataMember(Order = 6)]
+        public string TeamHandle { get; set; }
+
+        [DataMember(Order = 7)]
+        public int Wins { get; set; }
+
+        [DataMember(Order = 8)]
+        public int Losses { get; set; }
+
+        [DataMember(Order = 9)]
+        public Collection<int> WinBoard { get; set; } = new Collection<int>();
+
+        [DataMember(Order = 10)]
+        public int ShipConfigurationId { get; set; }
     }
 }

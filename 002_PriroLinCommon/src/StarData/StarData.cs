@@ -1,42 +1,29 @@
-using System;
-using System.Data;
-using System.Xml.Serialization;
-using PriroLin.Common.StarData.Interfaces;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Runtime.Serialization;
 
 namespace PriroLin.Common.StarData
 {
     /// <summary>
-    /// A star's number, position and intensity, read from a database row.
+    /// A star's number, position and intensity. Stored locally (table Star) and sent by the
+    /// server.
     /// </summary>
-    [Serializable]
-    public sealed class StarData : IStarLoc
+    [DataContract]
+    public sealed class Star : IStar
     {
-        [XmlAttribute]
-        public int Star { get; set; }
+        /// <summary>
+        /// The star number given by the server, so the database does not generate it.
+        /// </summary>
+        [DataMember(Order = 0)]
+        [DatabaseGenerated(DatabaseGeneratedOption.None)]
+        public int Id { get; set; }
 
-        [XmlAttribute]
+        [DataMember(Order = 1)]
         public float X { get; set; }
 
-        [XmlAttribute]
+        [DataMember(Order = 2)]
         public float Y { get; set; }
 
-        [XmlAttribute]
+        [DataMember(Order = 3)]
         public float Intensity { get; set; }
-
-        private StarData()
-        {
-        }
-
-        /// <summary>
-        /// The row must contain Star, X, Y and Intensity columns. A DBNull value makes the
-        /// conversion throw.
-        /// </summary>
-        public StarData(DataRow dr)
-        {
-            Star = Convert.ToInt32(dr["Star"]);
-            X = Convert.ToSingle(dr["X"]);
-            Y = Convert.ToSingle(dr["Y"]);
-            Intensity = Convert.ToSingle(dr["Intensity"]);
-        }
     }
 }

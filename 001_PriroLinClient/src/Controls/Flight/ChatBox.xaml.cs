@@ -1,6 +1,6 @@
 using PriroLin.Client.Classes;
 using PriroLin.Client.Classes.Converters;
-using PriroLin.Client.Classes.Resources;
+using static PriroLin.Client.Classes.Resources;
 using PriroLin.Common;
 using PriroLin.Common.Client;
 using PriroLin.Common.Resources.Text;
@@ -15,6 +15,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using MediaColor = System.Windows.Media.Color;
+using WPFClient = PriroLin.Common.Client.WPFClient;
 
 namespace PriroLin.Client.Controls.Flight
 {

@@ -3,7 +3,6 @@ using PriroLin.Client.Classes.Converters;
 
 using PriroLin.Common;
 using PriroLin.Common.Client;
-using PriroLin.Common.Exceptions;
 using PriroLin.Common.GalaxyData;
 using PriroLin.Common.PlanetaryData;
 using PriroLin.Common.Resources.Text;
@@ -1658,7 +1657,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                     var ship = Client.ClientData.GalaxyData.SelectedShip.Id;
                     Client.ClientData.GalaxyData.SelectedShip = null;
 
-                    await Client.UI.InputBox.ProcessCommand($@"TAR {ship}");
+                    await Client.UI.InputBox.ProcessCommand($@"TAR {ship}", false, false);
                     // Returns to the regular Tactical layout, which switches to projectile again
                     // if the new target is one.
                     await DrawComputer(ComputerMenuItem.Tactical);

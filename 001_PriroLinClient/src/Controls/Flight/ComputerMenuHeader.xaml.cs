@@ -1,9 +1,7 @@
 using PriroLin.Client.Classes;
 using PriroLin.Client.Classes.Converters;
-using PriroLin.Client.Framework;
 using PriroLin.Common;
 using PriroLin.Common.Client;
-using PriroLin.Common.EnumLibrary;
 using PriroLin.Common.PlayerData;
 using PriroLin.Common.PlanetaryData;
 using PriroLin.Common.Resources.Text;

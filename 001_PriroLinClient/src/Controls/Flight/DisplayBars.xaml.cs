@@ -1,6 +1,6 @@
 using PriroLin.Client.Classes;
 using PriroLin.Client.Classes.Converters;
-using PriroLin.Client.Classes.Resources;
+using static PriroLin.Client.Classes.Resources;
 using PriroLin.Common;
 using PriroLin.Common.Client;
 using PriroLin.Common.GalaxyData;

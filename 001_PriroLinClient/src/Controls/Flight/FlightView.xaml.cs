@@ -7,7 +7,6 @@ using PriroLin.Common.GalaxyData;
 using PriroLin.Common.PlanetaryData;
 using PriroLin.Common.PlayerData;
 using PriroLin.Common.Resources.Text;
-using PriroLin.Common.ShipCombatData;
 using PriroLin.Common.StarData;
 using System.Collections.Concurrent;
 using System.ComponentModel;
@@ -18,11 +17,13 @@ using System.Numerics;
 using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using WPFClientSettings = PriroLin.Common.Client.WPFClient.Settings;
+using Planet = PriroLin.Client.Classes.Planet;
 
 namespace PriroLin.Client.Controls.Flight;
 

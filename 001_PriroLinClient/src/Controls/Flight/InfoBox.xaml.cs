@@ -104,7 +104,7 @@ internal sealed partial class InfoBox : UserControl, IInfoBox
 
             // A new survey entry with owner 0 is added rather than editing the old one, carrying
             // over only the population from the last known survey.
-            var updatedOwnerSurvey = new SurveyLibrary(Client.ClientData.GalaxyData.SelectedGalaxy)
+            var updatedOwnerSurvey = new SurveyLibrary()
             {
                 PlanetId = lastKnownSurvey.PlanetId,
                 OwnerId = 0,

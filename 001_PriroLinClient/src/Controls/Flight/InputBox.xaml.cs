@@ -72,7 +72,7 @@ public partial class InputBox : IInputBox
     if (Client.UI?.FlightCollection != null && Client.UI.FlightCollection.IsFocused == false)
     {
       Client.UI.FlightCollection.Focusable = true;
-      Client.UI.FlightCollection.Focus();
+      ((UIElement)Client.UI.FlightCollection).Focus();
     }
 
     CommandInput.Focus();
@@ -379,7 +379,7 @@ public partial class InputBox : IInputBox
       {
         // Only "1" selects Narrow; any other value selects Wide. The layout is saved before it is
         // applied.
-        Settings.Preferences.Layout = command.Split(' ')[1] == "1" ? DisplayLayout.Narrow : DisplayLayout.Wide;
+        Settings.Preferences.Layout = command.Split(' ')[1] == "1" ? DisplayLayout.Original : DisplayLayout.Widescreen;
         Settings.Save();
         Client.UpdateUILayout(true);
         return Task.CompletedTask;
@@ -1226,12 +1226,12 @@ public partial class InputBox : IInputBox
 
   private void TakeFlightClick(object sender, RoutedEventArgs e)
   {
-    Client.SendCommandToServer("FLY");
+    Client.SendCommandToServer("FLY", this);
   }
 
   private void ExitClick(object sender, RoutedEventArgs e)
   {
-    Client.SendCommandToServer("END");
+    Client.SendCommandToServer("END", this);
   }
 
   private void TalkClick(object sender, RoutedEventArgs e)

@@ -1,9 +1,8 @@
 using PriroLin.Client.Classes;
 using PriroLin.Client.Classes.Converters;
-using PriroLin.Client.Classes.Resources;
+using static PriroLin.Client.Classes.Resources;
 using PriroLin.Common;
 using PriroLin.Common.Client;
-using PriroLin.Common.Client.Events;
 using PriroLin.Common.GalaxyData;
 using PriroLin.Common.PlanetaryData;
 using PriroLin.Common.PlayerData;

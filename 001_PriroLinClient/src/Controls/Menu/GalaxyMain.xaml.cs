@@ -3,7 +3,6 @@ using PriroLin.Common.FlightService;
 using PriroLin.Common.Resources.Text;
 using SECommon = PriroLin.Common;
 using PriroLin.Client.Classes;
-using PriroLin.Common.FlightService.Aggregates;
 using System;
 using System.Windows;
 using System.Windows.Controls;

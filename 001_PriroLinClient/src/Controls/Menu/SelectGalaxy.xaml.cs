@@ -6,7 +6,6 @@ using PriroLin.Common;
 using PriroLin.Common.Client;
 using PriroLin.Common.GalaxyData;
 using PriroLin.Common.Resources.Text;
-using PriroLin.Common.Service;
 
 
 namespace PriroLin.Client.Controls.Menu;
@@ -132,7 +131,7 @@ internal sealed partial class SelectGalaxy : UserControl
             // state.
             if (button.Tag is GalaxyInfo galaxy)
             {
-                _ = await Client.ChangeState(this, ClientState.SelectGalaxyForLoginCharacterSelection, "", galaxy);
+                await Client.ChangeState(this, ClientState.SelectGalaxyForLoginCharacterSelection, "", galaxy);
             }
         }
     }

@@ -62,7 +62,7 @@ namespace PriroLin.Client.Controls.Menu
 
         private async Task Cancel()
         {
-            _ = await this.Client.ChangeState(this, ClientState.Started);
+            await this.Client.ChangeState(this, ClientState.MenuGalaxyMain);
         }
 
         private async void LocationClick(object? sender, RoutedEventArgs e)
@@ -88,7 +88,7 @@ namespace PriroLin.Client.Controls.Menu
                             MessageBox.Show($"{Strings.FailureSelecting} {location}.");
                             break;
                         case SelectStartLocationResult.Success:
-                            _ = await this.Client.ChangeState(this, ClientState.InGame);
+                            await this.Client.ChangeState(this, ClientState.InGame);
                             break;
                     }
                 }
@@ -101,7 +101,7 @@ namespace PriroLin.Client.Controls.Menu
         }
 
         /// <summary>
-        /// Escape behaves the same as the back button and returns to the started state.
+        /// Escape behaves the same as the back button and returns to the galaxy main menu.
         /// </summary>
         private async void UserControlKeyUp(object? sender, KeyEventArgs e)
         {

@@ -36,7 +36,7 @@ namespace PriroLin.Client.Controls.Menu
 
         private async void CancelClick(object? sender, RoutedEventArgs e)
         {
-            _ = await this.Client.ChangeState(this, ClientState.ViewMail);
+            await this.Client.ChangeState(this, ClientState.ViewMail);
         }
 
         private async void SendClick(object? sender, RoutedEventArgs e)
@@ -47,7 +47,7 @@ namespace PriroLin.Client.Controls.Menu
             {
                 // The view changes only on success; on failure the form stays so the typed text is
                 // kept.
-                _ = await this.Client.ChangeState(this, ClientState.ViewMail);
+                await this.Client.ChangeState(this, ClientState.ViewMail);
                 _ = SEMessageBox.Show(Strings.YourMessageHasBeenSent);
             }
             else

@@ -8,7 +8,6 @@ using System.ComponentModel;
 using Classes;
 using Classes.Converters;
 using Common.PlayerData;
-using Common.Client.Theme;
 
 /// <summary>
 ///   Interaction logic for TeamManagement.xaml

@@ -5,7 +5,7 @@ namespace PriroLin.Common.PlanetaryData.Interfaces
     /// </summary>
     public interface IPlanet
     {
-        PlanetStats Stats { get; set; }
+        PlanetStat Stats { get; set; }
         PlanetValues Values { get; set; }
         PlanetUserSettings UserSettings { get; set; }
     }

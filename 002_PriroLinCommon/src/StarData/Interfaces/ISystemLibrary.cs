@@ -9,6 +9,6 @@ namespace PriroLin.Common.StarData.Interfaces
         /// <summary>
         /// Planets carries PlanetStats only, not planet values or user settings.
         /// </summary>
-        List<PlanetStats> Planets { get; set; }
+        List<PlanetStat> Planets { get; set; }
     }
 }

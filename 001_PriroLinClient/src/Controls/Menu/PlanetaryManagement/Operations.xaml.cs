@@ -98,7 +98,7 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
             // This guards against Update being clicked before the settings have loaded.
             if (_planetUserSetting == null)
             {
-                PriroLin.Common.SEMessageBox.Show("Unable to read planet user settings.");
+                SEMessageBox.Show("Unable to read planet user settings.");
                 await this.Cancel();
                 return;
             }
@@ -124,7 +124,7 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
             // ParseUpdate turns every returned result into a message line and reports through
             // logout whether the player must leave this screen; the screen closes only after the
             // message box is dismissed.
-            PriroLin.Common.SEMessageBox.Show(
+            SEMessageBox.Show(
                 string.Join(Environment.NewLine, ParseUpdate.Parse(result, out var logout)));
 
             if (logout)
@@ -153,7 +153,7 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
         {
             if (this.Client.ClientData.GalaxyData.SelectedPlanetaryManagementBase == null)
             {
-                PriroLin.Common.SEMessageBox.Show("Invalid Planet");
+                SEMessageBox.Show("Invalid Planet");
                 await this.Client.ChangeState(this, ClientState.Menu);
                 return;
             }
@@ -170,7 +170,7 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
             if (this.Client.ClientData.GalaxyData.SelectedPlanetaryManagementPlanet == null
                 || this.Client.ClientData.GalaxyData.SelectedPlanetaryManagementPlanet.UserSetting == null)
             {
-                PriroLin.Common.SEMessageBox.Show("Invalid Planet");
+                SEMessageBox.Show("Invalid Planet");
                 await this.Client.ChangeState(this, ClientState.Menu);
                 return;
             }

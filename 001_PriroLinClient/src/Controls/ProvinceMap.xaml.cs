@@ -7,33 +7,37 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using PriroLin.Client.Classes;
+using PriroLin.Client.Classes.Converters;
 using PriroLin.Common;
+using PriroLin.Common.Client;
 using PriroLin.Common.GalaxyData;
-using PriroLin.Common.StarData;
 
 namespace PriroLin.Client.Controls
 {
-	sealed partial class ProvMap
+	sealed partial class ProvinceMap : Window, IProvinceMap
 	{
 		/// <summary>
 		/// Side length of the whole galaxy in map units; with _pbase it fixes each province's size.
 		/// </summary>
-		private readonly int _gwh = CData.SelectedGalaxy.GalaxyWidthHeight;
+		private readonly int _gwh;
 		/// <summary>
 		/// Provinces per side: the galaxy is a _pbase by _pbase grid, numbered 1 to _pbase *
 		/// _pbase.
 		/// </summary>
-		private readonly int _pbase = CData.SelectedGalaxy.ProvinceBase;
+		private readonly int _pbase;
 		private int _prov;
 		private bool _dispose;
 
 		/// <summary>
-		/// Built hidden and reused. ShowProvMap and ChangeToProv make it visible.
+		/// Built hidden and reused, starting at province 1. ShowProvinceMap and ChangeToProv make it
+		/// visible.
 		/// </summary>
-		public ProvMap(int prov)
+		public ProvinceMap()
 		{
 			InitializeComponent();
-			_prov = prov;
+			_gwh = Client.ClientData.GalaxyData.SelectedGalaxy.GalaxyWidthHeight;
+			_pbase = Client.ClientData.GalaxyData.SelectedGalaxy.ProvinceBase;
+			_prov = 1;
 			DrawMap();
 			Visibility = Visibility.Hidden;
 			Activate();
@@ -48,13 +52,15 @@ namespace PriroLin.Client.Controls
 			Close();
 		}
 
+		private IPriroLinClient Client => this.GetParentClient();
+
 		private void DrawMap()
 		{
 			ProvCanvas.Children.Clear();
 			Title = string.Format("Province {0} Map", _prov);
 			// Only stars whose X and Y fall inside this province's bounds, edges included, become
 			// clickable markers.
-			foreach(var hs in CData.GalaxyStars.StarLocs.Where(s => s.X >= MinPoint.X && s.X <= MaxPoint.X && s.Y >= MinPoint.Y && s.Y <= MaxPoint.Y).Select(s => new HyperspaceStar(s)))
+			foreach(var hs in Client.ClientData.GalaxyData.GalaxyStars.Stars.Values.Where(s => s.X >= MinPoint.X && s.X <= MaxPoint.X && s.Y >= MinPoint.Y && s.Y <= MaxPoint.Y).Select(s => new HyperspaceStar(s)))
 			{
 				hs.MouseDown += StarClick;
 				ProvCanvas.Children.Add(hs);
@@ -88,10 +94,9 @@ namespace PriroLin.Client.Controls
 			if(double.IsNaN(Width))
 			{
 				var sz = (double)500;
-				// If the main window is not Main, this returns before the stars are positioned.
-				if(!(Application.Current.MainWindow is Main)) return;
-				var main = (Main)Application.Current.MainWindow;
-				if(main.MainContent.Children[0] is Flight.FlightCollection) sz = CData.StaticClient.FlightCollection.pnlFlightView.ActualWidth;
+				// If the main window is not the client, this returns before the stars are positioned.
+				if(Application.Current.MainWindow is not PriroLinClient main) return;
+				if(Client.UI.FlightCollection?.FlightView is FrameworkElement flightView && flightView.ActualWidth > 0) sz = flightView.ActualWidth;
 				Width = sz;
 				// Adds the caption height so the canvas area stays about square.
 				Height = Width + SystemParameters.CaptionHeight;
@@ -107,6 +112,7 @@ namespace PriroLin.Client.Controls
 				c.PlaceTextLabel(ProvCanvas);
 			}
 			UpdateLocationCircles();
+			UpdateShips();
 		}
 
 		private void UpdateSize(object sender, SizeChangedEventArgs e)
@@ -140,51 +146,52 @@ namespace PriroLin.Client.Controls
 			DrawMap();
 		}
 
-		void ProvMapPreviewKeyDown(object sender,KeyEventArgs e)
+		async void ProvMapPreviewKeyDown(object sender,KeyEventArgs e)
 		{
 			// A toggles always-on-top with or without modifiers.
 			if(e.Key == Key.A) Topmost = !Topmost;
 			switch(Keyboard.Modifiers)
 			{
 				case ModifierKeys.Control:
-					if(CData.SelectedStar > 0)
+					var selectedStar = Client.ClientData.GalaxyData.SelectedStar;
+					if(selectedStar > 0)
 					{
+						var colorsList = Client.ClientData.GalaxyData.ColorsList;
 						switch(e.Key)
 						{
 							case Key.B:
-								CData.ColorsList.ColorItems.Add(new ColorItem(CData.SelectedStar, ColorType.Star, SEColors.Blue));
+								await colorsList.Add(new ColorItem(selectedStar, ColorType.Star, SEColors.Blue));
 								break;
 							case Key.Space:
-								CData.ColorsList.ColorItems.RemoveAll(ci => ci.Id == CData.SelectedStar && ci.Type == ColorType.Star);
+								await colorsList.Remove(ColorType.Star, selectedStar);
 								break;
 							case Key.R:
-								CData.ColorsList.ColorItems.Add(new ColorItem(CData.SelectedStar, ColorType.Star, SEColors.Red));
+								await colorsList.Add(new ColorItem(selectedStar, ColorType.Star, SEColors.Red));
 								break;
 							case Key.O:
-								CData.ColorsList.ColorItems.Add(new ColorItem(CData.SelectedStar, ColorType.Star, SEColors.Orange));
+								await colorsList.Add(new ColorItem(selectedStar, ColorType.Star, SEColors.Orange));
 								break;
 							case Key.Y:
-								CData.ColorsList.ColorItems.Add(new ColorItem(CData.SelectedStar, ColorType.Star, SEColors.Yellow));
+								await colorsList.Add(new ColorItem(selectedStar, ColorType.Star, SEColors.Yellow));
 								break;
 							case Key.G:
-								CData.ColorsList.ColorItems.Add(new ColorItem(CData.SelectedStar, ColorType.Star, SEColors.Green));
+								await colorsList.Add(new ColorItem(selectedStar, ColorType.Star, SEColors.Green));
 								break;
-							case Key.I:
-								CData.ColorsList.ColorItems.Add(new ColorItem(CData.SelectedStar, ColorType.Star, SEColors.Indigo));
+							case Key.T:
+								await colorsList.Add(new ColorItem(selectedStar, ColorType.Star, SEColors.Turquoise));
 								break;
 							case Key.P:
-								CData.ColorsList.ColorItems.Add(new ColorItem(CData.SelectedStar, ColorType.Star, SEColors.Purple));
+								await colorsList.Add(new ColorItem(selectedStar, ColorType.Star, SEColors.Purple));
 								break;
 							case Key.W:
-								CData.ColorsList.ColorItems.Add(new ColorItem(CData.SelectedStar, ColorType.Star, SEColors.White));
+								await colorsList.Add(new ColorItem(selectedStar, ColorType.Star, SEColors.White));
 								break;
 						}
-						// Saves and refreshes after every Ctrl key while a star is selected,
-						// including keys with no colour case.
-						CData.ColorsList.Serialize(CData.DataPath + @"\Colors.Xml");
-						UpdateMap();
+						// The colour list saves itself to the galaxy database; this refreshes after
+						// every Ctrl key while a star is selected, including keys with no colour case.
+						await UpdateMap();
 						// Keeps the galaxy map's colour tags in step when it is showing.
-						if(Main.GalaxyMap.Visibility == Visibility.Visible) Main.GalaxyMap.DrawNeededStars();
+						if(Client.ClientData.GalaxyData.UI.GalaxyMap.IsVisible) await Client.ClientData.GalaxyData.UI.GalaxyMap.DrawNeededStars();
 					}
 					break;
 			}
@@ -201,75 +208,121 @@ namespace PriroLin.Client.Controls
 			}
 		}
 
-		private void StarClick(object sender, MouseButtonEventArgs e)
+		/// <summary>
+		/// Also called from a star's context menu, so the sender may be a starspace star.
+		/// </summary>
+		public void StarClick(object sender, EventArgs e)
 		{
-			var star = sender as HyperspaceStar;
-			if(star != null) CData.SelectedStar = star.Info.Star;
-			// Sci menu is switched only at Star state or beyond.
-			if(CData.State >= ClientState.Star) CData.StaticClient.ChangeComputerMenu(Flight.ComputerMenuEnum.Sci);
+			switch(sender)
+			{
+				case HyperspaceStar star:
+					Client.ClientData.GalaxyData.SelectedStar = star.Info.Id;
+					Client.ClientData.GalaxyData.SelectedItem = SelectedItem.Star;
+					break;
+				case StarspaceStar star:
+					Client.ClientData.GalaxyData.SelectedStar = star.Info.Star.Id;
+					Client.ClientData.GalaxyData.SelectedItem = SelectedItem.Star;
+					break;
+			}
+			// Sci menu is switched only in flight, where the computer menu exists.
+			if(Client.ClientData.State >= ClientState.Flight) Client.ChangeComputerMenu(ComputerMenuItem.ScienceComputer);
 			UpdateMap();
 		}
 
-		public void ShowProvMap()
+		public Task ShowProvinceMap()
 		{
 			// When hidden, jumps to the province holding the ship. When already shown, it only
 			// redraws the current one.
-			if(Visibility == Visibility.Hidden)
+			// Without a ship (no status yet) the current province is shown, province 1 at first.
+			var pss = Client.ClientData.GalaxyData.PlayerStatusSelf;
+			if(Visibility == Visibility.Hidden && pss != null)
 			{
 				Point pp;
-				StarLoc ps;
-				if(CData.PSS.InStar > 0)
+				if(pss.InStar > 0)
 				{
-					ps = CData.GalaxyStars.StarLocs.First(star => star.Star == CData.PSS.InStar);
+					var ps = Client.ClientData.GalaxyData.GalaxyStars.Stars[pss.InStar];
 					pp = new Point(ps.X, ps.Y);
 				}
-				else pp = new Point(CData.PSS.X, CData.PSS.Y);
+				else pp = new Point(pss.X, pss.Y);
 				// Position as a whole percentage of the galaxy, bucketed into rows. With _gwh 400
 				// and _pbase 4, Y 250 gives 62 / 25 = 2, so 8.
 				var y = (((int)((pp.Y / _gwh) * 100)) / (100 / _pbase)) * _pbase;
 				// Same for columns, plus 1 for numbering from 1. X 150 gives 37 / 25 + 1 = 2, so
 				// province 10.
 				var x = ((int)((pp.X / _gwh) * 100)) / (100 / _pbase) + 1;
-				ChangeToProv(y + x);
+				return ChangeToProv(y + x);
 			}
-			else ChangeToProv(_prov);
+			return ChangeToProv(_prov);
 		}
 
-		public void ChangeToProv(int newProv)
+		public Task ChangeToProv(int newProvince)
 		{
-			_prov = newProv;
+			_prov = newProvince;
 			DrawMap();
+			if(WindowState == WindowState.Minimized) WindowState = WindowState.Normal;
 			Visibility = Visibility.Visible;
 			Focus();
+			return Task.CompletedTask;
 		}
 
-		public void UpdateMap()
+		public async Task UpdateMap()
 		{
 			foreach(var c in ProvCanvas.Children.OfType<HyperspaceStar>())
 			{
-				c.Update();
+				await c.Update();
 			}
 		}
 
-		public void UpdateLocationCircles()
+		/// <summary>
+		/// Marks the other ships in hyperspace inside this province; inside a star they show with
+		/// the star.
+		/// </summary>
+		public Task UpdateShips()
+		{
+			foreach(var m in ProvCanvas.Children.OfType<Ellipse>().Where(u => u.Name == "ShipMark").ToList()) ProvCanvas.Children.Remove(m);
+			if(Client.ClientData.State != ClientState.Flight) return Task.CompletedTask;
+			var cellx = ProvCanvas.ActualWidth / (_gwh / (double)_pbase);
+			var celly = ProvCanvas.ActualHeight / (_gwh / (double)_pbase);
+			foreach(var ship in Client.ClientData.GalaxyData.PlayerStatusOthers.Values.Where(s => s.InHyperspace && s.X >= MinPoint.X && s.X <= MaxPoint.X && s.Y >= MinPoint.Y && s.Y <= MaxPoint.Y))
+			{
+				var mark = new Ellipse
+								{
+									Name = "ShipMark",
+									Width = 5,
+									Height = 5,
+									Fill = SEColors.Red.ToBrushColor(),
+									ToolTip = ship.Handle,
+									RenderTransform = new TranslateTransform(-2.5, -2.5)
+								};
+				Canvas.SetLeft(mark, (ship.X - MinPoint.X) * cellx);
+				Canvas.SetTop(mark, (MaxPoint.Y - ship.Y) * celly);
+				ProvCanvas.Children.Add(mark);
+			}
+			return Task.CompletedTask;
+		}
+
+		public Task UpdateLocationCircles()
 		{
 			// Range rings exist only in Flight state and are removed in any other state.
-			if(CData.State != ClientState.Flight)
+			if(Client.ClientData.State != ClientState.Flight)
 			{
 				var circles = ProvCanvas.Children.OfType<Ellipse>().Where(u => u.Name == "RangeCircle").ToList();
 				foreach(var c in circles) ProvCanvas.Children.Remove(c);
-				return;
+				return Task.CompletedTask;
 			}
 			// Canvas pixels per galaxy unit across one province.
 			var cellx = ProvCanvas.ActualWidth / (_gwh / (double)_pbase);
 			var celly = ProvCanvas.ActualHeight / (_gwh / (double)_pbase);
-			double x = CData.PSS.X;
-			double y = CData.PSS.Y;
+			var pss = Client.ClientData.GalaxyData.PlayerStatusSelf;
+			var ship = Client.ClientData.GalaxyData.CurrentShip;
+			double x = pss.X;
+			double y = pss.Y;
 			// Inside a star, the star's coordinates are used instead of the ship's.
-			if(CData.PSS.InStar > 0)
+			if(pss.InStar > 0)
 			{
-				x = CData.CurrentStar.X;
-				y = CData.CurrentStar.Y;
+				var star = Client.ClientData.GalaxyData.GalaxyStars.Stars[pss.InStar];
+				x = star.X;
+				y = star.Y;
 			}
 			for(var i = 0;i < 3;i++)
 			{
@@ -280,17 +333,17 @@ namespace PriroLin.Client.Controls
 				{
 					case 0:
 						name = "System";
-						range = CData.CurrentShip.MaxSystemShipDetectionRange;
+						range = ship.MaxSystemShipDetectionRange;
 						brush = new RadialGradientBrush(SEColors.TransparentBlack.MediaColor,SEColors.SystemRangeColor.MediaColor);
 						break;
 					case 1:
 						name = "Torpedo";
-						range = CData.CurrentShip.MaxTorpedoRange;
+						range = ship.MaxTorpedoRange;
 						brush = new RadialGradientBrush(SEColors.TransparentBlack.MediaColor, SEColors.TorpedoRangeColor.MediaColor);
 						break;
 					case 2:
 						name = "Shields";
-						range = CData.CurrentShip.VisDist1;
+						range = ship.VisDist1;
 						brush = new RadialGradientBrush(SEColors.TransparentBlack.MediaColor,SEColors.ShieldRangeColor.MediaColor);
 						break;
 				}
@@ -329,6 +382,7 @@ namespace PriroLin.Client.Controls
 					Canvas.SetTop(circle, ((Up + 1) * (_gwh / _pbase) - y) * celly);
 				}
 			}
+			return Task.CompletedTask;
 		}
 	}
 }

@@ -1,0 +1,134 @@
+using Xunit;
+using System.Collections.ObjectModel;
+using Microsoft.Data.Sqlite;
+using Microsoft.EntityFrameworkCore;
+using PriroLin.Common;
+using PriroLin.Common.Client.WPFClient;
+using PriroLin.Common.GalaxyData;
+using PriroLin.Common.PlanetaryData;
+using PriroLin.Common.StarData;
+
+namespace PriroLin.Tests;
+
+public sealed class LocalDataTests : IDisposable
+{
+    private readonly string _folder = Directory.CreateTempSubdirectory("prirolin-galaxy-").FullName;
+
+    private string Database => Path.Combine(_folder, "12 - Orion War", "galaxy_12_345.db");
+
+    public void Dispose()
+    {
+        SqliteConnection.ClearAllPools();
+        Directory.Delete(_folder, true);
+    }
+
+    private async Task InitializeGalaxy() =>
+        await new LocalDataContext(Database).Initialize(new GalaxyInfo { Id = 12, Name = "Orion", NumberOfStars = 3 });
+
+    private static Star NewStar(int id) => new() { Id = id, X = id * 10f, Y = id * 20f, Intensity = 0.5f };
+
+    [Fact]
+    public async Task InitializeCreatesTheSchemaTheMigrationsDescribe()
+    {
+        await InitializeGalaxy();
+
+        using LocalDataContext database = new(Database);
+        Assert.Equal(database.Database.GetMigrations(), await database.Database.GetAppliedMigrationsAsync());
+        Assert.Equal("Orion", database.GalaxyInfo.Single().Name);
+
+        SqliteConnection connection = (SqliteConnection)database.Database.GetDbConnection();
+        await connection.OpenAsync();
+        foreach (var entityType in database.Model.GetEntityTypes())
+        {
+            string table = entityType.GetTableName();
+            using SqliteCommand command = connection.CreateCommand();
+            command.CommandText = "SELECT name FROM pragma_table_info($table) ORDER BY name";
+            command.Parameters.AddWithValue("$table", table);
+            List<string> columns = [];
+            using (SqliteDataReader reader = await command.ExecuteReaderAsync())
+                while (await reader.ReadAsync())
+                    columns.Add(reader.GetString(0));
+
+            var storeObject = Microsoft.EntityFrameworkCore.Metadata.StoreObjectIdentifier.Table(table, entityType.GetSchema());
+            Assert.Equal(entityType.GetProperties().Select(property => property.GetColumnName(storeObject)).Order(StringComparer.Ordinal),
+                columns.Order(StringComparer.Ordinal));
+        }
+    }
+
+    [Fact]
+    public void NeitherContextHasPendingModelChanges()
+    {
+        using ClientSettingsDataContext settings = new(Path.Combine(_folder, "settings.db"));
+        using LocalDataContext local = new(Database);
+
+        Assert.False(settings.Database.HasPendingModelChanges());
+        Assert.False(local.Database.HasPendingModelChanges());
+    }
+
+    [Fact]
+    public async Task StarsAddedThroughStarListComeBackFromANewStarList()
+    {
+        await InitializeGalaxy();
+        await new StarList(Database).Add([NewStar(1), NewStar(2), NewStar(3)]);
+
+        StarList reopened = new(Database);
+        await reopened.LoadAllStars();
+
+        Assert.Equal(3, reopened.DatabaseStarCount);
+        Assert.Equal(3, reopened.Stars.Count);
+        Assert.Equal(40f, reopened.Stars[2].Y);
+    }
+
+    [Fact]
+    public async Task FullStarDownloadOverAPartialTableKeepsOneRowPerStar()
+    {
+        await InitializeGalaxy();
+        await new StarList(Database).Add([NewStar(1)]);
+
+        Star moved = NewStar(1);
+        moved.X = 99f;
+        await new StarList(Database).Add([moved, NewStar(2), NewStar(3)]);
+
+        StarList reopened = new(Database);
+        await reopened.LoadAllStars();
+        Assert.Equal(3, reopened.DatabaseStarCount);
+        Assert.Equal(99f, reopened.Stars[1].X);
+    }
+
+    [Fact]
+    public async Task ColorItemIsKeptThenRemovedAcrossReopening()
+    {
+        await InitializeGalaxy();
+        ColorItemList colors = new(Database);
+
+        await colors.Add(new ColorItem(7, ColorType.Ship, 10, 20, 30));
+        Assert.Contains(new ColorItemList(Database).ColorItems, item => item.ColorItemObjectId == 7 && item.Blue == 30);
+
+        await colors.Remove(ColorType.Ship, 7);
+        Assert.DoesNotContain(new ColorItemList(Database).ColorItems, item => item.ColorItemObjectId == 7);
+    }
+
+    [Fact]
+    public async Task SystemLibraryOfAStoredStarComesBackWithItsPlanets()
+    {
+        await InitializeGalaxy();
+        await new StarList(Database).Add([NewStar(4)]);
+
+        SystemLibrary NewLibrary() => new()
+        {
+            StarId = 4,
+            Star = NewStar(4),
+            Planets = [new PlanetStat { PlanetId = "4A", StarId = 4, PlanetLetter = "A" }, new PlanetStat { PlanetId = "4B", StarId = 4, PlanetLetter = "B" }],
+        };
+        await new SystemLibraryList(Database).Add([NewLibrary()]);
+        // Entering the star again sends the same library; it is already stored.
+        await new SystemLibraryList(Database).Add([NewLibrary()]);
+
+        SystemLibraryList reopened = new(Database);
+        await reopened.LoadAllSystemLibraries();
+
+        SystemLibrary stored = Assert.Single(reopened.SystemLibraries.Values);
+        Assert.Equal(40f, stored.Star.X);
+        Assert.Equal(["4A", "4B"], stored.Planets.Select(planet => planet.PlanetId).Order());
+    }
+}

@@ -1,0 +1,301 @@
+using System.Collections.ObjectModel;
+using System.Net;
+using System.Net.Sockets;
+using PriroLin.Common;
+using PriroLin.Common.Client;
+using PriroLin.Common.FlightService;
+using PriroLin.Common.GalaxyData;
+using PriroLin.Common.MessageData;
+using PriroLin.Common.Networking;
+using PriroLin.Common.PlanetaryData;
+using PriroLin.Common.PlayerData;
+using PriroLin.Common.Resources.Text;
+using PriroLin.StubServer;
+using Xunit;
+
+namespace PriroLin.Tests;
+
+/// <summary>
+/// The client's FlightServiceClient against the stand-in game server, started for each test on a
+/// free loopback port with the accounts and galaxies of stubs/data.json.
+/// </summary>
+public class StubServerTests : IDisposable
+{
+    private readonly List<string> _serverLog = [];
+    private readonly GameServer _server;
+    private readonly Uri _address;
+    private readonly List<RecordingClient> _clients = [];
+
+    public StubServerTests()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        _server = new GameServer(Path.Combine(AppContext.BaseDirectory, "data.json"), TimeSpan.FromMinutes(5));
+        _server.Log += line => { lock (_serverLog) _serverLog.Add(line); };
+        _server.Start(port);
+        _address = new Uri($"ws://127.0.0.1:{port}/");
+    }
+
+    public void Dispose()
+    {
+        foreach (var client in _clients.Where(c => c.Server.Connected)) client.Server.LocalDisconnect().Wait(TimeSpan.FromSeconds(5));
+        _server.Dispose();
+    }
+
+    private async Task<RecordingClient> LogIn(string user, string password, int galaxyId = 0)
+    {
+        var client = new RecordingClient(_address);
+        _clients.Add(client);
+        await client.Server.Connect(user, password, false);
+        if (galaxyId > 0) Assert.Equal(SelectGalaxyResult.Success, (await client.Server.SelectGalaxy(galaxyId, false)).Result);
+        return client;
+    }
+
+
+    [Fact]
+    public async Task LogInBringsGlobalSelfAndTheGlobalMenu()
+    {
+        var alice = await LogIn("alice", "alpha");
+
+        await alice.WaitFor(nameof(IPriroLinClient.ChangeState), a => (ClientState)a[0] == ClientState.MenuGlobalMain);
+        Assert.Equal("Alice", alice.ClientData.GlobalData.GlobalSelf.GlobalHandle);
+        Assert.Equal(1001, alice.ClientData.GlobalData.GlobalSelf.Id);
+        Assert.Equal(ClientGeneralState.Global, alice.ClientData.GeneralState);
+        Assert.True(alice.ClientData.ServerTimeOffset.Duration() < TimeSpan.FromSeconds(5));
+    }
+
+    [Fact]
+    public async Task WrongPasswordIsRefusedWithItsStringsKey()
+    {
+        var client = new RecordingClient(_address);
+        _clients.Add(client);
+
+        var refused = await Assert.ThrowsAsync<ConnectException>(() => client.Server.Connect("alice", "bravo", false));
+
+        Assert.Equal(LogInResult.InvalidUsernamePasswordCombination.GetDisplayDescription(), refused.Message);
+        Assert.False(string.IsNullOrEmpty(Strings.ResourceManager.GetString(refused.Message)));
+        // The refused log-in keeps the connection, and the right password then gets in.
+        await client.Server.Connect("alice", "alpha", false);
+        await client.WaitFor(nameof(IPriroLinClient.ReceiveGlobalStatusSelf));
+    }
+
+    [Fact]
+    public async Task GalaxiesAreListedAndOneIsSelected()
+    {
+        var alice = await LogIn("alice", "alpha");
+
+        var galaxies = await alice.Server.ListGalaxies();
+        Assert.Equal(["Orion", "Lyra"], galaxies.Select(g => g.Name));
+        var inviteOnly = await alice.Server.SelectGalaxy(2, false);
+        Assert.Equal(SelectGalaxyResult.InviteOnly, inviteOnly.Result);
+
+        var selected = await alice.Server.SelectGalaxy(1, true);
+
+        Assert.Equal(SelectGalaxyResult.Success, selected.Result);
+        Assert.Equal(galaxies[0].NumberOfStars, selected.StarData.Count);
+        Assert.Equal("Terra", Assert.Single(selected.MyBases).ColonyName);
+        Assert.Equal(1, Assert.Single(selected.MyBasesSystemLibraries).StarId);
+        Assert.Equal("Alice", selected.PlayerStatusSelf.Handle);
+        Assert.Equal(ClientGeneralState.Galaxy, alice.ClientData.GeneralState);
+    }
+
+    [Fact]
+    public async Task ChatLineComesBackAsChatText()
+    {
+        var alice = await LogIn("alice", "alpha");
+
+        Assert.True(await alice.Server.EnterGlobalRadioRoom());
+        await alice.Server.SendCommandToServer("a/hello everyone");
+
+        var channel = alice.ClientData.GlobalData.GlobalSelf.GlobalRadioChannels[0];
+        await alice.WaitFor(nameof(IPriroLinClient.AddChatText), a => (string)a[0] == $"[{channel}] Alice: hello everyone");
+    }
+
+    [Fact]
+    public async Task FlightNeedsAStartLocationAndAShip()
+    {
+        var alice = await LogIn("alice", "alpha", 1);
+
+        Assert.Equal(TakeFlightResult.FurtherInformationNeeded, await alice.Server.TakeFlight());
+        var locations = (Dictionary<string, string>)(await alice.WaitFor(nameof(IPriroLinClient.DisplayStartLocations)))[0];
+        Assert.Equal(["1.a", "2.b"], locations.Keys.Order());
+        Assert.Equal(SelectStartLocationResult.LackOwnership, await alice.Server.SelectStartLocation("1.b"));
+        Assert.Equal(SelectStartLocationResult.SuccessNeedShip, await alice.Server.SelectStartLocation("1.a"));
+        var ships = (Collection<ShipConfiguration>)(await alice.WaitFor(nameof(IPriroLinClient.DisplayStartShips)))[0];
+        Assert.DoesNotContain(ships, s => s.Id == 2);
+        Assert.False(await alice.Server.SelectStartingShip(2));
+
+        Assert.True(await alice.Server.SelectStartingShip(ships[0].Id));
+
+        await alice.WaitFor(nameof(IPriroLinClient.ChangeState), a => (ClientState)a[0] == ClientState.Flight);
+        await alice.WaitFor(nameof(IPriroLinClient.ReceiveGalaxyStatusSelf), a => ((PlayerStatusSelf)a[0]).InStar == 1);
+    }
+
+    [Fact]
+    public async Task MessageIsSentListedReadAndDeleted()
+    {
+        var alice = await LogIn("alice", "alpha", 1);
+        var bob = await LogIn("bob", "bravo", 1);
+
+        Assert.True(await alice.Server.SendMessage(1002, MessageType.Normal, "Supplies", "Meet me at star 2."));
+
+        await bob.WaitFor(nameof(IPriroLinClient.ReceiveMessageHeaders));
+        var header = Assert.Single(await bob.Server.GetMessageHeaders());
+        Assert.Equal((1001, "Supplies", false), (header.FromUserId, header.Subject, header.MarkedAsRead));
+        Assert.Equal("Meet me at star 2.", (await bob.Server.GetMessage(header.Id)).MessageText);
+        Assert.True(Assert.Single(await bob.Server.GetMessageHeaders()).MarkedAsRead);
+        Assert.False(await alice.Server.DeleteMessage(header.Id));
+        Assert.True(await bob.Server.DeleteMessage(header.Id));
+        Assert.Empty(await bob.Server.GetMessageHeaders());
+    }
+
+    [Fact]
+    public async Task TeamIsCreatedJoinedByInviteKickedFromAndDisbanded()
+    {
+        var alice = await LogIn("alice", "alpha", 1);
+        var bob = await LogIn("bob", "bravo", 1);
+
+        Assert.Equal(TeamManagementResult.Success, await alice.Server.CreateTeam("ORI", "Orion Guard"));
+        Assert.Equal(TeamManagementResult.InvalidTeamHandle, await bob.Server.CreateTeam("ori", "Copycats"));
+        Assert.Equal(TeamManagementResult.Success, await alice.Server.SendInvite(1002));
+        await bob.WaitFor(nameof(IPriroLinClient.ReceiveMessageHeaders));
+        var invite = Assert.Single(await bob.Server.GetMessageHeaders(), m => m.Type == MessageType.Invite);
+        Assert.Equal(TeamManagementResult.Success, await bob.Server.RespondToInvite(invite.Id, true));
+        Assert.Equal(TeamManagementResult.AlreadyRespondedTo, await bob.Server.RespondToInvite(invite.Id, false));
+        Assert.Equal([1001, 1002], (await alice.Server.GetTeamManagementList()).Select(p => p.Id).Order());
+        Assert.Equal(TeamManagementResult.LackTeamControl, await bob.Server.KickMember(1001));
+
+        Assert.Equal(TeamManagementResult.Success, await alice.Server.KickMember(1002));
+        await bob.WaitFor(nameof(IPriroLinClient.ReceiveGalaxyStatusSelf), a => ((PlayerStatusSelf)a[0]).TeamId == 0);
+        Assert.Equal(TeamManagementResult.Success, await alice.Server.DisbandTeam());
+        Assert.Empty(await alice.Server.GetTeamsList());
+    }
+
+    [Fact]
+    public async Task HandleChangeReachesGlobalSelfAndWrongLengthIsRefused()
+    {
+        var alice = await LogIn("alice", "alpha");
+
+        Assert.Equal(HandleChangeResult.IncorrectHandleLength, await alice.Server.ChangeGlobalHandle(new ThreePartId(1001, "AliceOfTheOrionArm", "Admiral")));
+        Assert.Equal(HandleChangeResult.Success, await alice.Server.ChangeGlobalHandle(new ThreePartId(1001, "Ally", "Rear Admiral")));
+
+        await alice.WaitFor(nameof(IPriroLinClient.ReceiveGlobalStatusSelf), a => ((GlobalSelf)a[0]).GlobalHandle == "Ally");
+        Assert.Equal("Rear Admiral", alice.ClientData.GlobalData.GlobalSelf.GlobalTitle);
+    }
+
+    [Fact]
+    public async Task CommunicationPreferencesAreStored()
+    {
+        var alice = await LogIn("alice", "alpha");
+        const CommunicationPreferences wanted = CommunicationPreferences.PersonalMessagesAlternateEmail | CommunicationPreferences.TeamMessagesAccountEmail;
+
+        // Mail to an alternate address needs one.
+        Assert.False(await alice.Server.ChangeGlobalCommunicationPreferences(string.Empty, wanted));
+        Assert.True(await alice.Server.ChangeGlobalCommunicationPreferences("alice@alt.example.org", wanted));
+
+        await alice.WaitFor(nameof(IPriroLinClient.ReceiveGlobalStatusSelf), a => ((GlobalSelf)a[0]).CommunicationPreferences == wanted);
+        Assert.Equal("alice@alt.example.org", alice.ClientData.GlobalData.GlobalSelf.AlternateCommunicationEmail);
+    }
+
+    [Fact]
+    public async Task ScoreboardAndEconomicReportBecomeText()
+    {
+        var alice = await LogIn("alice", "alpha", 1);
+        await LogIn("bob", "bravo", 1);
+        var orion = (await alice.Server.ListGalaxies())[0];
+
+        var text = GenerateScoreboardText.GenerateScoreboardPlayers(orion, await alice.Server.GetScoreboardPlayers());
+        var report = await alice.Server.GetEconomicReport("1.a");
+
+        Assert.True(text.IndexOf("Alice", StringComparison.Ordinal) < text.IndexOf("Bob", StringComparison.Ordinal));
+        Assert.Contains("1,000,000", text);
+        Assert.Contains("Economic report for 1.a (Terra)", report);
+        Assert.Contains("200,000", report); // a fifth of the population in taxes
+        Assert.Null(await alice.Server.GetEconomicReport("1.b"));
+    }
+
+    [Fact]
+    public async Task PlanetSettingIsReadAndUpdated()
+    {
+        var alice = await LogIn("alice", "alpha", 1);
+        var setting = (await alice.Server.GetMyPlanet("1.a")).UserSetting;
+
+        setting.TaxRate = 0.4f;
+        setting.ColonyName = "New Terra";
+        Assert.Equal([UpdateUserSettingResult.Success], await alice.Server.UpdatePlanet(setting));
+        setting.LaborAssignedAg = 0.6f;
+        Assert.Equal([UpdateUserSettingResult.IncorrectTotalsLabor], await alice.Server.UpdatePlanet(setting));
+
+        var planet = await alice.Server.GetMyPlanet("1.a");
+        Assert.Equal((0.4f, "New Terra"), (planet.UserSetting.TaxRate, planet.UserSetting.ColonyName));
+        Assert.Equal(1_000_000 * 0.2, planet.Value.EmployedAg, 1);
+        await alice.WaitFor(nameof(IPriroLinClient.ReceiveBaseList), a => ((Collection<Base>)a[1])[0].ColonyName == "New Terra");
+    }
+
+    [Fact]
+    public async Task LogOffLeavesTheServer()
+    {
+        var alice = await LogIn("alice", "alpha");
+        var bob = await LogIn("bob", "bravo");
+
+        await alice.Server.LocalDisconnect();
+
+        Assert.False(alice.Server.Connected);
+        Assert.Equal(ClientGeneralState.Disconnected, alice.ClientData.GeneralState);
+        Assert.Equal("Players online (1): Bob", await bob.Server.GetGlobalOnlineUsers());
+    }
+
+    [Fact]
+    public async Task AnswersFindTheirRequestsWhileSeveralAreInFlight()
+    {
+        var alice = await LogIn("alice", "alpha", 1);
+
+        // The stand-in answers concurrently, so answers come back in no fixed order.
+        var asked = Enumerable.Range(0, 20).Select(i => i % 2 == 0 ? 1001 : 4040).ToList();
+        var answers = await Task.WhenAll(asked.Select(id => alice.Server.GetPlayerThreePartId(id)));
+
+        Assert.Equal(asked.Select(id => id == 1001 ? "Alice" : null), answers.Select(a => a?.Handle));
+    }
+
+    [Fact]
+    public async Task PingIsAnsweredWithItsChallenge()
+    {
+        var alice = await LogIn("alice", "alpha");
+
+        for (var deadline = DateTime.UtcNow.AddSeconds(5); !_serverLog.ToList().Any(l => l.StartsWith("pong ")); await Task.Delay(20))
+        {
+            Assert.True(DateTime.UtcNow < deadline, "no pong reached the server");
+        }
+
+        Assert.True(alice.Server.Connected);
+    }
+}
+
+/// <summary>
+/// Apart from the other tests, since it waits out the full request timeout.
+/// </summary>
+public class RequestTimeoutTests
+{
+    [Fact]
+    public async Task RequestWithoutAnswerTimesOut()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        using var server = new GameServer(Path.Combine(AppContext.BaseDirectory, "data.json"), TimeSpan.FromMinutes(5));
+        server.Start(port);
+        var client = new RecordingClient(new Uri($"ws://127.0.0.1:{port}/"));
+        await Assert.ThrowsAsync<ConnectException>(() => client.Server.Connect("alice", "wrong", false));
+
+        // Not logged in, the server asks for a log-in instead of answering.
+        var started = DateTime.UtcNow;
+        await Assert.ThrowsAsync<TimeoutException>(() => client.Server.ListGalaxies());
+
+        Assert.True(DateTime.UtcNow - started >= TimeSpan.FromMilliseconds(NetworkSettings.SendReceiveTimeoutMilliseconds - 100));
+        await client.WaitFor(nameof(IPriroLinClient.ChangeState), a => (ClientState)a[0] == ClientState.LogIn);
+        await client.Server.LocalDisconnect();
+    }
+}
