@@ -1,6 +1,7 @@
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Net;
+using System.Net.WebSockets;
 using PriroLin.Common;
 using PriroLin.Common.FlightService;
 using PriroLin.Common.FlightService.Packets;
@@ -76,7 +77,17 @@ public sealed class GameServer(string dataFile, TimeSpan pingInterval) : IDispos
                 continue;
             }
 
-            var webSocket = await context.AcceptWebSocketAsync(null);
+            HttpListenerWebSocketContext webSocket;
+            try
+            {
+                webSocket = await context.AcceptWebSocketAsync(null);
+            }
+            catch (Exception ex)
+            {
+                Say($"handshake failed: {ex.Message}");
+                continue;
+            }
+
             var session = new Session(new WebSocketProxy<IFlightServiceClientPayload>(new FlightServiceClientPacketGenerator(), context, webSocket, _stop.Token));
             session.Proxy.HandleIncomingPacket += (_, e) => Receive(session, e);
             session.Proxy.SocketClosed += (_, _) => _sessions.TryRemove(session, out _);
@@ -110,9 +121,20 @@ public sealed class GameServer(string dataFile, TimeSpan pingInterval) : IDispos
         IFlightServiceClientPayload result;
         lock (_state)
         {
-            result = Answer(s, request, pushes);
-            pushes.AddRange(_state.Outbox.SelectMany(o => _sessions.Keys.Where(x => x.Account?.Id == o.AccountId).Select(x => (x, o.Push))));
-            _state.Outbox.Clear();
+            try
+            {
+                result = Answer(s, request, pushes);
+                pushes.AddRange(_state.Outbox.SelectMany(o => _sessions.Keys.Where(x => x.Account?.Id == o.AccountId).Select(x => (x, o.Push))));
+            }
+            catch (Exception ex)
+            {
+                Say($"{request.GetType().Name} failed: {ex}");
+                return;
+            }
+            finally
+            {
+                _state.Outbox.Clear();
+            }
         }
 
         if (result is not null) await s.Proxy.SendPacket(result, id);
@@ -126,7 +148,8 @@ public sealed class GameServer(string dataFile, TimeSpan pingInterval) : IDispos
 
     /// <summary>
     /// The result for one request, or null for the requests that have none. Before initializing
-    /// and logging in only those steps are answered; anything else gets the push asking for them.
+    /// and logging in only those steps (and leaving) are answered; anything else gets the push
+    /// asking for them.
     /// </summary>
     private IFlightServiceClientPayload Answer(Session s, IFlightServiceClientPayload request, List<(Session, IFlightServiceClientPayload)> pushes)
     {
@@ -135,6 +158,9 @@ public sealed class GameServer(string dataFile, TimeSpan pingInterval) : IDispos
             case SendErrorReportPacket r:
                 Say($"error report: {r.ErrorText} {r.ErrorDescription}");
                 return null;
+            case DisconnectPacket:
+                (s.Account, s.Player, s.Room, s.Proxy.IsAuthenticated) = (null, null, null, false);
+                return new DisconnectResultPacket(true);
             case InitializeClientPacket r:
                 s.Proxy.IsClientInitialized = r.VersionWrapper is not null;
                 Say($"client {r.VersionWrapper?.Major}.{r.VersionWrapper?.Minor}.{r.VersionWrapper?.Build} on {r.OperatingSystemName}, {r.MachineName}");
@@ -170,9 +196,6 @@ public sealed class GameServer(string dataFile, TimeSpan pingInterval) : IDispos
                 var left = _state.Deselect(me);
                 (s.Player, s.Room) = (null, null);
                 return new SendGalaxyDeselectToServerResultPacket(left);
-            case DisconnectPacket:
-                (s.Account, s.Player, s.Room, s.Proxy.IsAuthenticated) = (null, null, null, false);
-                return new DisconnectResultPacket(true);
             case EnterGlobalRadioRoomPacket:
                 s.Room = 0;
                 return new EnterGlobalRadioRoomResultPacket(true);
@@ -240,6 +263,11 @@ public sealed class GameServer(string dataFile, TimeSpan pingInterval) : IDispos
     }
 
     /// <summary>
+    /// A ship in flight hears the radio of its galaxy; otherwise the room entered counts.
+    /// </summary>
+    private static int? RoomOf(Session x) => x.Player is { InFlight: true } p ? p.Galaxy.Info.Id : x.Room;
+
+    /// <summary>
     /// A line "x/text" is chat on radio x, heard by everyone in the same room tuned to its
     /// channel. "TUN x,n" tunes radio x, "SEN n,text" sends a private line to ship n. Whatever
     /// happens is told back as status text.
@@ -254,12 +282,12 @@ public sealed class GameServer(string dataFile, TimeSpan pingInterval) : IDispos
         if (line.Length > 1 && line[1] == '/')
         {
             var index = RadioIndex(line[..1]);
-            if (s.Room is null) Status("You are not in a radio room.", SEColors.Red);
+            if (RoomOf(s) is null) Status("You are not in a radio room.", SEColors.Red);
             else if (index < 0) Status($"There is no radio {line[0]}.", SEColors.Red);
             else
             {
                 var channel = radio[index];
-                pushes.AddRange(_sessions.Keys.Where(x => x.Account is not null && x.Room == s.Room && _state.Radio(x.Account, x.Player).Contains(channel))
+                pushes.AddRange(_sessions.Keys.Where(x => x.Account is not null && RoomOf(x) == RoomOf(s) && _state.Radio(x.Account, x.Player).Contains(channel))
                     .Select(x => (x, (IFlightServiceClientPayload)new UpdateChatInfoPacket($"[{channel}] {handle}: {line[2..]}"))));
             }
 

@@ -49,10 +49,10 @@ public class StubServerTests : IDisposable
         var client = new RecordingClient(_address);
         _clients.Add(client);
         await client.Server.Connect(user, password, false);
+        await client.WaitFor(nameof(IPriroLinClient.ReceiveGlobalStatusSelf));
         if (galaxyId > 0) Assert.Equal(SelectGalaxyResult.Success, (await client.Server.SelectGalaxy(galaxyId, false)).Result);
         return client;
     }
-
 
     [Fact]
     public async Task LogInBringsGlobalSelfAndTheGlobalMenu()
@@ -212,7 +212,7 @@ public class StubServerTests : IDisposable
         Assert.True(text.IndexOf("Alice", StringComparison.Ordinal) < text.IndexOf("Bob", StringComparison.Ordinal));
         Assert.Contains("1,000,000", text);
         Assert.Contains("Economic report for 1.a (Terra)", report);
-        Assert.Contains("200,000", report); // a fifth of the population in taxes
+        Assert.Contains(report.Split(Environment.NewLine), l => l.StartsWith("Tax income") && l.EndsWith("200,000"));
         Assert.Null(await alice.Server.GetEconomicReport("1.b"));
     }
 
@@ -264,7 +264,8 @@ public class StubServerTests : IDisposable
     {
         var alice = await LogIn("alice", "alpha");
 
-        for (var deadline = DateTime.UtcNow.AddSeconds(5); !_serverLog.ToList().Any(l => l.StartsWith("pong ")); await Task.Delay(20))
+        bool Ponged() { lock (_serverLog) return _serverLog.Any(l => l.StartsWith("pong ")); }
+        for (var deadline = DateTime.UtcNow.AddSeconds(5); !Ponged(); await Task.Delay(20))
         {
             Assert.True(DateTime.UtcNow < deadline, "no pong reached the server");
         }

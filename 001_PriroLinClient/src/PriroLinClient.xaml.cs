@@ -1081,10 +1081,7 @@ namespace PriroLin.Client
         public Task ReceiveBaseList(Collection<SystemLibrary> libraries, Collection<Base> bases, bool isCommand) => OnUIThread(async () =>
         {
             ClientData.GalaxyData.MyBases = [.. bases];
-            foreach (var library in libraries ?? [])
-            {
-                await ClientData.GalaxyData.SystemLibraryList.Add(library);
-            }
+            await ClientData.GalaxyData.SystemLibraryList.Add(libraries ?? []);
             // While the galaxy is still loading its windows do not exist yet.
             if (ClientData.GalaxyData.UI != null)
             {

@@ -1,3 +1,5 @@
+using System.IO;
+
 namespace PriroLin.Client.Classes;
 
 /// <summary>

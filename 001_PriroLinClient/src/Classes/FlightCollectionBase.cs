@@ -228,12 +228,12 @@ namespace PriroLin.Client.Classes
         {
             ColorType type = ColorType.Star;
             int id = 0;
-            if (ComputerMenu.SelectedComputer >= ComputerMenuItem.StellarAnalysis)
+            if (ComputerMenu.SelectedComputer >= ComputerMenuItem.ScienceSystemScan)
             {
                 type = ColorType.Star;
                 id = Client.ClientData.GalaxyData.SelectedStar;
             }
-            else if (ComputerMenu.SelectedComputer >= ComputerMenuItem.Probe && Client.ClientData.GalaxyData.SelectedShip != null)
+            else if (ComputerMenu.SelectedComputer >= ComputerMenuItem.ScienceProbes && Client.ClientData.GalaxyData.SelectedShip != null)
             {
                 type = ColorType.Ship;
                 id = Client.ClientData.GalaxyData.SelectedShip.Id;
@@ -353,16 +353,16 @@ namespace PriroLin.Client.Classes
                     await Client.UI.InputBox.ProcessCommand("DRY REP", false, false, true, false);
                     break;
                 case Key.C:
-                    await ComputerMenu.DrawComputer(ComputerMenuItem.Probe);
+                    await ComputerMenu.DrawComputer(ComputerMenuItem.ScienceProbes);
                     break;
                 case Key.T:
-                    await ComputerMenu.DrawComputer(ComputerMenuItem.DamageRepair);
+                    await ComputerMenu.DrawComputer(ComputerMenuItem.OperationsDrydock);
                     break;
                 case Key.S:
-                    await ComputerMenu.DrawComputer(ComputerMenuItem.ProbeLocation);
+                    await ComputerMenu.DrawComputer(ComputerMenuItem.ScienceProbes);
                     break;
                 case Key.O:
-                    await ComputerMenu.DrawComputer(ComputerMenuItem.StellarAnalysis);
+                    await ComputerMenu.DrawComputer(ComputerMenuItem.ScienceSystemScan);
                     break;
                 case Key.P:
                     await Client.ClientData.GalaxyData.UI.ProvinceMap.ShowProvinceMap();
@@ -404,7 +404,7 @@ namespace PriroLin.Client.Classes
                     // otherwise it sends a bare "PRO". Cancelling the modal dialog sends nothing.
                     if (Client.ClientData.GalaxyData.Probe == null)
                     {
-                        InputDialog inputDialog = new(InputDialog.InputType.Regular, Strings.EnterStarToLaunchProbeTo);
+                        InputDialog inputDialog = new(InputDialog.InputType.Star, Strings.EnterStarToLaunchProbeTo);
                         inputDialog.ShowDialog();
                         if (inputDialog.Validated)
                         {
@@ -418,7 +418,7 @@ namespace PriroLin.Client.Classes
                     break;
                 case Key.OemSemicolon:
                     // Always prompts, and sends "PRO NAV,<input>" only if the dialog validates.
-                    InputDialog inputDialog2 = new(InputDialog.InputType.Regular, Strings.EnterStarToLaunchProbeTo);
+                    InputDialog inputDialog2 = new(InputDialog.InputType.Star, Strings.EnterStarToLaunchProbeTo);
                     inputDialog2.ShowDialog();
                     if (inputDialog2.Validated)
                     {
@@ -515,9 +515,9 @@ namespace PriroLin.Client.Classes
                         await FlightView.ForceRedraw();
                     }
                     break;
-                case ClientState.Chat:
-                case ClientState.Galactic:
-                case ClientState.Cockpit:
+                case ClientState.FullScreenChat:
+                case ClientState.GlobalRadioRoom:
+                case ClientState.GalaxyRadioRoom:
                     await Client.UI.InputBox.UpdateInputBox();
                     break;
                 default:
@@ -547,7 +547,7 @@ namespace PriroLin.Client.Classes
         /// </summary>
         public async Task SendCommandToServer(string command, object sender)
         {
-            if (Client.ClientData.State >= ClientState.Cockpit)
+            if (Client.ClientData.State >= ClientState.GalaxyRadioRoom)
             {
                 if ((command.StartsWithCaseInsensitive("NAV") || command.StartsWithCaseInsensitive("WAR")) &&
                     Client.ClientData.GalaxyData.PlayerStatusSelf.InStarspace)
@@ -655,7 +655,7 @@ namespace PriroLin.Client.Classes
         {
             if (Client.ClientData.State >= ClientState.Flight)
             {
-                Client.ChangeState(this, Client.ClientData.State == ClientState.Chat ? ClientState.Flight : ClientState.Chat);
+                Client.ChangeState(this, Client.ClientData.State == ClientState.FullScreenChat ? ClientState.Flight : ClientState.FullScreenChat);
             }
             _ = UpdateFocus();
             return Task.CompletedTask;
@@ -668,7 +668,7 @@ namespace PriroLin.Client.Classes
         {
             if (Client.ClientData.State >= ClientState.Flight)
             {
-                Client.ChangeState(this, Client.ClientData.State == ClientState.Info ? ClientState.Flight : ClientState.Info);
+                Client.ChangeState(this, Client.ClientData.State == ClientState.FullScreenInfo ? ClientState.Flight : ClientState.FullScreenInfo);
             }
             _ = UpdateFocus();
             return Task.CompletedTask;
@@ -708,12 +708,12 @@ namespace PriroLin.Client.Classes
             switch (Client.ClientData.State)
             {
                 case ClientState.Flight:
-                case ClientState.Chat:
-                case ClientState.Galactic:
-                case ClientState.Cockpit:
+                case ClientState.FullScreenChat:
+                case ClientState.GlobalRadioRoom:
+                case ClientState.GalaxyRadioRoom:
                     Client.UI.InputBox.UpdateFocus();
                     break;
-                case ClientState.Info:
+                case ClientState.FullScreenInfo:
                     Client.UI.InfoBox.UpdateFocus();
                     break;
                 default:
@@ -747,9 +747,9 @@ namespace PriroLin.Client.Classes
         {
             switch (clientState)
             {
-                case ClientState.Galactic:
-                case ClientState.Cockpit:
-                case ClientState.Chat:
+                case ClientState.GlobalRadioRoom:
+                case ClientState.GalaxyRadioRoom:
+                case ClientState.FullScreenChat:
                     Sounds.UpdateLoopingSounds(Client);
                     _ = ClearChatInfoVisuals();
                     ChatViewChatBox.Children.Add((UIElement)Client.UI.ChatBox);
@@ -759,7 +759,7 @@ namespace PriroLin.Client.Classes
                     InfoViewGridVisibility = false;
                     ChatViewGridVisibility = true;
                     break;
-                case ClientState.Info:
+                case ClientState.FullScreenInfo:
                     _ = ClearChatInfoVisuals();
                     InfoViewInfoBox.Children.Add((UIElement)Client.UI.InfoBox);
                     Client.UI.InfoBox.ScrollToEnd();

@@ -37,7 +37,7 @@ internal sealed class HyperspaceStar : Canvas
 
 		// Runs while the control has no parent, so the client lookup here falls back to the main
 		// window.
-		if (Client.ClientData.GeneralState == ClientGeneralState.Campaign)
+		if (Client.ClientData.GeneralState == ClientGeneralState.Galaxy)
 		{
 			_isImpBase = ImpList.GetImpNumList(Client.ClientData.GalaxyData.SelectedGalaxy.ImpList).Contains(
 				Info.Id);
@@ -179,7 +179,7 @@ internal sealed class HyperspaceStar : Canvas
 			cim.ColorItemObjectId == Info.Id && cim.Type == ColorType.Star) ??
 			Client.ClientData.GalaxyData.ColorsList.ColorItems.LastOrDefault(cim =>
 				(cim.ColorItemObjectId == Info.Id || cim.ColorItemObjectId2 == Info.Id) &&
-				cim.Type == ColorType.BaseRange);
+				cim.Type == ColorType.MapLineWithEnds);
 
 		if (colorItem is not null)
 		{

@@ -136,3 +136,17 @@ internal sealed class PlanetLibraryData
         }
     }
 }
+
+/// <summary>
+/// Reads a planet library row's property by name, as the library's filters and column sorts name
+/// them. A value of another type is converted, so a planet type reads as its number and a
+/// one-letter string as a char.
+/// </summary>
+internal static class PropertyValueExtensions
+{
+    internal static T GetValue<T>(this object item, string propertyName)
+    {
+        var value = item.GetType().GetProperty(propertyName)?.GetValue(item);
+        return value is T typed ? typed : (T)Convert.ChangeType(value, typeof(T));
+    }
+}

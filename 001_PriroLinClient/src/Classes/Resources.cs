@@ -124,7 +124,6 @@ internal static class Resources
                     imageBrush.Stretch = Stretch.Uniform;
                     break;
                 case ImageMode.Stretch:
-                case ImageMode.Fill:
                 default:
                     break;
             }
@@ -205,7 +204,7 @@ internal static class Resources
         /// </summary>
         public void UpdateLoopingSounds(IPriroLinClient client)
         {
-            if (client.ClientData.State >= ClientState.Login)
+            if (client.ClientData.State >= ClientState.LogIn)
             {
                 // The master switch overrides the individual preferences and stops any loops
                 // already playing.
@@ -587,10 +586,6 @@ internal static class Resources
         /// <summary>
         /// Scales the image to fit without distorting it.
         /// </summary>
-        KeepAspectRatio,
-        /// <summary>
-        /// Stretches the image over the whole area, as Stretch does.
-        /// </summary>
-        Fill
+        KeepAspectRatio
     }
 }

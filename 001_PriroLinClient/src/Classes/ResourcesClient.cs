@@ -96,9 +96,9 @@ namespace PriroLin.Client.Classes
             GalaxyMapBackground = SEColors.Black.ToBrushColor();
             ProvinceMapBackground = SEColors.Black.ToBrushColor();
 
-            ImageBrush uiBackground = Preferences.StretchClientBackgrounds ? ImagesClass.LoadImage(_uiBackgroundSource, ImageMode.KeepAspectRatio) : ImagesClass.LoadImage(_uiBackgroundSource, ImageMode.Fill);
-            ImageBrush galaxyMapBackground = Preferences.StretchGalaxyMapBackground ? ImagesClass.LoadImage(_galaxyMapBackgroundSource, ImageMode.KeepAspectRatio) : ImagesClass.LoadImage(_galaxyMapBackgroundSource, ImageMode.Fill);
-            ImageBrush provMapBackground = Preferences.StretchProvMapBackground ? ImagesClass.LoadImage(_provinceMapBackgroundSource, ImageMode.KeepAspectRatio) : ImagesClass.LoadImage(_provinceMapBackgroundSource, ImageMode.Fill);
+            ImageBrush uiBackground = Preferences.StretchClientBackgrounds ? ImagesClass.LoadImage(_uiBackgroundSource, ImageMode.KeepAspectRatio) : ImagesClass.LoadImage(_uiBackgroundSource, ImageMode.Stretch);
+            ImageBrush galaxyMapBackground = Preferences.StretchGalaxyMapBackground ? ImagesClass.LoadImage(_galaxyMapBackgroundSource, ImageMode.KeepAspectRatio) : ImagesClass.LoadImage(_galaxyMapBackgroundSource, ImageMode.Stretch);
+            ImageBrush provMapBackground = Preferences.StretchProvMapBackground ? ImagesClass.LoadImage(_provinceMapBackgroundSource, ImageMode.KeepAspectRatio) : ImagesClass.LoadImage(_provinceMapBackgroundSource, ImageMode.Stretch);
 
             if (uiBackground != null)
             {

@@ -135,11 +135,11 @@ internal class RightPanelShip : StackPanel
         if (PlayerStatusOther.Id == Client.ClientData.GalaxyData.PlayerStatusSelf.Id &&
             Client.ClientData.GalaxyData.GalaxyShips.Single(gs => gs.Id == PlayerStatusOther.ShipConfigurationId).ShortName == "PRO")
         {
-            Client.ChangeComputerMenu(ComputerMenuItem.Probe);
+            Client.ChangeComputerMenu(ComputerMenuItem.ScienceProbes);
         }
         else
         {
-            Client.ChangeComputerMenu(ComputerMenuItem.Ship);
+            Client.ChangeComputerMenu(ComputerMenuItem.TacticalComputer);
         }
 
         // Set immediately so the click shows at once; the panel and flight view are then refreshed
@@ -304,7 +304,7 @@ internal class RightPanelShip : StackPanel
                 case "REDIRECT":
                     // Redirect asks for a star system number and builds "PRO NAV,<number>";
                     // cancelling the dialog sends nothing.
-                    var id = new InputDialog(InputDialog.InputType.NUM, Strings.Label_EnterAStarSystemToRedirectProbeTo);
+                    var id = new InputDialog(InputDialog.InputType.Star, Strings.Label_EnterAStarSystemToRedirectProbeTo);
                     id.ShowDialog();
                     if (id.Validated)
                     {

@@ -94,13 +94,13 @@ internal sealed class Ship : Canvas
         // any other entry is selected like a foreign ship.
         if (Info.Id == Client.ClientData.GalaxyData.PlayerStatusSelf.Id && Info.ShipConfigurationId == Client.ClientData.GalaxyData.PlayerStatusSelf.ShipConfigurationId)
         {
-            Client.ChangeComputerMenu(ComputerMenuItem.ShipStatus);
+            Client.ChangeComputerMenu(ComputerMenuItem.CommandComputer);
             return;
         }
         
         Client.ClientData.GalaxyData.SelectedShip = new(Info, Client.ClientData.GalaxyData.GalaxyShips);
         Client.ClientData.GalaxyData.SelectedItem = SelectedItem.Ship;
-        Client.ChangeComputerMenu(ComputerMenuItem.ShipSelected);
+        Client.ChangeComputerMenu(ComputerMenuItem.TacticalComputer);
         Client.UI.FlightCollection.FlightView.UpdateSelectionsAndColors();
     }
 }

@@ -104,7 +104,7 @@ internal sealed partial class GalaxyMap : Window, IGalaxyMap
         DrawGridLines();
         UpdateLocationCircle();
 
-        var cList = Client.ClientData.GalaxyData.ColorsList.ColorItems.Where(ci => ci.Type is ColorType.Link or ColorType.ImpLink);
+        var cList = Client.ClientData.GalaxyData.ColorsList.ColorItems.Where(ci => ci.Type is ColorType.MapLineWithoutEnds or ColorType.MapLineWithEnds);
         if (cList != null)
         {
             foreach (var colorItem in cList)
@@ -137,7 +137,7 @@ internal sealed partial class GalaxyMap : Window, IGalaxyMap
 
                 // Only important-star links add their two end stars here. Those stars may be added
                 // again by the loop below, which draws them twice.
-                if (colorItem.Type != ColorType.ImpLink)
+                if (colorItem.Type != ColorType.MapLineWithEnds)
                 {
                     continue;
                 }
@@ -155,7 +155,7 @@ internal sealed partial class GalaxyMap : Window, IGalaxyMap
             sl.Id == _findStar ||
             _findStarIds.Contains(sl.Id) ||
             Client.ClientData.GalaxyData.ColorsList.ColorItems.Any(ci =>
-                ci.Type == ColorType.Monocle && ci.ColorItemObjectId == sl.Id));
+                ci.Type == ColorType.Star && ci.ColorItemObjectId == sl.Id));
         if (starList == null)
         {
             return Task.CompletedTask;
@@ -170,7 +170,7 @@ internal sealed partial class GalaxyMap : Window, IGalaxyMap
 
     public Task UpdateLocationCircle()
     {
-        if (Client.ClientData.GeneralState != ClientGeneralState.LoggedIn ||
+        if (Client.ClientData.GeneralState != ClientGeneralState.Galaxy ||
             Client.ClientData.GalaxyData.CurrentShip == null)
         {
             _myShipLocation.Visibility = Visibility.Collapsed;
@@ -212,7 +212,7 @@ internal sealed partial class GalaxyMap : Window, IGalaxyMap
         await ClearFinds();
         if (starId == 0)
         {
-            var dialog = new InputDialog(InputDialog.InputType.Number, Strings.Label_EnterAStarSystemToLookup);
+            var dialog = new InputDialog(InputDialog.InputType.Star, Strings.Label_EnterAStarSystemToLookup);
             if (Client.ClientData.GalaxyData.UI.GalaxyMap.Topmost || Client.ClientData.GalaxyData.UI.ProvinceMap.Topmost)
             {
                 dialog.Topmost = true;

@@ -59,28 +59,28 @@ public sealed partial class PlanetLibrary : IPlanetLibrary, IDisposable
     /// </summary>
     private static readonly Dictionary<(Type, PlanetLibraryFilterAction), Func<object, string, object, bool>> FilterMap = new()
     {
-        { (typeof(long), PlanetLibraryFilterAction.GreaterEqualTo),(property, propertyName, value) => property.GetValue<long>(propertyName) >= (long)value },
-        { (typeof(long), PlanetLibraryFilterAction.LessEqualTo), (property, propertyName, value) => property.GetValue<long>(propertyName) <= (long)value },
-        { (typeof(long), PlanetLibraryFilterAction.Equal), (property, propertyName, value) => property.GetValue<long>(propertyName) == (long)value },
-        { (typeof(long), PlanetLibraryFilterAction.NotEqual), (property, propertyName, value) => property.GetValue<long>(propertyName) != (long)value },
-        { (typeof(int), PlanetLibraryFilterAction.GreaterEqualTo),(property, propertyName, value) => property.GetValue<int>(propertyName) >= (int)value },
-        { (typeof(int), PlanetLibraryFilterAction.LessEqualTo), (property, propertyName, value) => property.GetValue<int>(propertyName) <= (int)value },
-        { (typeof(int), PlanetLibraryFilterAction.Equal), (property, propertyName, value) => property.GetValue<int>(propertyName) == (int)value },
-        { (typeof(int), PlanetLibraryFilterAction.NotEqual), (property, propertyName, value) => property.GetValue<int>(propertyName) != (int)value },
-        { (typeof(float), PlanetLibraryFilterAction.GreaterEqualTo),(property, propertyName, value) => property.GetValue<float>(propertyName) >= (float)value },
-        { (typeof(float), PlanetLibraryFilterAction.LessEqualTo), (property, propertyName, value) => property.GetValue<float>(propertyName) <= (float)value },
-        { (typeof(float), PlanetLibraryFilterAction.Equal), (property, propertyName, value) => 
+        { (typeof(long), PlanetLibraryFilterAction.GreaterThanOrEqualTo),(property, propertyName, value) => property.GetValue<long>(propertyName) >= (long)value },
+        { (typeof(long), PlanetLibraryFilterAction.LessThanOrEqualTo), (property, propertyName, value) => property.GetValue<long>(propertyName) <= (long)value },
+        { (typeof(long), PlanetLibraryFilterAction.EqualTo), (property, propertyName, value) => property.GetValue<long>(propertyName) == (long)value },
+        { (typeof(long), PlanetLibraryFilterAction.NotEqualTo), (property, propertyName, value) => property.GetValue<long>(propertyName) != (long)value },
+        { (typeof(int), PlanetLibraryFilterAction.GreaterThanOrEqualTo),(property, propertyName, value) => property.GetValue<int>(propertyName) >= (int)value },
+        { (typeof(int), PlanetLibraryFilterAction.LessThanOrEqualTo), (property, propertyName, value) => property.GetValue<int>(propertyName) <= (int)value },
+        { (typeof(int), PlanetLibraryFilterAction.EqualTo), (property, propertyName, value) => property.GetValue<int>(propertyName) == (int)value },
+        { (typeof(int), PlanetLibraryFilterAction.NotEqualTo), (property, propertyName, value) => property.GetValue<int>(propertyName) != (int)value },
+        { (typeof(float), PlanetLibraryFilterAction.GreaterThanOrEqualTo),(property, propertyName, value) => property.GetValue<float>(propertyName) >= (float)value },
+        { (typeof(float), PlanetLibraryFilterAction.LessThanOrEqualTo), (property, propertyName, value) => property.GetValue<float>(propertyName) <= (float)value },
+        { (typeof(float), PlanetLibraryFilterAction.EqualTo), (property, propertyName, value) => 
             property.GetValue<float>(propertyName) == (float)value },
-        { (typeof(float), PlanetLibraryFilterAction.NotEqual), (property, propertyName, value) =>
+        { (typeof(float), PlanetLibraryFilterAction.NotEqualTo), (property, propertyName, value) =>
             property.GetValue<float>(propertyName) != (float)value },
-        { (typeof(char), PlanetLibraryFilterAction.GreaterEqualTo),(property, propertyName, value) => property.GetValue<char>(propertyName) >= (char)value },
-        { (typeof(char), PlanetLibraryFilterAction.LessEqualTo), (property, propertyName, value) => property.GetValue<char>(propertyName) <= (char)value },
-        { (typeof(char), PlanetLibraryFilterAction.Equal), (property, propertyName, value) => property.GetValue<char>(propertyName) == (char)value },
-        { (typeof(char), PlanetLibraryFilterAction.NotEqual), (property, propertyName, value) => property.GetValue<char>(propertyName) != (char)value },
-        { (typeof(string), PlanetLibraryFilterAction.Equal), (property, propertyName, value) => property.GetValue<string>(propertyName) == (string)value },
-        { (typeof(string), PlanetLibraryFilterAction.NotEqual), (property, propertyName, value) => property.GetValue<string>(propertyName) != (string)value },
-        { (typeof(DateTimeOffset), PlanetLibraryFilterAction.GreaterEqualTo), (property, propertyName, value) => property.GetValue<DateTimeOffset>(propertyName) <= (DateTimeOffset)value },
-        { (typeof(DateTimeOffset), PlanetLibraryFilterAction.LessEqualTo), (property, propertyName, value) => property.GetValue<DateTimeOffset>(propertyName) >= (DateTimeOffset)value }
+        { (typeof(char), PlanetLibraryFilterAction.GreaterThanOrEqualTo),(property, propertyName, value) => property.GetValue<char>(propertyName) >= (char)value },
+        { (typeof(char), PlanetLibraryFilterAction.LessThanOrEqualTo), (property, propertyName, value) => property.GetValue<char>(propertyName) <= (char)value },
+        { (typeof(char), PlanetLibraryFilterAction.EqualTo), (property, propertyName, value) => property.GetValue<char>(propertyName) == (char)value },
+        { (typeof(char), PlanetLibraryFilterAction.NotEqualTo), (property, propertyName, value) => property.GetValue<char>(propertyName) != (char)value },
+        { (typeof(string), PlanetLibraryFilterAction.EqualTo), (property, propertyName, value) => property.GetValue<string>(propertyName) == (string)value },
+        { (typeof(string), PlanetLibraryFilterAction.NotEqualTo), (property, propertyName, value) => property.GetValue<string>(propertyName) != (string)value },
+        { (typeof(DateTimeOffset), PlanetLibraryFilterAction.GreaterThanOrEqualTo), (property, propertyName, value) => property.GetValue<DateTimeOffset>(propertyName) <= (DateTimeOffset)value },
+        { (typeof(DateTimeOffset), PlanetLibraryFilterAction.LessThanOrEqualTo), (property, propertyName, value) => property.GetValue<DateTimeOffset>(propertyName) >= (DateTimeOffset)value }
     };
     
     private IPriroLinClient Client => this.GetParentClient();
@@ -612,7 +612,7 @@ public sealed partial class PlanetLibrary : IPlanetLibrary, IDisposable
     {
         var planetLibraryData = (PlanetLibraryData)Library.SelectedItem;
         Client.ClientData.GalaxyData.SelectedStar = planetLibraryData.StarId;
-        Client.UI.FlightCollection.UpdateComputerMenu(ComputerMenuItem.MgsNavigation);
+        Client.UI.FlightCollection.UpdateComputerMenu(ComputerMenuItem.ScienceComputer);
     }
 
     private void SendProbeToStarClick(object sender, RoutedEventArgs e)
@@ -620,7 +620,7 @@ public sealed partial class PlanetLibrary : IPlanetLibrary, IDisposable
         var planetLibraryData = (PlanetLibraryData)Library.SelectedItem;
         Client.ClientData.GalaxyData.SelectedStar = planetLibraryData.StarId;
         Client.UI.FlightCollection.SendCommandToServer("PRO " + planetLibraryData.StarId, this);
-        Client.UI.FlightCollection.UpdateComputerMenu(ComputerMenuItem.Probes);
+        Client.UI.FlightCollection.UpdateComputerMenu(ComputerMenuItem.ScienceProbes);
     }
 
     private void NavToStarClick(object sender, RoutedEventArgs e)

@@ -30,26 +30,26 @@ namespace PriroLin.Client.Controls
         {
             [string.Empty] = new(string.Empty, true, typeof(Nullable), string.Empty),
 
-            ["Habitability Rating"] = new("Habitability Rating", true, typeof(float), nameof(Planet.HabitabilityRating)),
-            ["Metal Rating"] = new("Metal Rating", true, typeof(float), nameof(Planet.MetalRating)),
+            ["Habitability Rating"] = new("Habitability Rating", true, typeof(float), nameof(PlanetLibraryData.HabitabilityRating)),
+            ["Metal Rating"] = new("Metal Rating", true, typeof(float), nameof(PlanetLibraryData.MetalRating)),
 
-            ["Last Updated"] = new("Last Updated", true, typeof(DateTimeOffset), nameof(Planet.LastUpdate)),
-            ["Last Known Population"] = new("Last Known Population", true, typeof(long), nameof(Planet.Population)),
+            ["Last Updated"] = new("Last Updated", true, typeof(DateTimeOffset), nameof(PlanetLibraryData.LastUpdate)),
+            ["Last Known Population"] = new("Last Known Population", true, typeof(long), nameof(PlanetLibraryData.Population)),
 
-            ["Owner"] = new("Owner", true, typeof(int), nameof(Planet.OwnerId)),
-            ["Team"] = new("Team", true, typeof(int), nameof(Planet.TeamId)),
+            ["Owner"] = new("Owner", true, typeof(int), nameof(PlanetLibraryData.OwnerId)),
+            ["Team"] = new("Team", true, typeof(int), nameof(PlanetLibraryData.TeamId)),
 
-            ["Province"] = new("Province", true, typeof(int), nameof(Planet.Province)),
+            ["Province"] = new("Province", true, typeof(int), nameof(PlanetLibraryData.Province)),
 
-            ["Star"] = new("Star", true, typeof(int), nameof(Planet.StarId)),
-            ["Star Planet Count"] = new("Star Planet Count", true, typeof(int), nameof(Planet.StarPlanetCount)),
-            ["Star Habitable Planet Count"] = new("Star Habitable Planet Count", true, typeof(int), nameof(Planet.StarHabitablePlanetCount)),
+            ["Star"] = new("Star", true, typeof(int), nameof(PlanetLibraryData.StarId)),
+            ["Star Planet Count"] = new("Star Planet Count", true, typeof(int), nameof(PlanetLibraryData.StarPlanetCount)),
+            ["Star Habitable Planet Count"] = new("Star Habitable Planet Count", true, typeof(int), nameof(PlanetLibraryData.StarHabitablePlanetCount)),
 
-            ["Planet Letter"] = new("Planet Letter", true, typeof(char), nameof(Planet.PlanetLetter)),
-            ["Planet Type"] = new("Planet Type", true, typeof(int), nameof(Planet.Type)),
-            ["Orbit"] = new("Orbit", true, typeof(float), nameof(Planet.Orbit)),
+            ["Planet Letter"] = new("Planet Letter", true, typeof(char), nameof(PlanetLibraryData.PlanetLetter)),
+            ["Planet Type"] = new("Planet Type", true, typeof(int), nameof(PlanetLibraryData.Type)),
+            ["Orbit"] = new("Orbit", true, typeof(float), nameof(PlanetLibraryData.Orbit)),
 
-            ["Color"] = new("Color", true, typeof(string), nameof(Planet.ColorName)),
+            ["Color"] = new("Color", true, typeof(string), nameof(PlanetLibraryData.ColorName)),
         };
 
         public static Dictionary<string, PlanetFilterBinder> AvailableFilters => _availableFilters;
@@ -168,7 +168,7 @@ namespace PriroLin.Client.Controls
                                 // Greater or less has no meaning for a type. If either is the
                                 // current comparison, the comparison falls back to the blank
                                 // entry.
-                                DisableInvalidFilterActions(PlanetLibraryFilterAction.GreaterThan, PlanetLibraryFilterAction.LessThan);
+                                DisableInvalidFilterActions(PlanetLibraryFilterAction.GreaterThanOrEqualTo, PlanetLibraryFilterAction.LessThanOrEqualTo);
 
                                 FilterValueList.Items.Add(new ComboBoxItem() { IsSelected = true, Content = $"        All Planet Types" });
 
@@ -211,7 +211,7 @@ namespace PriroLin.Client.Controls
                             break;
                         case "Color":
                             {
-                                DisableInvalidFilterActions(PlanetLibraryFilterAction.GreaterThan, PlanetLibraryFilterAction.LessThan);
+                                DisableInvalidFilterActions(PlanetLibraryFilterAction.GreaterThanOrEqualTo, PlanetLibraryFilterAction.LessThanOrEqualTo);
 
                                 FilterValueList.Items.Add(new ComboBoxItem() { IsSelected = true, Content = $"All Colors" });
 
@@ -243,7 +243,7 @@ namespace PriroLin.Client.Controls
                             {
                                 // Age only makes sense as older or newer than a point, so equality
                                 // comparisons are disabled.
-                                DisableInvalidFilterActions(PlanetLibraryFilterAction.Equals, PlanetLibraryFilterAction.NotEquals);
+                                DisableInvalidFilterActions(PlanetLibraryFilterAction.EqualTo, PlanetLibraryFilterAction.NotEqualTo);
 
                                 FilterValueList.Items.Add(new ComboBoxItem() { IsSelected = true, Content = $"Any Time" });
 

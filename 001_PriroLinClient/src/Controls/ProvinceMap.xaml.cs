@@ -334,17 +334,17 @@ namespace PriroLin.Client.Controls
 					case 0:
 						name = "System";
 						range = ship.MaxSystemShipDetectionRange;
-						brush = new RadialGradientBrush(SEColors.TransparentBlack.MediaColor,SEColors.SystemRangeColor.MediaColor);
+						brush = new RadialGradientBrush(SEColors.TransparentBlack.ToMediaColor(), SEColors.SystemRangeColor.ToMediaColor());
 						break;
 					case 1:
 						name = "Torpedo";
 						range = ship.MaxTorpedoRange;
-						brush = new RadialGradientBrush(SEColors.TransparentBlack.MediaColor, SEColors.TorpedoRangeColor.MediaColor);
+						brush = new RadialGradientBrush(SEColors.TransparentBlack.ToMediaColor(), SEColors.TorpedoRangeColor.ToMediaColor());
 						break;
 					case 2:
 						name = "Shields";
 						range = ship.VisDist1;
-						brush = new RadialGradientBrush(SEColors.TransparentBlack.MediaColor,SEColors.ShieldRangeColor.MediaColor);
+						brush = new RadialGradientBrush(SEColors.TransparentBlack.ToMediaColor(), SEColors.ShieldRangeColor.ToMediaColor());
 						break;
 				}
 				// Uid tells the three rings apart so each is reused rather than added again.

@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Input;
 using PriroLin.Common.Client.WPFClient;
 using static PriroLin.Client.Classes.Resources;
-using static PriroLin.Client.Classes.FrameworkElementExtensions;
+using PriroLin.Client.Classes;
 
 namespace PriroLin.Client.Controls {
     public partial class SoundPreferences {
@@ -23,7 +23,7 @@ namespace PriroLin.Client.Controls {
         /// Checked and Unchecked both route here so looping sounds follow every toggle at once.
         /// </summary>
         private void ChkLoopedSound(object sender, RoutedEventArgs e) {
-            Sounds.UpdateLoopingSounds(GetParentClient(this));
+            Sounds.UpdateLoopingSounds(this.GetParentClient());
         }
 
         private void CancelClick(object sender, RoutedEventArgs e) => Close();

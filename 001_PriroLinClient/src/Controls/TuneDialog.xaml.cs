@@ -22,7 +22,7 @@ internal sealed partial class TuneDialog
 
         // Three channels unless connected to a galaxy, where the galaxy sets the count.
         var maxChannels = 3;
-        if (Client.ClientData.GeneralState == ClientGeneralState.ConnectedGalaxy)
+        if (Client.ClientData.GeneralState == ClientGeneralState.Galaxy)
         {
             maxChannels = Client.ClientData.GalaxyData.SelectedGalaxy.NumberOfRadioChannels;
         }
@@ -44,7 +44,7 @@ internal sealed partial class TuneDialog
                 channelItem.IsSelected = true;
                 // Index i - 1 assumes the stored channel arrays hold at least maxChannels entries.
                 ChannelNumber.Text =
-                    Client.ClientData.GeneralState == ClientGeneralState.ConnectedGlobal
+                    Client.ClientData.GeneralState == ClientGeneralState.Global
                         ? Client.ClientData.GlobalData.GlobalSelf.GlobalRadioChannels[i - 1].ToString()
                         : Client.ClientData.GalaxyData.PlayerStatusSelf.Radio[i - 1].ToString();
             }
@@ -57,7 +57,7 @@ internal sealed partial class TuneDialog
     {
         // 999 is the ceiling outside a galaxy; a galaxy supplies its own maximum.
         var maxChannelNumber = 999;
-        if (Client.ClientData.GeneralState == ClientGeneralState.ConnectedGalaxy)
+        if (Client.ClientData.GeneralState == ClientGeneralState.Galaxy)
         {
             maxChannelNumber = Client.ClientData.GalaxyData.SelectedGalaxy.MaxRadioChannelNumber;
         }
@@ -135,7 +135,7 @@ internal sealed partial class TuneDialog
         {
             // channel - 'a' turns the stored letter into an array index, so "c" reads index 2.
             var channel = item.Uid[0];
-            ChannelNumber.Text = Client.ClientData.GeneralState == ClientGeneralState.ConnectedGlobal
+            ChannelNumber.Text = Client.ClientData.GeneralState == ClientGeneralState.Global
                 ? Client.ClientData.GlobalData.GlobalSelf.GlobalRadioChannels[channel - 'a'].ToString()
                 : Client.ClientData.GalaxyData.PlayerStatusSelf.Radio[channel - 'a'].ToString();
             ChannelNumber.Focus();

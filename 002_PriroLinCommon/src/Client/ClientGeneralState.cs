@@ -7,5 +7,11 @@ public enum ClientGeneralState: byte
 {
     Disconnected,
     Global,
-    Galaxy
+    Galaxy,
+    /// <summary>
+    /// Flight is paused: hotkeys are limited to switching the input method; while the flight
+    /// screen is also obscured, only the open maps keep following the ship.
+    /// </summary>
+    Paused,
+    PausedObscured
 }

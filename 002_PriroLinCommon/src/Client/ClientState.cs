@@ -46,5 +46,11 @@ public enum ClientState: byte
     /// </summary>
     Flight,
     FullScreenChat,
-    FullScreenInfo
+    FullScreenInfo,
+    /// <summary>
+    /// Flight states in which the right panel shows no cards and sends their text to the info box
+    /// instead.
+    /// </summary>
+    Paused,
+    Idle
 }

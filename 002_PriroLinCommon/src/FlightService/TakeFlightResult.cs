@@ -9,4 +9,5 @@ public enum TakeFlightResult : byte
 	GalaxyNotOpenForFlight = 1,
 	FurtherInformationNeeded = 2,
 	Success = 3,
+	AlreadyInFlight = 4,
 }

@@ -33,6 +33,8 @@ namespace PriroLin.Common.PlayerData
         [Display(Name = "Team Management Messages (Account Email)")]
         TeamDispatchMessagesAccountEmail = 256,
         [Display(Name = "Team Management Messages (Alternate Communication Email)")]
-        TeamDispatchMessagesAlternateEmail = 512
+        TeamDispatchMessagesAlternateEmail = 512,
+        [Display(Name = "No Communications")]
+        NoCommunications = 0
     }
 }

@@ -145,7 +145,7 @@ namespace PriroLin.Client.Controls.Flight
         {
             // The file name depends on the client state; outside global chat a galaxy must be
             // selected.
-            var log = Client.ClientData.State == ClientState.GlobalChat ?
+            var log = Client.ClientData.State == ClientState.GlobalRadioRoom ?
                 $"{this.GetParentClient().BaseDataPath}\\ChatLog_GlobalChat_AutoLog.txt" :
                 $"{this.GetParentClient().BaseDataPath}\\ChatLog_{Client.ClientData.GalaxyData.SelectedGalaxy!.FullWarFileName}_AutoLog.txt";
 
@@ -193,7 +193,7 @@ namespace PriroLin.Client.Controls.Flight
 
             if (sender is not Hyperlink link) return;
 
-            var inputBox = new InputDialog(InputDialog.InputType.OneTime, Strings.OpenWebLinkTitle, Strings.OpenWebLinkMessage);
+            var inputBox = new InputDialog(InputDialog.InputType.YesNo, Strings.OpenWebLinkTitle, Strings.OpenWebLinkMessage);
 
             inputBox.ShowDialog();
 
@@ -216,7 +216,7 @@ namespace PriroLin.Client.Controls.Flight
                 RestoreDirectory = true,
                 DefaultExt = ".txt",
                 Filter = @"Text documents (.txt)|*.txt|HTML Documents (.html)|*.html",
-                FileName = Client.ClientData.State == ClientState.GlobalChat ?
+                FileName = Client.ClientData.State == ClientState.GlobalRadioRoom ?
                     $"ChatLog_GlobalChat_{Dates.FileTimestamp}" :
                     $"ChatLog_{Client.ClientData.GalaxyData.SelectedGalaxy!.FullWarFileName}_{Dates.FileTimestamp}"
             };

@@ -166,7 +166,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
         {
             // The timer fires all the time. Outside flight, or before the player's own status has
             // arrived, nothing here can be evaluated, so the menu is left unchanged.
-            if (Client.ClientData.GeneralState != ClientGeneralState.Flight ||
+            if (Client.ClientData.GeneralState != ClientGeneralState.Galaxy ||
                 Client.ClientData.GalaxyData.PlayerStatusSelf == null)
                 return Task.CompletedTask;
 
@@ -175,7 +175,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
             // whichever computer is showing.
             switch (_lastSelectedComputer)
             {
-                case ComputerMenuItem.Operations:
+                case ComputerMenuItem.OperationsComputer:
                     SelectedLabel.Text = string.Empty;
                     if (Client.ClientData.GalaxyData.PlayerStatusSelf.InOrbit && Client.ClientData.GalaxyData.CurrentStar != null)
                     {
@@ -188,9 +188,9 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                         switch (Client.ClientData.GalaxyData.CurrentPlanetOwnerType)
                         {
                             case BasicOwnerInfo.Abandoned:
-                            case BasicOwnerInfo.Unowned:
-                            case BasicOwnerInfo.IMPow:
-                            case BasicOwnerInfo.RebelOw:
+                            case BasicOwnerInfo.Unestablished:
+                            case BasicOwnerInfo.ImperialBaseUnestablished:
+                            case BasicOwnerInfo.ImperialBaseAbandoned:
                             {
                                 UpdateTextBlock(MenuItem1, @"(1) " + Strings.ColonizePlanet, Action.Colonize, true);
                                 // Uses First, so the planet the player is on must be in
@@ -201,8 +201,8 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                                     UpdateTextBlock(MenuItem4, @"(4) " + Strings.ScoopFuel, Action.ScoopFuel, true);
                                 break;
                             }
-                            case BasicOwnerInfo.HumanOw:
-                            case BasicOwnerInfo.Klingon:
+                            case BasicOwnerInfo.OwnedOpen:
+                            case BasicOwnerInfo.OwnedTeamClosed:
                             {
                                 UpdateTextBlock(MenuItem1, @"(1) " + Strings.AttackPlanetMenu, Action.AttackPlanetMenu, false);
                                 // The label is written with the item disabled, and the galaxy flag
@@ -212,12 +212,12 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                                     MenuItem1.IsEnabled = true;
                                 // This case also covers Klingon, so the check lets only HumanOw
                                 // planets use inventory and drydock.
-                                if (Client.ClientData.GalaxyData.CurrentPlanetOwnerType == BasicOwnerInfo.HumanOw)
+                                if (Client.ClientData.GalaxyData.CurrentPlanetOwnerType == BasicOwnerInfo.OwnedOpen)
                                     MenuItem2.IsEnabled = MenuItem3.IsEnabled = true;
                                 break;
                             }
-                            case BasicOwnerInfo.EvilEmpOw:
-                            case BasicOwnerInfo.GoodEmpOw:
+                            case BasicOwnerInfo.ImperialBaseTeamClosed:
+                            case BasicOwnerInfo.ImperialBaseOther:
                             {
                                 UpdateTextBlock(MenuItem1, @"(1) " + Strings.AttackPlanetMenu, Action.AttackPlanetMenu, false);
                                 if (Client.ClientData.GalaxyData.SelectedGalaxy.AllowTeamBaseAttacks &&
@@ -225,17 +225,17 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                                     MenuItem1.IsEnabled = true;
                                 // Inside the EvilEmpOw/GoodEmpOw case this comparison never holds,
                                 // so items 2 and 3 keep the disabled state set above.
-                                if (Client.ClientData.GalaxyData.CurrentPlanetOwnerType == BasicOwnerInfo.HumanOw)
+                                if (Client.ClientData.GalaxyData.CurrentPlanetOwnerType == BasicOwnerInfo.OwnedOpen)
                                     MenuItem2.IsEnabled = MenuItem3.IsEnabled = true;
                                 break;
                             }
                             // Attack is offered with no galaxy-flag check. Items 2 and 3 stay
                             // disabled.
-                            case BasicOwnerInfo.AuroraBlaow:
+                            case BasicOwnerInfo.OwnedOther:
                                 UpdateTextBlock(MenuItem1, @"(1) " + Strings.AttackPlanetMenu, Action.AttackPlanetMenu, true);
                                 break;
-                            case BasicOwnerInfo.BaldrickAau:
-                            case BasicOwnerInfo.MrskAonOw:
+                            case BasicOwnerInfo.ImperialBase:
+                            case BasicOwnerInfo.ImperialBaseOpen:
                             {
                                 UpdateTextBlock(MenuItem1, @"(1) " + Strings.AttackPlanetMenu, Action.AttackPlanetMenu, false);
                                 if (Client.ClientData.GalaxyData.SelectedGalaxy.AllowImpAttacks)
@@ -243,8 +243,8 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                                 MenuItem2.IsEnabled = MenuItem3.IsEnabled = true;
                                 break;
                             }
-                            case BasicOwnerInfo.Dogi:
-                            case BasicOwnerInfo.Friendly:
+                            case BasicOwnerInfo.OwnedSelf:
+                            case BasicOwnerInfo.ImperialBaseSelf:
                             {
                                 UpdateTextBlock(MenuItem1, @"(1) " + Strings.AbandonPlanet, Action.AbandonPlanet, true);
                                 MenuItem2.IsEnabled = MenuItem3.IsEnabled = true;
@@ -252,7 +252,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                             }
                             // No owner information is available, so the default colonize label is
                             // shown but disabled.
-                            case BasicOwnerInfo.None:
+                            case BasicOwnerInfo.Unknown:
                                 UpdateTextBlock(MenuItem1, @"(1) " + Strings.ColonizePlanet, Action.Colonize, false);
                                 break;
                         }
@@ -267,7 +267,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
 
                     break;
 
-                case ComputerMenuItem.Tactical:
+                case ComputerMenuItem.TacticalComputer:
                     // Set on every tick because other computers recolour the same shared label.
                     SelectedLabel.Foreground = SEColors.Red.ToBrushColor();
 
@@ -353,7 +353,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
 
                     break;
 
-                case ComputerMenuItem.Science:
+                case ComputerMenuItem.ScienceComputer:
                     SelectedLabel.Foreground = SEColors.LawnGreen.ToBrushColor();
 
                     // A star other than the current one is selected, so navigation and probe lines
@@ -409,7 +409,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
 
                     break;
 
-                case ComputerMenuItem.ScienceProbe:
+                case ComputerMenuItem.ScienceProbes:
                     SelectedLabel.Text = Strings.Probe;
                     SelectedLabel.Foreground = SEColors.LawnGreen.ToBrushColor();
 
@@ -457,11 +457,11 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                     // for _scanSystem. An empty line 1 means that happened, so the view goes back
                     // to the Science menu.
                     if (MenuItem1.Text.Length == 0)
-                        DrawComputer(ComputerMenuItem.Science);
+                        DrawComputer(ComputerMenuItem.ScienceComputer);
 
                     break;
 
-                case ComputerMenuItem.SelectedPlanet:
+                case ComputerMenuItem.ScienceSelectedPlanet:
                     if (Client.ClientData.GalaxyData.SelectedPlanet != null)
                     {
                         var menuitem = MenuItem1.Tag as MenuItemInfo;
@@ -493,7 +493,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
 
                     break;
 
-                case ComputerMenuItem.Command:
+                case ComputerMenuItem.CommandComputer:
                     SelectedLabel.Text = string.Empty;
                     // Shields that are below what is available on either arc offer "Raise". Once
                     // both arcs are full, the line offers "Drop".
@@ -535,19 +535,19 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
 
         switch (computerMenu)
         {
-            case ComputerMenuItem.Operations:
+            case ComputerMenuItem.OperationsComputer:
                 // Passes false to highlight the button only. Passing true would call DrawComputer
                 // again from inside this switch.
                 SelectComputerIcon(OperationsButton, false);
                 DrawOperationsComputer();
                 break;
 
-            case ComputerMenuItem.Command:
+            case ComputerMenuItem.CommandComputer:
                 SelectComputerIcon(CommandButton, false);
                 DrawCommandComputer();
                 break;
 
-            case ComputerMenuItem.Tactical:
+            case ComputerMenuItem.TacticalComputer:
                 SelectComputerIcon(TacticalButton, false);
                 DrawTacticalComputer();
                 break;
@@ -557,7 +557,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                 DrawTacticalProjectileComputer();
                 break;
 
-            case ComputerMenuItem.Science:
+            case ComputerMenuItem.ScienceComputer:
                 SelectComputerIcon(ScienceButton, false);
                 DrawScienceComputer();
                 break;
@@ -572,7 +572,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                 DrawOperationsDrydockComputer();
                 break;
 
-            case ComputerMenuItem.OperationsDrydockShip:
+            case ComputerMenuItem.OperationsChangeShip:
                 SelectComputerIcon(OperationsButton, false);
                 DrawOperationsChangeShipComputer();
                 break;
@@ -597,17 +597,17 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                 DrawScienceSystemScanSurveyComputer();
                 break;
 
-            case ComputerMenuItem.ScienceProbe:
+            case ComputerMenuItem.ScienceProbes:
                 SelectComputerIcon(ScienceButton, false);
                 DrawScienceProbesComputer();
                 break;
 
-            case ComputerMenuItem.ScienceSystemSelectAPlanet:
+            case ComputerMenuItem.ScienceSelectAPlanet:
                 SelectComputerIcon(ScienceButton, false);
                 DrawScienceSystemSelectAPlanet();
                 break;
 
-            case ComputerMenuItem.SelectedPlanet:
+            case ComputerMenuItem.ScienceSelectedPlanet:
                 SelectComputerIcon(ScienceButton, false);
                 DrawScienceSystemSelectedPlanet();
                 break;
@@ -755,7 +755,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
         {
             case @"OperationsButton":
                 if (redrawComputer)
-                    DrawComputer(ComputerMenuItem.Operations);
+                    DrawComputer(ComputerMenuItem.OperationsComputer);
                 // Unlike the branch above, these calls have no IsLoaded guard or null-conditional
                 // on FlightCollection.
                 Client.UI.FlightCollection.SetActiveComputerText(Strings.OperationsComputer);
@@ -763,21 +763,21 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
 
             case @"TacticalButton":
                 if (redrawComputer)
-                    DrawComputer(ComputerMenuItem.Tactical);
+                    DrawComputer(ComputerMenuItem.TacticalComputer);
 
                 Client.UI.FlightCollection.SetActiveComputerText(Strings.TacticalComputer);
                 break;
 
             case @"CommandButton":
                 if (redrawComputer)
-                    DrawComputer(ComputerMenuItem.Command);
+                    DrawComputer(ComputerMenuItem.CommandComputer);
 
                 Client.UI.FlightCollection.SetActiveComputerText(Strings.CommandComputer);
                 break;
             
             case @"ScienceButton":
                 if (redrawComputer)
-                    DrawComputer(ComputerMenuItem.Science);
+                    DrawComputer(ComputerMenuItem.ScienceComputer);
                 Client.UI.FlightCollection.SetActiveComputerText(Strings.ScienceComputer);
                 break;
         }
@@ -913,7 +913,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
         // Only active ships with the Normal baseline class are offered. There are nine menu lines
         // and the last one is the way back, so with more than eight ships FindName returns null
         // and UpdateTextBlock skips the extra lines.
-        var stock = Client.ClientData.GalaxyData.GalaxyShips.Where(sc => sc is { Class: Common.FlightService.ShipBaselineClass.Normal, Active: true });
+        var stock = Client.ClientData.GalaxyData.GalaxyShips.Where(sc => sc is { Class: Common.FlightService.ShipBaselineClass.Ship, Active: true });
 
         var menuItem = 1;
 
@@ -1083,7 +1083,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
     {
         // Timer callbacks run on a pool thread, so the refresh is posted to the UI context. Only
         // flight with a loaded self status and a client state of at least 35 triggers it.
-        if (Client is { ClientData.GeneralState: ClientGeneralState.Flight } &&
+        if (Client is { ClientData.GeneralState: ClientGeneralState.Galaxy } &&
             Client.ClientData.GalaxyData.PlayerStatusSelf != null && (int)Client.ClientData.State >= 35)
             await UpdateComputerMenu();
     }, null);
@@ -1123,15 +1123,15 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
             switch (menuInfo.Action)
             {
                 case Action.CommandComputer:
-                    await DrawComputer(ComputerMenuItem.Command);
+                    await DrawComputer(ComputerMenuItem.CommandComputer);
                     break;
 
                 case Action.TacticalComputer:
-                    await DrawComputer(ComputerMenuItem.Tactical);
+                    await DrawComputer(ComputerMenuItem.TacticalComputer);
                     break;
 
                 case Action.ScienceComputer:
-                    await DrawComputer(ComputerMenuItem.Science);
+                    await DrawComputer(ComputerMenuItem.ScienceComputer);
                     break;
 
                 case Action.Colonize:
@@ -1169,14 +1169,14 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                     break;
 
                 case Action.OperationsComputer:
-                    await DrawComputer(ComputerMenuItem.Operations);
+                    await DrawComputer(ComputerMenuItem.OperationsComputer);
                     break;
 
                 case Action.TransferCommand:
                     {
                         // The ship number typed into the dialog is appended as the argument, and
                         // cancelling sends nothing.
-                        var dialog = new InputDialog(InputDialog.InputType.ShipNumber, Strings.TransferCommand, Strings.Label_EnterShipNumberToTransferCommandTo);
+                        var dialog = new InputDialog(InputDialog.InputType.Text, Strings.TransferCommand, Strings.Label_EnterShipNumberToTransferCommandTo);
                         dialog.ShowDialog();
                         if (!dialog.Validated)
                             break;
@@ -1200,7 +1200,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                             break;
                         }
 
-                        var dialog = new InputDialog(InputDialog.InputType.Small, Strings.Fighters, Strings.Label_EnterNumberOfFightersToLaunch,
+                        var dialog = new InputDialog(InputDialog.InputType.Attack, Strings.Fighters, Strings.Label_EnterNumberOfFightersToLaunch,
                             Client.ClientData.GalaxyData.PlayerStatusSelf.StockFighter);
                         dialog.ShowDialog();
                         if (!dialog.Validated)
@@ -1212,7 +1212,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
 
                 case Action.GroundAssault:
                     {
-                        var dialog = new InputDialog(InputDialog.InputType.Small, Strings.Troops, Strings.Label_EnterNumberOfTroopsToLaunch,
+                        var dialog = new InputDialog(InputDialog.InputType.Attack, Strings.Troops, Strings.Label_EnterNumberOfTroopsToLaunch,
                             Client.ClientData.GalaxyData.PlayerStatusSelf.StockTroops);
                         dialog.ShowDialog();
                         if (!dialog.Validated)
@@ -1236,7 +1236,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                         var info = Strings.Label_EnterNumberOfProbesToLoad;
                         // The current ship's capacity is passed to the dialog, or 0 when no ship
                         // data exists. The same pattern is used for each drydock transfer below.
-                        var dialog = new InputDialog(InputDialog.InputType.Medium, fieldTitle, info, Client.ClientData.GalaxyData.CurrentShip?.MaxProbe ?? 0);
+                        var dialog = new InputDialog(InputDialog.InputType.Drydock, fieldTitle, info, Client.ClientData.GalaxyData.CurrentShip?.MaxProbe ?? 0);
                         dialog.ShowDialog();
                         if (!dialog.Validated)
                             break;
@@ -1249,7 +1249,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                     {
                         var fieldTitle = Strings.Missiles;
                         var info = Strings.Label_EnterNumberOfMissilesToLoad;
-                        var dialog = new InputDialog(InputDialog.InputType.Medium, fieldTitle, info, Client.ClientData.GalaxyData.CurrentShip?.MaxMissile ?? 0);
+                        var dialog = new InputDialog(InputDialog.InputType.Drydock, fieldTitle, info, Client.ClientData.GalaxyData.CurrentShip?.MaxMissile ?? 0);
                         dialog.ShowDialog();
                         if (!dialog.Validated)
                             break;
@@ -1262,7 +1262,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                     {
                         var fieldTitle = Strings.Torpedoes;
                         var info = Strings.Label_EnterNumberOfTorpedoesToLoad;
-                        var dialog = new InputDialog(InputDialog.InputType.Medium, fieldTitle, info, Client.ClientData.GalaxyData.CurrentShip?.MaxTorpedo ?? 0);
+                        var dialog = new InputDialog(InputDialog.InputType.Drydock, fieldTitle, info, Client.ClientData.GalaxyData.CurrentShip?.MaxTorpedo ?? 0);
                         dialog.ShowDialog();
                         if (!dialog.Validated)
                             break;
@@ -1275,7 +1275,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                     {
                         var fieldTitle = Strings.Fighters;
                         var info = Strings.Label_EnterNumberOfFightersToLoad;
-                        var dialog = new InputDialog(InputDialog.InputType.Medium, fieldTitle, info, Client.ClientData.GalaxyData.CurrentShip?.MaxFighter ?? 0);
+                        var dialog = new InputDialog(InputDialog.InputType.Drydock, fieldTitle, info, Client.ClientData.GalaxyData.CurrentShip?.MaxFighter ?? 0);
                         dialog.ShowDialog();
                         if (!dialog.Validated)
                             break;
@@ -1288,7 +1288,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                     {
                         var fieldTitle = Strings.Troops;
                         var info = Strings.Label_EnterNumberOfTroopsToLoad;
-                        var dialog = new InputDialog(InputDialog.InputType.Medium, fieldTitle, info, Client.ClientData.GalaxyData.CurrentShip?.MaxTroop ?? 0);
+                        var dialog = new InputDialog(InputDialog.InputType.Drydock, fieldTitle, info, Client.ClientData.GalaxyData.CurrentShip?.MaxTroop ?? 0);
                         dialog.ShowDialog();
                         if (!dialog.Validated)
                             break;
@@ -1301,7 +1301,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                     {
                         var fieldTitle = Strings.Guns;
                         var info = Strings.Label_EnterNumberOfGunsToLoad;
-                        var dialog = new InputDialog(InputDialog.InputType.Medium, fieldTitle, info, Client.ClientData.GalaxyData.CurrentShip?.MaxGun ?? 0);
+                        var dialog = new InputDialog(InputDialog.InputType.Drydock, fieldTitle, info, Client.ClientData.GalaxyData.CurrentShip?.MaxGun ?? 0);
                         dialog.ShowDialog();
                         if (!dialog.Validated)
                             break;
@@ -1311,7 +1311,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                     }
 
                 case Action.DrydockShipMenu:
-                    await DrawComputer(ComputerMenuItem.OperationsDrydockShip);
+                    await DrawComputer(ComputerMenuItem.OperationsChangeShip);
                     break;
 
                 case Action.DrydockShip:
@@ -1380,16 +1380,16 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                     else
                         await Client.SendCommandToServer($@"PRO NAV,{Client.ClientData.GalaxyData.SelectedStar}", this);
 
-                    await DrawComputer(ComputerMenuItem.ScienceProbe);
+                    await DrawComputer(ComputerMenuItem.ScienceProbes);
                     break;
 
                 case Action.Probes:
-                    await DrawComputer(ComputerMenuItem.ScienceProbe);
+                    await DrawComputer(ComputerMenuItem.ScienceProbes);
                     break;
 
                 case Action.SystemLibrary:
                     {
-                        var dialog = new InputDialog(InputDialog.InputType.Big, Strings.Label_EnterAStarSystemToLookup);
+                        var dialog = new InputDialog(InputDialog.InputType.Star, Strings.Label_EnterAStarSystemToLookup);
                         dialog.ShowDialog();
                         if (!dialog.Validated)
                             break;
@@ -1415,7 +1415,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
 
                 case Action.LaunchProbeWithInput:
                     {
-                        var dialog = new InputDialog(InputDialog.InputType.Big, Strings.Label_EnterStarToLaunchProbeTo);
+                        var dialog = new InputDialog(InputDialog.InputType.Star, Strings.Label_EnterStarToLaunchProbeTo);
                         dialog.ShowDialog();
                         if (!dialog.Validated)
                             break;
@@ -1430,7 +1430,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
 
                 case Action.ProbeChangeTarget:
                     {
-                        var dialog = new InputDialog(InputDialog.InputType.Big, Strings.Label_EnterStarToLaunchProbeTo);
+                        var dialog = new InputDialog(InputDialog.InputType.Star, Strings.Label_EnterStarToLaunchProbeTo);
                         dialog.ShowDialog();
                         if (!dialog.Validated)
                             break;
@@ -1475,7 +1475,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                     break;
 
                 case Action.SelectPlanet:
-                    await DrawComputer(ComputerMenuItem.ScienceSystemSelectAPlanet);
+                    await DrawComputer(ComputerMenuItem.ScienceSelectAPlanet);
                     break;
 
                 case Action.GeologyPlanet:
@@ -1508,7 +1508,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                         Client.ClientData.GalaxyData.SelectedItem = SelectedItem.Planet;
                         Client.ClientData.GalaxyData.SelectedPlanet = planet;
                     }
-                    await DrawComputer(ComputerMenuItem.SelectedPlanet);
+                    await DrawComputer(ComputerMenuItem.ScienceSelectedPlanet);
                     break;
 
                 case Action.NavigateToPlanet:
@@ -1569,7 +1569,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
 
                 case Action.Mute:
                     {
-                        var dialog = new InputDialog(InputDialog.InputType.Blank, Strings.MutePlayerOrPlanet, Strings.Label_EnterPlayerOrPlanetToMute);
+                        var dialog = new InputDialog(InputDialog.InputType.Text, Strings.MutePlayerOrPlanet, Strings.Label_EnterPlayerOrPlanetToMute);
                         dialog.ShowDialog();
                         if (!dialog.Validated)
                             break;
@@ -1580,7 +1580,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
 
                 case Action.Unmute:
                     {
-                        var dialog = new InputDialog(InputDialog.InputType.Blank, Strings.UnmutePlayerOrPlanet, Strings.Label_EnterPlayerOrPlanetToUnmute);
+                        var dialog = new InputDialog(InputDialog.InputType.Text, Strings.UnmutePlayerOrPlanet, Strings.Label_EnterPlayerOrPlanetToUnmute);
                         dialog.ShowDialog();
                         if (!dialog.Validated)
                             break;
@@ -1660,7 +1660,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                     await Client.UI.InputBox.ProcessCommand($@"TAR {ship}", false, false);
                     // Returns to the regular Tactical layout, which switches to projectile again
                     // if the new target is one.
-                    await DrawComputer(ComputerMenuItem.Tactical);
+                    await DrawComputer(ComputerMenuItem.TacticalComputer);
                     break;
 
                 // Placeholder lines do nothing and play no click sound.
@@ -1670,7 +1670,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                 default:
                     // Known actions without a handler of their own (MainComputer among them) end
                     // up back at the main computer.
-                    await DrawComputer(ComputerMenuItem.Main);
+                    await DrawComputer(ComputerMenuItem.MainComputer);
                     break;
             }
 
@@ -1694,7 +1694,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
     private async void ComputerMenuLoaded(object sender, RoutedEventArgs e)
     {
         // Draws the main menu before the timer starts, so the first refresh finds lines to update.
-        await DrawComputer(ComputerMenuItem.Main);
+        await DrawComputer(ComputerMenuItem.MainComputer);
 
         _refreshTimer.Elapsed += TimerElapsed;
         // About 60 refreshes per second (1000 / 60 = 16.67 ms).

@@ -307,9 +307,9 @@ internal sealed partial class DisplayBars : UserControl, IDisplayBars
         // A star system, star or celestial target turns the command into NAV, using the same
         // velocity value.
         if (Client.ClientData.GalaxyData.NavigationTarget != null)
-            if (Client.ClientData.GalaxyData.NavigationTarget.NavType == NavType.NavStarSystem ||
-                Client.ClientData.GalaxyData.NavigationTarget.NavType == NavType.NavStar ||
-                Client.ClientData.GalaxyData.NavigationTarget.NavType == NavType.NavCelestial)
+            if (Client.ClientData.GalaxyData.NavigationTarget.NavType == NavType.Star ||
+                Client.ClientData.GalaxyData.NavigationTarget.NavType == NavType.Sundive ||
+                Client.ClientData.GalaxyData.NavigationTarget.NavType == NavType.Planet)
                 prefix = "NAV";
 
         // The command format is prefix, a space, a comma, then the velocity, for example "IMP
@@ -401,9 +401,9 @@ internal sealed partial class DisplayBars : UserControl, IDisplayBars
 
         // This override also applies to a stop command while a navigation target is set.
         if (Client.ClientData.GalaxyData.NavigationTarget != null)
-            if (Client.ClientData.GalaxyData.NavigationTarget.NavType == NavType.NavStarSystem ||
-                Client.ClientData.GalaxyData.NavigationTarget.NavType == NavType.NavStar ||
-                Client.ClientData.GalaxyData.NavigationTarget.NavType == NavType.NavCelestial)
+            if (Client.ClientData.GalaxyData.NavigationTarget.NavType == NavType.Star ||
+                Client.ClientData.GalaxyData.NavigationTarget.NavType == NavType.Sundive ||
+                Client.ClientData.GalaxyData.NavigationTarget.NavType == NavType.Planet)
                 prefix = "NAV";
 
         Client.SendCommandToServer($"{prefix} ,{velocity}", this);

@@ -102,7 +102,7 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
     {
         UIThread.UISyncContext.Post(_ =>
         {
-            if (Client?.ClientData.State == ClientState.Playing && _lastDrawType == LastDrawType.StarSpace)
+            if (Client?.ClientData.State == ClientState.Flight && _lastDrawType == LastDrawType.StarSpace)
                 if (_lastDrawTime < DateTimeOffset.UtcNow - new TimeSpan(0, 2, 0))
                     _ = UpdateFlightView();
         }, null);
@@ -239,7 +239,7 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
 
         Client.ClientData.GalaxyData.SelectedStar = Client.ClientData.GalaxyData.CurrentStar.Star.Id;
         Client.ClientData.GalaxyData.SelectedItem = SelectedItem.Star;
-        Client.ChangeComputerMenu(ComputerMenuItem.StarInformation);
+        Client.ChangeComputerMenu(ComputerMenuItem.ScienceSystemScan);
     }
 
     private void SelectPlanetMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -252,7 +252,7 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
             Client.ClientData.GalaxyData.CurrentStar.Planets.First(ps =>
                 ps.PlanetLetter.ToPlanetLetterChar() == Client.ClientData.GalaxyData.PlayerStatusSelf.OnPlanet);
         Client.ClientData.GalaxyData.SelectedItem = SelectedItem.Planet;
-        Client.ChangeComputerMenu(ComputerMenuItem.PlanetInformation);
+        Client.ChangeComputerMenu(ComputerMenuItem.ScienceSelectedPlanet);
     }
 
     private async void ActualViewClipMouseWheel(object sender, MouseWheelEventArgs e)
@@ -415,7 +415,7 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
 
     public Task UpdateFlightView(bool drawWithoutDelay = false)
     {
-        if ((byte)Client.ClientData.State >= (byte)ClientState.Viewer && Client.ClientData.GalaxyData.CurrentShip != null)
+        if ((byte)Client.ClientData.State >= (byte)ClientState.Flight && Client.ClientData.GalaxyData.CurrentShip != null)
         {
             if (!double.IsNaN(ActualViewClip.Height))
             {
@@ -457,7 +457,7 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
     /// </summary>
     public async Task UpdateSelectionsAndColors()
     {
-        if ((byte)Client.ClientData.State >= (byte)ClientState.Viewer)
+        if ((byte)Client.ClientData.State >= (byte)ClientState.Flight)
         {
             await UpdateNavigationLabels();
             await DrawShips();
@@ -494,7 +494,7 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
 
         switch (combatType)
         {
-            case CombatType.BeamHit:
+            case CombatType.Missile:
             {
                 var destroyed = new Ellipse
                 {
@@ -523,7 +523,7 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
 
                 break;
             }
-            case CombatType.Beam:
+            case CombatType.Laser:
             case CombatType.Torpedo:
             {
                 var line = new Line
@@ -669,7 +669,7 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
         Client.ClientData.GalaxyData.SelectedStar = starId.Value;
         Client.ClientData.GalaxyData.SelectedItem = SelectedItem.Star;
 
-        Client.ChangeComputerMenu(ComputerMenuItem.StarInformation);
+        Client.ChangeComputerMenu(ComputerMenuItem.ScienceSystemScan);
 
         if (Client.ClientData.GalaxyData.PlayerStatusSelf.InStarspace)
             UIThread.UISyncContext.Post(async _ => await DrawStarspaceStarAndPlanets(), null);
@@ -700,7 +700,7 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
                 Client.ClientData.GalaxyData.SelectedPlanet = planet.Info;
                 Client.ClientData.GalaxyData.SelectedItem = SelectedItem.Planet;
                 UIThread.UISyncContext.Post(async _ => await DrawStarSystem(true), null);
-                Client.ChangeComputerMenu(ComputerMenuItem.PlanetInformation);
+                Client.ChangeComputerMenu(ComputerMenuItem.ScienceSelectedPlanet);
                 break;
             case 2:
                 // A double-click navigates to the planet by its letter.

@@ -48,10 +48,10 @@ public partial class InputBox : IInputBox
   {
     switch (Client.ClientData.State)
     {
-        case ClientState.RadioRoomSelectShip:
+        case ClientState.GlobalRadioRoom:
           await ToggleRadioRoomButtons(false, true);
           break;
-        case ClientState.RadioRoomHello:
+        case ClientState.GalaxyRadioRoom:
           await ToggleRadioRoomButtons(true, true);
           break;
         default:
@@ -171,7 +171,7 @@ public partial class InputBox : IInputBox
       if (command.StartsWithCaseInsensitive("DIS") || command.StartsWithCaseInsensitive("RAN"))
       {
         // Make sure we're not in the global radio room.
-        if (Client.ClientData.State < ClientState.RadioRoomHello)
+        if (Client.ClientData.State < ClientState.GalaxyRadioRoom)
         {
           Client.AddInfoText("DIS: Not available from Global Radio Room.", SEColors.Red);
           return Task.CompletedTask;
@@ -306,7 +306,7 @@ public partial class InputBox : IInputBox
           s.AppendLine("CLS [cha/inf/buf/all] - Clear screen buffers (no specification clears all).");
           s.AppendLine("DEBUG - Toggle Debug info on/off.");
           // Entries are gated by state so each screen lists only the commands that work there.
-          if (Client.ClientData.State > ClientState.RadioRoomSelectShip)
+          if (Client.ClientData.State > ClientState.GlobalRadioRoom)
           {
             s.AppendLine("DIS <star> - Find the distance from current location to specified star.");
             s.AppendLine("DIS <star>,<star> - Find the distance between two specified stars.");
@@ -316,18 +316,18 @@ public partial class InputBox : IInputBox
             s.AppendLine("GEO - See ENV.");
           }
           s.AppendLine("INF - Show your current ship status.");
-          if (Client.ClientData.State > ClientState.RadioRoomSelectShip)
+          if (Client.ClientData.State > ClientState.GlobalRadioRoom)
           {
             s.AppendLine("LIB [<star>[.<planet>]] - System/Planet library information.");
           }
           s.AppendLine("MAP - Open galaxy map.");
-          if (Client.ClientData.State > ClientState.RadioRoomSelectShip)
+          if (Client.ClientData.State > ClientState.GlobalRadioRoom)
           {
             s.AppendLine("MEN [menu] - Open a new menu window.");
             s.AppendLine("MEN - [menu] options: main, pm, scores, messages.");
           }
           s.AppendLine("NOT <note to add> - Add a new line to the end of your galaxy notes.");
-          if (Client.ClientData.State > ClientState.RadioRoomHello)
+          if (Client.ClientData.State > ClientState.GalaxyRadioRoom)
           {
             s.AppendLine("POP - Move to ship to hyper and back into the current system.");
             s.AppendLine("PRO ENV - Show environment information of star probe is in.");
@@ -335,14 +335,14 @@ public partial class InputBox : IInputBox
           }
           s.AppendLine("PROV [#] - Opens current or requested province map.");
           s.AppendLine("RED - Redraw screen.");
-          if (Client.ClientData.State > ClientState.RadioRoomSelectShip)
+          if (Client.ClientData.State > ClientState.GlobalRadioRoom)
           {
             s.AppendLine("RET - Return to the last star or planet you were in.  From hyperspace will return to the last star, from starspace will return to the last planet.");
             s.AppendLine("RUL - See GAL.");
             s.AppendLine("SPI [left/right[,speed]] - Spin your ship in hyperspace.");
           }
           s.AppendLine("STA - Show your current ship status.");
-          if (Client.ClientData.State > ClientState.RadioRoomHello)
+          if (Client.ClientData.State > ClientState.GalaxyRadioRoom)
           {
             s.AppendLine("SUN - Sundive to the current star.");
           }
@@ -416,7 +416,7 @@ public partial class InputBox : IInputBox
         var cmd = command.StartsWithCaseInsensitive("lib") ? "LIB" : "ENV";
 
         // Make sure we're not in the global radio room.
-        if (Client.ClientData.State < ClientState.RadioRoomHello)
+        if (Client.ClientData.State < ClientState.GalaxyRadioRoom)
         {
           Client.AddInfoText(cmd + ": Not available from Global Radio Room.", SEColors.Red);
           return Task.CompletedTask;
@@ -535,7 +535,7 @@ public partial class InputBox : IInputBox
       if (command.StartsWithCaseInsensitive("map"))
       {
         // Make sure we're not in the global radio room.
-        if (Client.ClientData.State < ClientState.RadioRoomHello)
+        if (Client.ClientData.State < ClientState.GalaxyRadioRoom)
         {
           Client.AddInfoText("MAP: Not available from Global Radio Room.", SEColors.Red);
           return Task.CompletedTask;
@@ -547,7 +547,7 @@ public partial class InputBox : IInputBox
       if (command.StartsWithCaseInsensitive("men"))
       {
         // Make sure we're not in the global radio room.
-        if (Client.ClientData.State < ClientState.RadioRoomHello)
+        if (Client.ClientData.State < ClientState.GalaxyRadioRoom)
         {
           Client.AddInfoText("MENU: Not available from Global Radio Room.", SEColors.Red);
           return Task.CompletedTask;
@@ -555,20 +555,20 @@ public partial class InputBox : IInputBox
         
         // Without an argument, or with an unknown one, the Player menu opens.
         var commandParts = command.Split(' ');
-        var menu = MainMenu.Player;
+        var menu = MainMenu.GalaxyMain;
         if (commandParts.Length > 1)
         {
           var nextCommand = commandParts[1].ToLower();
           if (nextCommand.StartsWith("pm") || nextCommand.StartsWith("pla"))
-            menu = MainMenu.PlayersMessage;
+            menu = MainMenu.PlanetaryManagement;
           else
           {
             if (nextCommand.StartsWith("tea") || nextCommand.StartsWith("sco"))
-              menu = MainMenu.Teams;
+              menu = MainMenu.TeamsAndScores;
             else
             {
               if (nextCommand.StartsWith("mes") || nextCommand.StartsWith("msg"))
-                menu = MainMenu.Messages;
+                menu = MainMenu.MessageCenter;
             }
           }
         }
@@ -580,7 +580,7 @@ public partial class InputBox : IInputBox
       if (command.StartsWithCaseInsensitive("mis") || command.StartsWithCaseInsensitive("sal"))
       {
         var firstCommands = command.Split(' ');
-        if (Client.ClientData.State < ClientState.RadioRoomHello)
+        if (Client.ClientData.State < ClientState.GalaxyRadioRoom)
         {
           Client.AddInfoText($"{firstCommands[0].ToUpper()}: Not available from Global Radio Room.", SEColors.Red);
           return Task.CompletedTask;
@@ -620,7 +620,7 @@ public partial class InputBox : IInputBox
             case ShipBaselineClass.Probe:
               assembledCmd = "-";
               break;
-            case ShipBaselineClass.Player:
+            case ShipBaselineClass.Ship:
               assembledCmd = "+";
               break;
           }
@@ -632,7 +632,7 @@ public partial class InputBox : IInputBox
       if (command.StartsWithCaseInsensitive("not"))
       {
         // Make sure we're not in the global radio room.
-        if (Client.ClientData.State < ClientState.RadioRoomHello)
+        if (Client.ClientData.State < ClientState.GalaxyRadioRoom)
         {
           Client.AddInfoText("NOTE: Not available from Global Radio Room.", SEColors.Red);
           return Task.CompletedTask;
@@ -668,7 +668,7 @@ public partial class InputBox : IInputBox
       if (command.StartsWithCaseInsensitive("prov"))
       {
         // Make sure we're not in the global radio room.
-        if (Client.ClientData.State < ClientState.RadioRoomHello)
+        if (Client.ClientData.State < ClientState.GalaxyRadioRoom)
         {
           Client.AddInfoText("PROV: Not available from Global Radio Room.", SEColors.Red);
           return Task.CompletedTask;
@@ -714,7 +714,7 @@ public partial class InputBox : IInputBox
       {
         Client.AddInfoText(command, SEColors.LightBlue);
         // Make sure we're not in the global radio room.
-        if (Client.ClientData.State == ClientState.RadioRoomSelectShip)
+        if (Client.ClientData.State == ClientState.GlobalRadioRoom)
         {
           Client.AddInfoText("RUL: Not available from Global Radio Room.", SEColors.Red);
           return Task.CompletedTask;
@@ -753,7 +753,7 @@ public partial class InputBox : IInputBox
       if (command.StartsWithCaseInsensitive("sta") || command.StartsWithCaseInsensitive("inf"))
       {
         Client.AddInfoText(command, SEColors.LightBlue);
-        if (Client.ClientData.State > ClientState.RadioRoomSelectShip)
+        if (Client.ClientData.State > ClientState.GlobalRadioRoom)
         {
           Client.UpdateRightPanel([Client.ClientData.GalaxyData.PlayerStatusSelf]);
         }
@@ -786,7 +786,7 @@ public partial class InputBox : IInputBox
       }
       if (command.StartsWithCaseInsensitive("tar"))
       {
-        if (Client.ClientData.GalaxyData.SelectedItem == SelectedItem.Target)
+        if (Client.ClientData.GalaxyData.SelectedItem == SelectedItem.Ship)
         {
           Client.ClientData.GalaxyData.SelectedItem = SelectedItem.None;
         }
@@ -870,7 +870,7 @@ public partial class InputBox : IInputBox
             case ShipBaselineClass.Probe:
               assembledCmd = "-";
               break;
-            case ShipBaselineClass.Player:
+            case ShipBaselineClass.Ship:
               assembledCmd = "+";
               break;
           }
@@ -1249,7 +1249,7 @@ public partial class InputBox : IInputBox
 
   private void IssueCommandClick(object sender, RoutedEventArgs e)
   {
-    var inputDialog = new InputDialog(InputDialog.InputType.IssueCommand, Strings.EnterACommand, Strings.EnterACommand);
+    var inputDialog = new InputDialog(InputDialog.InputType.Command, Strings.EnterACommand, Strings.EnterACommand);
     inputDialog.ShowDialog();
 
     if (!inputDialog.Validated) return;

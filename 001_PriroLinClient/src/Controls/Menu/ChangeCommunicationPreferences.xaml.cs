@@ -22,16 +22,16 @@ public sealed partial class ChangeCommunicationPreferences
     public ChangeCommunicationPreferences()
     {
         InitializeComponent();
-        Header.Text = Client.ClientData.GeneralState == ClientGeneralState.ConnectedGlobal
+        Header.Text = Client.ClientData.GeneralState == ClientGeneralState.Global
             ? Strings.ChangeGlobalCommunicationPreferences
             : Strings.ChangeGalaxyCommunicationPreferences;
         AlternateCommunicationEmail.Text =
-            Client.ClientData.GeneralState == ClientGeneralState.ConnectedGlobal
+            Client.ClientData.GeneralState == ClientGeneralState.Global
                 ? Client.ClientData.GlobalData.GlobalSelf.AlternateCommunicationEmail
                 : Client.ClientData.GalaxyData.PlayerStatusSelf.AlternateCommunicationEmail;
 
         var communicationPreferences =
-            Client.ClientData.GeneralState == ClientGeneralState.ConnectedGlobal
+            Client.ClientData.GeneralState == ClientGeneralState.Global
                 ? Client.ClientData.GlobalData.GlobalSelf.CommunicationPreferences
                 : Client.ClientData.GalaxyData.PlayerStatusSelf.CommunicationPreferences;
         // Every enum value gets a checkbox, including NoCommunications if it is zero; HasFlag(0)
@@ -47,9 +47,9 @@ public sealed partial class ChangeCommunicationPreferences
 
     private async Task Cancel()
     {
-        await Client.ChangeState(this, Client.ClientData.GeneralState == ClientGeneralState.ConnectedGlobal
-            ? ClientState.MenuChangeUserInformation
-            : ClientState.MenuGalaxyChangeUserInformation);
+        await Client.ChangeState(this, Client.ClientData.GeneralState == ClientGeneralState.Global
+            ? ClientState.MenuGlobalMain
+            : ClientState.MenuGalaxyMain);
     }
 
     private async void UpdateClick(object sender, RoutedEventArgs e)
@@ -66,7 +66,7 @@ public sealed partial class ChangeCommunicationPreferences
 
         bool success;
 
-        if (Client.ClientData.GeneralState == ClientGeneralState.ConnectedGlobal)
+        if (Client.ClientData.GeneralState == ClientGeneralState.Global)
         {
             success = await Client.ClientData.FlightServiceClient.ChangeGlobalCommunicationPreferences(
                 AlternateCommunicationEmail.Text, communicationPreferences);
@@ -86,9 +86,9 @@ public sealed partial class ChangeCommunicationPreferences
         }
 
         // Returns to the user-information menu matching the current connection state.
-        await Client.ChangeState(this, Client.ClientData.GeneralState == ClientGeneralState.ConnectedGlobal
-            ? ClientState.MenuChangeUserInformation
-            : ClientState.MenuGalaxyChangeUserInformation);
+        await Client.ChangeState(this, Client.ClientData.GeneralState == ClientGeneralState.Global
+            ? ClientState.MenuGlobalMain
+            : ClientState.MenuGalaxyMain);
     }
 
     private async void CancelClick(object sender, RoutedEventArgs e)

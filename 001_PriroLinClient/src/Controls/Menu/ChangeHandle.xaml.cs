@@ -20,13 +20,13 @@ public sealed partial class ChangeHandle
     {
         InitializeComponent();
 
-        Header.Text = Client.ClientData.GeneralState == ClientGeneralState.ConnectedGlobal
+        Header.Text = Client.ClientData.GeneralState == ClientGeneralState.Global
             ? Strings.ChangeGlobalUserInformation
             : Strings.ChangeGalaxyUserInformation;
-        Handle.Text = Client.ClientData.GeneralState == ClientGeneralState.ConnectedGlobal
+        Handle.Text = Client.ClientData.GeneralState == ClientGeneralState.Global
             ? Client.ClientData.GlobalData.GlobalSelf.GlobalHandle
             : Client.ClientData.GalaxyData.PlayerStatusSelf.Handle;
-        Title.Text = Client.ClientData.GeneralState == ClientGeneralState.ConnectedGlobal
+        Title.Text = Client.ClientData.GeneralState == ClientGeneralState.Global
             ? Client.ClientData.GlobalData.GlobalSelf.GlobalTitle
             : Client.ClientData.GalaxyData.PlayerStatusSelf.Title;
     }
@@ -35,9 +35,9 @@ public sealed partial class ChangeHandle
 
     private async Task Cancel()
     {
-        await Client.ChangeState(this, Client.ClientData.GeneralState == ClientGeneralState.ConnectedGlobal
-            ? ClientState.MenuChangeUserInformation
-            : ClientState.MenuGalaxyChangeUserInformation);
+        await Client.ChangeState(this, Client.ClientData.GeneralState == ClientGeneralState.Global
+            ? ClientState.MenuGlobalMain
+            : ClientState.MenuGalaxyMain);
     }
 
     private async void UpdateClick(object sender, RoutedEventArgs e)
@@ -47,7 +47,7 @@ public sealed partial class ChangeHandle
         var idWithHandleAndTitle =
             new ThreePartId(Client.ClientData.GlobalData.GlobalSelf.Id, Handle.Text, Title.Text);
         HandleChangeResult result;
-        if (Client.ClientData.GeneralState == ClientGeneralState.ConnectedGlobal)
+        if (Client.ClientData.GeneralState == ClientGeneralState.Global)
         {
             result = await Client.ClientData.FlightServiceClient.ChangeGlobalHandle(idWithHandleAndTitle);
         }
@@ -63,19 +63,19 @@ public sealed partial class ChangeHandle
             case HandleChangeResult.GeneralFailure:
                 SEMessageBox.Show(Strings.HandleChangeResult_GeneralFailure, Strings.UpdateHandle);
                 break;
-            case HandleChangeResult.AlreadyInUse:
+            case HandleChangeResult.HandleAlreadyInUse:
                 SEMessageBox.Show(Strings.HandleChangeResult_AlreadyInUse, Strings.UpdateHandle);
                 break;
-            case HandleChangeResult.IncorrectLength:
+            case HandleChangeResult.IncorrectHandleLength:
                 SEMessageBox.Show(Strings.HandleChangeResult_IncorrectLength, Strings.UpdateHandle);
                 break;
             case HandleChangeResult.InvalidCharacters:
                 SEMessageBox.Show(Strings.HandleChangeResult_InvalidCharacters, Strings.UpdateHandle);
                 break;
             default:
-                await Client.ChangeState(this, Client.ClientData.GeneralState == ClientGeneralState.ConnectedGlobal
-                    ? ClientState.MenuChangeUserInformation
-                    : ClientState.MenuGalaxyChangeUserInformation);
+                await Client.ChangeState(this, Client.ClientData.GeneralState == ClientGeneralState.Global
+                    ? ClientState.MenuGlobalMain
+                    : ClientState.MenuGalaxyMain);
                 break;
         }
     }

@@ -32,7 +32,7 @@ public partial class CheckingForUpdates {
                 var newVersion = await manager.CheckForUpdatesAsync();
 
                 if (newVersion != null) {
-                    await this.Client.ChangeState(this, ClientState.Updating, "", newVersion);
+                    await this.Client.ChangeState(this, ClientState.UpdateInProgress, "", newVersion);
                     return;
                 }
             } catch (WebException e) when (e.Message.Contains("Unable to connect to the remote server") || e.Message.Contains("The remote name could not be resolved") || e.Message.Contains("The underlying connection was closed: Could not establish trust relationship for the SSL/TLS secure channel.")) {
@@ -54,7 +54,7 @@ public partial class CheckingForUpdates {
                 continue;
             }
             // Reached only when the check succeeded and returned no newer version.
-            await this.Client.ChangeState(this, ClientState.InMainMenu, "", null);
+            await this.Client.ChangeState(this, ClientState.LogIn, "", null);
             return;
         }
 
@@ -70,6 +70,6 @@ public partial class CheckingForUpdates {
             Application.Current.Shutdown();
         }
 
-        await this.Client.ChangeState(this, ClientState.InMainMenu, "", null);
+        await this.Client.ChangeState(this, ClientState.LogIn, "", null);
     }
 }

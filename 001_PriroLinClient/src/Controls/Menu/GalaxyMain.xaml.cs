@@ -31,7 +31,7 @@ internal sealed partial class GalaxyMain : UserControl
 
     private void ShowGalaxyInformation()
     {
-        Client.ChangeState(this, ClientState.GalaxyInformation, Client.ClientData.GalaxyData.SelectedGalaxy.ToString());
+        Client.ChangeState(this, ClientState.MenuGalaxyInfo, Client.ClientData.GalaxyData.SelectedGalaxy.ToString());
     }
 
     /// <summary>
@@ -44,7 +44,7 @@ internal sealed partial class GalaxyMain : UserControl
         TakeFlightResult result = await Client.ClientData.FlightServiceClient.TakeFlight();
         switch (result)
         {
-            case TakeFlightResult.GalaxyNotLaunched:
+            case TakeFlightResult.GalaxyNotOpenForFlight:
                 var message = Strings.TakeFlightResult_GalaxyNotOpenForFlight;
 
                 // The countdown is only added while the start is still ahead; a galaxy past its
@@ -91,7 +91,7 @@ internal sealed partial class GalaxyMain : UserControl
         switch (result)
         {
             case true:
-                await Client.ChangeState(this, ClientState.RadioRoom);
+                await Client.ChangeState(this, ClientState.GalaxyRadioRoom);
                 break;
             default:
                 SEMessageBox.Show(Strings.EnterRadioRoomFailure);
@@ -101,12 +101,12 @@ internal sealed partial class GalaxyMain : UserControl
 
     private void ManageGalaxyPlayerInfo()
     {
-        Client.ChangeState(this, ClientState.GalaxyPlayerInfo);
+        Client.ChangeState(this, ClientState.MenuChangeHandle);
     }
 
     private void ManageGalaxyCommunicationPreferences()
     {
-        Client.ChangeState(this, ClientState.GalaxyCommunicationPreferences);
+        Client.ChangeState(this, ClientState.MenuChangeCommunicationPreferences);
     }
 
     /// <summary>

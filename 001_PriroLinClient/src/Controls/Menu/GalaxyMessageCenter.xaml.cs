@@ -67,47 +67,47 @@ namespace PriroLin.Client.Controls.Menu
         {
             switch (result)
             {
-                case TeamManagementResult.AcceptedByProposedTeamMember:
+                case TeamManagementResult.Success:
                     // The same result needs different text for an invite than for a request, so
                     // the message type picks the string.
-                    if (rtype == MessageType.InviteResponse)
+                    if (rtype == MessageType.Invite)
                     {
                         SEMessageBox.Show(Strings.InviteAccepted);
                     }
-                    else if (rtype == MessageType.RequestResponse)
+                    else if (rtype == MessageType.Request)
                     {
                         SEMessageBox.Show(Strings.RequestAccepted);
                     }
                     break;
-                case TeamManagementResult.DeclinedByProposedTeamMember:
-                    if (rtype == MessageType.InviteResponse)
+                case TeamManagementResult.Declined:
+                    if (rtype == MessageType.Invite)
                     {
                         SEMessageBox.Show(Strings.InviteDeclined);
                     }
-                    else if (rtype == MessageType.RequestResponse)
+                    else if (rtype == MessageType.Request)
                     {
                         SEMessageBox.Show(Strings.RequestDeclined);
                     }
                     break;
-                case TeamManagementResult.NotManaged:
+                case TeamManagementResult.ManagedTeamsOnly:
                     SEMessageBox.Show(Strings.TeamManagementResult_ManagedTeamsOnly);
                     break;
-                case TeamManagementResult.NotApproved:
+                case TeamManagementResult.LackTeamControl:
                     SEMessageBox.Show(Strings.TeamManagementResult_LackTeamControl);
                     break;
-                case TeamManagementResult.AlreadyDone:
+                case TeamManagementResult.AlreadyRespondedTo:
                     SEMessageBox.Show(Strings.TeamManagementResult_AlreadyRespondedTo);
                     break;
-                case TeamManagementResult.AlreadyManaging:
+                case TeamManagementResult.AlreadyManageTeam:
                     SEMessageBox.Show(Strings.TeamManagementResult_AlreadyManageTeam);
                     break;
-                case TeamManagementResult.LeaveCurrentTeam:
+                case TeamManagementResult.MustLeaveCurrentTeam:
                     SEMessageBox.Show(Strings.TeamManagementResult_MustLeaveCurrentTeam);
                     break;
                 case TeamManagementResult.TeamFull:
                     SEMessageBox.Show(Strings.TeamManagementResult_TeamFull);
                     break;
-                case TeamManagementResult.Failed:
+                case TeamManagementResult.GeneralFailure:
                     SEMessageBox.Show(Strings.TeamManagementResult_GeneralFailure);
                     break;
             }
@@ -187,26 +187,26 @@ namespace PriroLin.Client.Controls.Menu
             }
             switch (_selectedMessage.Type)
             {
-                case MessageType.MessageToPlayer:
+                case MessageType.Normal:
                     UpdateButton(ActionButton1, Actions.Reply);
                     UpdateButton(ActionButton2, Actions.Delete);
                     break;
-                case MessageType.MessageToTeam:
+                case MessageType.Team:
                     UpdateButton(ActionButton1, Actions.Reply);
                     UpdateButton(ActionButton2, Actions.ReplyToTeam);
                     UpdateButton(ActionButton3, Actions.Delete);
                     break;
-                case MessageType.SystemMessage:
-                case MessageType.ClassVoteNotify:
-                case MessageType.ScoutSeesNotify:
-                case MessageType.TeamVoteNotify:
+                case MessageType.PlanetaryAttack:
+                case MessageType.TeamManagement:
+                case MessageType.TeamLeaderManagement:
+                case MessageType.PlanetaryRiot:
                     UpdateButton(ActionButton1, Actions.Delete);
                     break;
-                case MessageType.InviteResponse:
-                case MessageType.RequestResponse:
+                case MessageType.Invite:
+                case MessageType.Request:
                     // Accept and Decline are offered only while the invite or request is still
                     // awaiting a response. Once answered, it can only be deleted.
-                    if (_selectedMessage.ActionResult == TeamManagementResult.Response)
+                    if (_selectedMessage.ActionResult == MessageActionResult.Unprocessed)
                     {
                         UpdateButton(ActionButton1, Actions.Decline);
                         UpdateButton(ActionButton2, Actions.Accept);
@@ -251,7 +251,7 @@ namespace PriroLin.Client.Controls.Menu
                             _selectedMessage.FromUserId.Value);
                         if (threePartId is not null)
                         {
-                            await Client.ChangeState(this, ClientState.SendMessage, string.Empty, new SendMessageBase(threePartId, MessageType.MessageToPlayer, GetAdjustedSubject(_selectedMessage is not null ? _selectedMessage.Subject : string.Empty)));
+                            await Client.ChangeState(this, ClientState.MenuSendMessage, string.Empty, new SendMessageBase(threePartId, MessageType.Normal, GetAdjustedSubject(_selectedMessage is not null ? _selectedMessage.Subject : string.Empty)));
                         }
                     }
                     break;
@@ -262,18 +262,18 @@ namespace PriroLin.Client.Controls.Menu
                             await Client.ClientData.FlightServiceClient.GetTeamThreePartId(_selectedMessage.TeamId);
                         if (threePartId is not null)
                         {
-                            await Client.ChangeState(this, ClientState.SendMessage, string.Empty, new SendMessageBase(threePartId, MessageType.MessageToTeam, GetAdjustedSubject(_selectedMessage is not null ? _selectedMessage.Subject : string.Empty)));
+                            await Client.ChangeState(this, ClientState.MenuSendMessage, string.Empty, new SendMessageBase(threePartId, MessageType.Team, GetAdjustedSubject(_selectedMessage is not null ? _selectedMessage.Subject : string.Empty)));
                         }
                     }
                     break;
                 case Actions.Accept:
                     switch (_selectedMessage?.Type)
                     {
-                        case MessageType.InviteResponse:
-                            HandleResponse(await Client.ClientData.FlightServiceClient.RespondToInvite(_selectedMessage.Id, true), MessageType.InviteResponse);
+                        case MessageType.Invite:
+                            HandleResponse(await Client.ClientData.FlightServiceClient.RespondToInvite(_selectedMessage.Id, true), MessageType.Invite);
                             break;
-                        case MessageType.RequestResponse:
-                            HandleResponse(await Client.ClientData.FlightServiceClient.RespondToRequest(_selectedMessage.Id, true), MessageType.RequestResponse);
+                        case MessageType.Request:
+                            HandleResponse(await Client.ClientData.FlightServiceClient.RespondToRequest(_selectedMessage.Id, true), MessageType.Request);
                             break;
                     }
                     // The selection is cleared before the refresh so the answered message is not
@@ -284,11 +284,11 @@ namespace PriroLin.Client.Controls.Menu
                 case Actions.Decline:
                     switch (_selectedMessage?.Type)
                     {
-                        case MessageType.InviteResponse:
-                            HandleResponse(await Client.ClientData.FlightServiceClient.RespondToInvite(_selectedMessage.Id, false), MessageType.InviteResponse);
+                        case MessageType.Invite:
+                            HandleResponse(await Client.ClientData.FlightServiceClient.RespondToInvite(_selectedMessage.Id, false), MessageType.Invite);
                             break;
-                        case MessageType.RequestResponse:
-                            HandleResponse(await Client.ClientData.FlightServiceClient.RespondToRequest(_selectedMessage.Id, false), MessageType.RequestResponse);
+                        case MessageType.Request:
+                            HandleResponse(await Client.ClientData.FlightServiceClient.RespondToRequest(_selectedMessage.Id, false), MessageType.Request);
                             break;
                     }
                     _selectedMessage = null;
@@ -479,7 +479,7 @@ namespace PriroLin.Client.Controls.Menu
             }
             if (message.Input.SelectedItem is ThreePartId idToMessage)
             {
-                Client.ChangeState(this, ClientState.SendMessage, string.Empty, new SendMessageBase(idToMessage, MessageType.MessageToPlayer, string.Empty));
+                Client.ChangeState(this, ClientState.MenuSendMessage, string.Empty, new SendMessageBase(idToMessage, MessageType.Normal, string.Empty));
             }
         }
         
@@ -493,7 +493,7 @@ namespace PriroLin.Client.Controls.Menu
             }
             if (message.Input.SelectedItem is ThreePartId idToMessage)
             {
-                Client.ChangeState(this, ClientState.SendMessage, string.Empty, new SendMessageBase(idToMessage, MessageType.MessageToTeam, string.Empty));
+                Client.ChangeState(this, ClientState.MenuSendMessage, string.Empty, new SendMessageBase(idToMessage, MessageType.Team, string.Empty));
             }
         }
         

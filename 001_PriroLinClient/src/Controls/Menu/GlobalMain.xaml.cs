@@ -29,12 +29,12 @@ internal sealed partial class GlobalMain
     private IPriroLinClient Client => this.GetParentClient();
 
     #region logic
-    private async Task SelectGalaxy() => await this.Client.ChangeState(this, ClientState.GalaxyChoice, string.Empty);
+    private async Task SelectGalaxy() => await this.Client.ChangeState(this, ClientState.MenuSelectGalaxy, string.Empty);
 
     private async Task ShowUsers()
     {
         string res = await this.Client.ClientData.FlightServiceClient.GetGlobalOnlineUsers();
-        await this.Client.ChangeState(this, ClientState.GlobalOnlineUsers, res);
+        await this.Client.ChangeState(this, ClientState.MenuGlobalOnline, res);
     }
 
     private async Task EnterRadioRoom()
@@ -46,12 +46,12 @@ internal sealed partial class GlobalMain
         // A nonzero GalaxyId means the input box still holds text from a galaxy session, so it is
         // cleared before the global radio room opens.
         if (this.Client.UI.InputBox.GalaxyId != 0) await this.Client.UI.InputBox.Clear("CLS");
-        await this.Client.ChangeState(this, ClientState.CommunicationsGlobal, string.Empty);
+        await this.Client.ChangeState(this, ClientState.GlobalRadioRoom, string.Empty);
     }
 
-    private async Task ManageGlobalPlayerInfo() => await this.Client.ChangeState(this, ClientState.PersonalInformationMain, string.Empty);
+    private async Task ManageGlobalPlayerInfo() => await this.Client.ChangeState(this, ClientState.MenuChangeHandle, string.Empty);
 
-    private async Task ManageGlobalCommunicationPreferences() => await this.Client.ChangeState(this, ClientState.CommunicationPreferences, string.Empty);
+    private async Task ManageGlobalCommunicationPreferences() => await this.Client.ChangeState(this, ClientState.MenuChangeCommunicationPreferences, string.Empty);
 
     private async Task ViewArchivedScores()
     {
@@ -66,9 +66,9 @@ internal sealed partial class GlobalMain
             // selected galaxy also goes to the next screen so the export can name its file.
             ArchivedGalaxy? selectedGalaxy = (ArchivedGalaxy)((Selector)dlg.Input).SelectedItem;
             string res = await this.Client.ClientData.FlightServiceClient.GetArchivedGalaxyScoreboard(selectedGalaxy.Id);
-            await this.Client.ChangeState(this, ClientState.ArchivedScoreboard, res, selectedGalaxy);
+            await this.Client.ChangeState(this, ClientState.MenuGlobalArchivedGalaxy, res, selectedGalaxy);
         }
-        else await this.Client.ChangeState(this, ClientState.GlobalMainMenu, string.Empty);
+        else await this.Client.ChangeState(this, ClientState.MenuGlobalMain, string.Empty);
     }
 
     private async Task LogOff()

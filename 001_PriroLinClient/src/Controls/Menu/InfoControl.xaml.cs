@@ -29,16 +29,16 @@ internal sealed partial class InfoControl
         this._clientState = clientState;
         // The two three-part views need a ThreePartId data item; without one the control switches
         // straight to the scoreboard choice screen.
-        if (clientState is ClientState.ThreePartManagerShow or ClientState.ThreePartScoreShow)
+        if (clientState is ClientState.MenuScoresPlayer or ClientState.MenuScoresTeam)
         {
-            if (this._dataItem == null) this.Client.ChangeState(this, ClientState.ScoreboardShowChoice, string.Empty);
+            if (this._dataItem == null) this.Client.ChangeState(this, ClientState.MenuTeamsAndScores, string.Empty);
         }
         // Refresh is offered only for states that can be fetched again. The two range checks
         // depend on the declared order of ClientState values, so reordering the enum changes which
         // views show the button.
-        if (clientState == ClientState.GlobalOnlineUsers
-            || clientState is >= ClientState.EconomicReport and <= ClientState.EconomicReports
-            || clientState is >= ClientState.ScoreboardShowLeaderboard and <= ClientState.ThreePartScoreShow)
+        if (clientState == ClientState.MenuGlobalOnline
+            || clientState is >= ClientState.MenuPlanetaryManagementEconomicReport and <= ClientState.MenuPlanetaryManagementEconomicReportAll
+            || clientState is >= ClientState.MenuScoresLeaderboard and <= ClientState.MenuScoresTeam)
         {
             this.CustomButton.Content = Strings.Refresh;
             this.CustomButton.Visibility = Visibility.Visible;
@@ -66,18 +66,18 @@ internal sealed partial class InfoControl
         };
         switch (this._clientState)
         {
-            case ClientState.GlobalOnlineUsers:
+            case ClientState.MenuGlobalOnline:
                 saveFile.FileName = string.Format("GlobalOnlineUsers_{0}", Dates.FileTimestamp);
                 break;
-            case ClientState.ArchivedScoreboard:
+            case ClientState.MenuGlobalArchivedGalaxy:
                 // If the data item is not an ArchivedGalaxy, the file name is left empty and the
                 // user must type one.
                 if (this._dataItem is ArchivedGalaxy selectedArchivedGalaxy) saveFile.FileName = string.Format("FinalGalaxyScoreboard_{0}", selectedArchivedGalaxy.FullWarFileName);
                 break;
-            case ClientState.GalaxyInfo:
+            case ClientState.MenuGalaxyInfo:
                 saveFile.FileName = "GalaxyInfo_" + this.Client.ClientData.GalaxyData.SelectedGalaxy.FullWarFileName;
                 break;
-            case ClientState.EconomicReport:
+            case ClientState.MenuPlanetaryManagementEconomicReport:
                 // With no selected planetary base there is no planet id to use, so the name is
                 // left empty.
                 if (this.Client.ClientData.GalaxyData.SelectedPlanetaryManagementBase != null)
@@ -85,25 +85,25 @@ internal sealed partial class InfoControl
                     saveFile.FileName = $"EconomicReport_{this.Client.ClientData.GalaxyData.SelectedPlanetaryManagementBase.PlanetId}_{this.Client.ClientData.GalaxyData.SelectedGalaxy.FullWarFileName}_{Dates.FileTimestamp}";
                 }
                 break;
-            case ClientState.EconomicReports:
+            case ClientState.MenuPlanetaryManagementEconomicReportAll:
                 saveFile.FileName = "EconomicReports_all_" + this.Client.ClientData.GalaxyData.SelectedGalaxy.FullWarFileName + "_" + Dates.FileTimestamp;
                 break;
-            case ClientState.ScoreboardShowLeaderboard:
+            case ClientState.MenuScoresLeaderboard:
                 saveFile.FileName = "Scoreboard_" + this.Client.ClientData.GalaxyData.SelectedGalaxy.FullWarFileName + "_Leaderboard_" + Dates.FileTimestamp;
                 break;
-            case ClientState.ScoreboardShowPlayers:
+            case ClientState.MenuScoresPlayers:
                 saveFile.FileName = "Scoreboard_" + this.Client.ClientData.GalaxyData.SelectedGalaxy.FullWarFileName + "_Players_" + Dates.FileTimestamp;
                 break;
-            case ClientState.ScoreboardShowTeams:
+            case ClientState.MenuScoresTeams:
                 saveFile.FileName= "Scoreboard_" + this.Client.ClientData.GalaxyData.SelectedGalaxy.FullWarFileName + "_Teams_" + Dates.FileTimestamp;
                 break;
-            case ClientState.ThreePartManagerShow:
+            case ClientState.MenuScoresPlayer:
                 if (this._dataItem is ThreePartId selectedPlayer) saveFile.FileName= $"Scoreboard_{this.Client.ClientData.GalaxyData.SelectedGalaxy.FullWarFileName}_{selectedPlayer.Number}_{Dates.FileTimestamp}";
                 break;
-            case ClientState.ThreePartScoreShow:
+            case ClientState.MenuScoresTeam:
                 if (this._dataItem is ThreePartId selectedTeam) saveFile.FileName = $"Scoreboard_{this.Client.ClientData.GalaxyData.SelectedGalaxy.FullWarFileName}_Team_{selectedTeam.Number}_{Dates.FileTimestamp}";
                 break;
-            case ClientState.ScoreboardShowFinal:
+            case ClientState.MenuScoresFinal:
                 saveFile.FileName = "Final_Scoreboard_" + this.Client.ClientData.GalaxyData.SelectedGalaxy.FullWarFileName;
                 break;
         }
@@ -123,24 +123,24 @@ internal sealed partial class InfoControl
     {
         switch (this._clientState)
         {
-            case ClientState.ArchivedScoreboard:
-            case ClientState.GlobalOnlineUsers:
-                await this.Client.ChangeState(this, ClientState.GlobalMainMenu, string.Empty);
+            case ClientState.MenuGlobalArchivedGalaxy:
+            case ClientState.MenuGlobalOnline:
+                await this.Client.ChangeState(this, ClientState.MenuGlobalMain, string.Empty);
                 break;
-            case ClientState.EconomicReport:
-            case ClientState.EconomicReports:
-                await this.Client.ChangeState(this, ClientState.PlanetaryManagement, string.Empty);
+            case ClientState.MenuPlanetaryManagementEconomicReport:
+            case ClientState.MenuPlanetaryManagementEconomicReportAll:
+                await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu, string.Empty);
                 break;
-            case ClientState.ScoreboardShowLeaderboard:
-            case ClientState.ScoreboardShowPlayers:
-            case ClientState.ScoreboardShowTeams:
-            case ClientState.ThreePartManagerShow:
-            case ClientState.ThreePartScoreShow:
-            case ClientState.ScoreboardShowFinal:
-                await this.Client.ChangeState(this, ClientState.ScoreboardShowChoice, string.Empty);
+            case ClientState.MenuScoresLeaderboard:
+            case ClientState.MenuScoresPlayers:
+            case ClientState.MenuScoresTeams:
+            case ClientState.MenuScoresPlayer:
+            case ClientState.MenuScoresTeam:
+            case ClientState.MenuScoresFinal:
+                await this.Client.ChangeState(this, ClientState.MenuTeamsAndScores, string.Empty);
                 break;
             default:
-                await this.Client.ChangeState(this, ClientState.InGalaxyMenu, string.Empty);
+                await this.Client.ChangeState(this, ClientState.MenuGalaxyMain, string.Empty);
                 break;
         }
     }
@@ -165,40 +165,40 @@ internal sealed partial class InfoControl
 
         switch (this._clientState)
         {
-            case ClientState.GlobalOnlineUsers:
+            case ClientState.MenuGlobalOnline:
                 string response = await this.Client.ClientData.FlightServiceClient.GetGlobalOnlineUsers();
-                await this.Client.ChangeState(this, ClientState.GlobalOnlineUsers, response);
+                await this.Client.ChangeState(this, ClientState.MenuGlobalOnline, response);
                 break;
-            case ClientState.ScoreboardShowLeaderboard:
-                await this.Client.ChangeState(this, ClientState.ScoreboardShowLeaderboard,
+            case ClientState.MenuScoresLeaderboard:
+                await this.Client.ChangeState(this, ClientState.MenuScoresLeaderboard,
                     GenerateScoreboardText.GenerateLeaderboard(this.Client.ClientData.GalaxyData.SelectedGalaxy, await this.Client.ClientData.FlightServiceClient.GetScoreboardPlayers()));
                 break;
-            case ClientState.ScoreboardShowPlayers:
-                await this.Client.ChangeState(this, ClientState.ScoreboardShowPlayers,
+            case ClientState.MenuScoresPlayers:
+                await this.Client.ChangeState(this, ClientState.MenuScoresPlayers,
                     GenerateScoreboardText.GenerateScoreboardPlayers(this.Client.ClientData.GalaxyData.SelectedGalaxy, await this.Client.ClientData.FlightServiceClient.GetScoreboardPlayers()));
                 break;
-            case ClientState.ScoreboardShowTeams:
-                await this.Client.ChangeState(this, ClientState.ScoreboardShowTeams,
+            case ClientState.MenuScoresTeams:
+                await this.Client.ChangeState(this, ClientState.MenuScoresTeams,
                     GenerateScoreboardText.GenerateScoreboardTeams(this.Client.ClientData.GalaxyData.SelectedGalaxy, await this.Client.ClientData.FlightServiceClient.GetScoreboardTeams()));
                 break;
-            case ClientState.ThreePartManagerShow:
+            case ClientState.MenuScoresPlayer:
                 if (this._dataItem is ThreePartId selectedPlayer)
-                    await this.Client.ChangeState(this, ClientState.ThreePartManagerShow,
+                    await this.Client.ChangeState(this, ClientState.MenuScoresPlayer,
                         GenerateScoreboardText.GenerateScoreboardPlayer(this.Client.ClientData.GalaxyData.SelectedGalaxy, await this.Client.ClientData.FlightServiceClient.GetScoreboardPlayer(selectedPlayer.Number)), selectedPlayer);
                 break;
-            case ClientState.ThreePartScoreShow:
+            case ClientState.MenuScoresTeam:
                 if (this._dataItem is ThreePartId selectedTeam)
-                    await this.Client.ChangeState(this, ClientState.ThreePartScoreShow,
+                    await this.Client.ChangeState(this, ClientState.MenuScoresTeam,
                         GenerateScoreboardText.GenerateScoreboardTeam(this.Client.ClientData.GalaxyData.SelectedGalaxy, await this.Client.ClientData.FlightServiceClient.GetScoreboardTeam(selectedTeam.Number)), selectedTeam);
                 break;
-            case ClientState.EconomicReport:
+            case ClientState.MenuPlanetaryManagementEconomicReport:
                 if (this.Client.ClientData.GalaxyData.SelectedPlanetaryManagementBase != null)
                 {
-                    await this.Client.ChangeState(this, ClientState.EconomicReport, await this.Client.ClientData.FlightServiceClient.GetEconomicReport(this.Client.ClientData.GalaxyData.SelectedPlanetaryManagementBase.PlanetId));
+                    await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementEconomicReport, await this.Client.ClientData.FlightServiceClient.GetEconomicReport(this.Client.ClientData.GalaxyData.SelectedPlanetaryManagementBase.PlanetId));
                 }
                 break;
-            case ClientState.EconomicReports:
-                await this.Client.ChangeState(this, ClientState.EconomicReports, await this.Client.ClientData.FlightServiceClient.GetAllEconomicReports());
+            case ClientState.MenuPlanetaryManagementEconomicReportAll:
+                await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementEconomicReportAll, await this.Client.ClientData.FlightServiceClient.GetAllEconomicReports());
                 break;
         }
     }

@@ -59,7 +59,7 @@ internal sealed partial class LoadingGalaxyData
         // load.
         switch (res.Result)
         {
-            case SelectGalaxyResult.NotOpenYet:
+            case SelectGalaxyResult.NotYetOpen:
                 error = Strings.SelectGalaxyResult_NotYetOpen;
                 break;
             case SelectGalaxyResult.InviteOnly:
@@ -97,7 +97,7 @@ internal sealed partial class LoadingGalaxyData
             this._galaxyInfo, galaxyStars, galaxyDatabase, res);
         await this.Client.ReceiveBaseList(res.MyBasesSystemLibraries, res.MyBases, false);
         this.Client.ClientData.GalaxyData.UI = new Classes.GalaxyUI();
-        await this.Client.UI.FlightCollection.UpdateComputerMenu(ComputerMenuItem.LongRangeScan);
+        await this.Client.UI.FlightCollection.UpdateComputerMenu(ComputerMenuItem.ScienceComputer);
         // The input box is cleared only when switching to a different galaxy, so text from the
         // same galaxy is kept.
         if (this.Client.UI.InputBox.GalaxyId != this._galaxyInfo.Id)
@@ -105,7 +105,7 @@ internal sealed partial class LoadingGalaxyData
             await this.Client.UI.InputBox.Clear("CLS");
         }
         this.Client.UI.InputBox.GalaxyId = this._galaxyInfo.Id;
-        await this.Client.ChangeState(this, ClientState.InGalaxyMenu, string.Empty);
+        await this.Client.ChangeState(this, ClientState.MenuGalaxyMain, string.Empty);
         // New mail is checked only after the in-galaxy menu is showing.
         await this.Client.UpdateNewMail();
     }

@@ -120,7 +120,7 @@ internal sealed partial class SelectGalaxy : UserControl
 
     private void BackClick(object sender, RoutedEventArgs e)
     {
-        _ = Client.ChangeState(this, ClientState.MainMenu, "", null);
+        _ = Client.ChangeState(this, ClientState.MenuGlobalMain, "", null);
     }
 
     private async void SelectGalaxyButtonClick(object sender, RoutedEventArgs e)
@@ -131,7 +131,7 @@ internal sealed partial class SelectGalaxy : UserControl
             // state.
             if (button.Tag is GalaxyInfo galaxy)
             {
-                await Client.ChangeState(this, ClientState.SelectGalaxyForLoginCharacterSelection, "", galaxy);
+                await Client.ChangeState(this, ClientState.MenuLoadingGalaxyData, "", galaxy);
             }
         }
     }

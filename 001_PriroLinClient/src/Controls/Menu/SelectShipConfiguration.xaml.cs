@@ -63,7 +63,7 @@ namespace PriroLin.Client.Controls.Menu
                     // it is with no message.
                     if (await this.Client.ClientData.FlightServiceClient.SelectStartingShip(id))
                     {
-                        await this.Client.ChangeState(this, ClientState.InGame);
+                        await this.Client.ChangeState(this, ClientState.Flight);
                     }
                 }
             }

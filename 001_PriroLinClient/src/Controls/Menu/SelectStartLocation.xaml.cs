@@ -76,19 +76,19 @@ namespace PriroLin.Client.Controls.Menu
                     // are ignored.
                     switch (await this.Client.ClientData.FlightServiceClient.SelectStartLocation(location))
                     {
-                        case SelectStartLocationResult.Pending:
+                        case SelectStartLocationResult.SuccessNeedShip:
                             // no op
                             break;
-                        case SelectStartLocationResult.NoLongerAvailable:
+                        case SelectStartLocationResult.LackOwnership:
                             // Uses the location key, e.g. "Sol is no longer available for
                             // starting." if the resource text matches.
                             MessageBox.Show($"{location} {Strings.IsNoLongerAvailableForStarting.ToLower()}.");
                             break;
-                        case SelectStartLocationResult.Failed:
+                        case SelectStartLocationResult.Failure:
                             MessageBox.Show($"{Strings.FailureSelecting} {location}.");
                             break;
                         case SelectStartLocationResult.Success:
-                            await this.Client.ChangeState(this, ClientState.InGame);
+                            await this.Client.ChangeState(this, ClientState.Flight);
                             break;
                     }
                 }

@@ -36,7 +36,7 @@ namespace PriroLin.Client.Controls.Menu
 
         private async void CancelClick(object? sender, RoutedEventArgs e)
         {
-            await this.Client.ChangeState(this, ClientState.ViewMail);
+            await this.Client.ChangeState(this, ClientState.MenuGalaxyMessageCenter);
         }
 
         private async void SendClick(object? sender, RoutedEventArgs e)
@@ -47,7 +47,7 @@ namespace PriroLin.Client.Controls.Menu
             {
                 // The view changes only on success; on failure the form stays so the typed text is
                 // kept.
-                await this.Client.ChangeState(this, ClientState.ViewMail);
+                await this.Client.ChangeState(this, ClientState.MenuGalaxyMessageCenter);
                 _ = SEMessageBox.Show(Strings.YourMessageHasBeenSent);
             }
             else

@@ -94,10 +94,10 @@ public sealed partial class TeamManagement : UserControl
             // Kick and permission changes need the player's own level at or above the action's
             // level, and only reach members whose Flags rank strictly below it, so equal-ranked
             // members stay untouchable.
-            KickPlayer.IsEnabled = Client!.ClientData.GalaxyData.PlayerStatusSelf.TeamControlLevel >= TeamControlFlags.KickMembers &&
+            KickPlayer.IsEnabled = Client!.ClientData.GalaxyData.PlayerStatusSelf.TeamControlLevel >= TeamControlFlags.KickPlayers &&
                 _selectedPlayer.Flags < Client!.ClientData.GalaxyData.PlayerStatusSelf.TeamControlLevel;
 
-            ChangePlayerPermissions.IsEnabled = Client!.ClientData.GalaxyData.PlayerStatusSelf.TeamControlLevel >= TeamControlFlags.SetPermissions &&
+            ChangePlayerPermissions.IsEnabled = Client!.ClientData.GalaxyData.PlayerStatusSelf.TeamControlLevel >= TeamControlFlags.PromoteTeamMembersToCabinet &&
                 _selectedPlayer.Flags < Client!.ClientData.GalaxyData.PlayerStatusSelf.TeamControlLevel;
 
         }
@@ -115,7 +115,7 @@ public sealed partial class TeamManagement : UserControl
     {
         if (_selectedPlayer is not null)
         {
-            var inputDialog = new InputDialog(InputDialog.InputType.TeamPermissionsSelection, $"{_selectedPlayer.Id} ({_selectedPlayer.Handle})", Common.Resources.Text.Strings.SelectPermissionLevel, (int)_selectedPlayer.Flags);
+            var inputDialog = new InputDialog(InputDialog.InputType.TeamPermission, $"{_selectedPlayer.Id} ({_selectedPlayer.Handle})", Common.Resources.Text.Strings.SelectPermissionLevel, (int)_selectedPlayer.Flags);
             inputDialog.ShowDialog();
             if (inputDialog.Validated == false) return;
             var converter = new TeamControlFlagsConverter();
@@ -144,7 +144,7 @@ public sealed partial class TeamManagement : UserControl
             var inputDialog = new InputDialog(InputDialog.InputType.YesNo, Common.Resources.Text.Strings.KickPlayer, $"{Common.Resources.Text.Strings.AreYouSureYouWantToKick} {_selectedPlayer.Id} ({_selectedPlayer.Handle}) {Common.Resources.Text.Strings.FromYourTeam.ToLower()}?");
             inputDialog.ShowDialog();
             if (inputDialog.Validated == false) return;
-            Status.Text = await Client!.ClientData.FlightServiceClient.KickMember(_selectedPlayer.Id) == Common.FlightService.TeamManagementResult.Ok ?
+            Status.Text = await Client!.ClientData.FlightServiceClient.KickMember(_selectedPlayer.Id) == Common.FlightService.TeamManagementResult.Success ?
                 $"{_selectedPlayer.Id} ({_selectedPlayer.Handle}) {Common.Resources.Text.Strings.HasBeenKickedFromTheTeam.ToLower()}." :
                 Common.Resources.Text.Strings.PlayerKickFailed;
             UpdateTeamManagementList();
@@ -174,7 +174,7 @@ public sealed partial class TeamManagement : UserControl
 
             // The team info fields stay disabled unless the handle and name were loaded and the
             // player holds at least SetTeamInfo.
-            if (Client!.ClientData.GalaxyData.PlayerStatusSelf.TeamControlLevel >= TeamControlFlags.SetTeamInfo) TeamInfo.IsEnabled = true;
+            if (Client!.ClientData.GalaxyData.PlayerStatusSelf.TeamControlLevel >= TeamControlFlags.UpdateTeamInfo) TeamInfo.IsEnabled = true;
         }
     }
 }

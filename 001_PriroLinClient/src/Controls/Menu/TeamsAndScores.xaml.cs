@@ -60,10 +60,10 @@ namespace PriroLin.Client.Controls.Menu {
                     Strings.TeamManagement,
                     Action.ManageTeam
                 );
-                // Members invite only when their control level is above TaskForce; a level equal
-                // to TaskForce is not enough. Even then, inviting stays off in galaxies with
+                // Members invite only when their control level is above a plain member's (None);
+                // a plain member is not enough. Even then, inviting stays off in galaxies with
                 // managed teams.
-                if(this.Client.ClientData.GalaxyData.PlayerStatusSelf.TeamControlLevel > TeamControlLevel.TaskForce) {
+                if(this.Client.ClientData.GalaxyData.PlayerStatusSelf.TeamControlLevel > TeamControlFlags.None) {
                     this.SetSendInviteToPlayer(
                         !this.Client.ClientData.GalaxyData.SelectedGalaxy.ManagedTeams
                     );
@@ -161,7 +161,7 @@ namespace PriroLin.Client.Controls.Menu {
                         }
                         break;
                     case Action.RequestJoin:
-                        dialog = new(InputDialog.InputType.ComboBoxMulti, Strings.SendRequest, Strings.Label_SelectATeamToSendARequestTo);
+                        dialog = new(InputDialog.InputType.Team, Strings.SendRequest, Strings.Label_SelectATeamToSendARequestTo);
                         dialog.ShowDialog();
                         if(dialog.Validated) {
                             // The ComboBoxMulti dialog's Input is expected to be a Selector whose
@@ -197,7 +197,7 @@ namespace PriroLin.Client.Controls.Menu {
                     case Action.ManageTeam:
                         await this.Client.ChangeState(
                             this,
-                            ClientState.TeamManagement
+                            ClientState.MenuTeamManagement
                         ).ConfigureAwait(true);
                         break;
                 }
@@ -208,7 +208,7 @@ namespace PriroLin.Client.Controls.Menu {
             // The 9 key reaches this handler even while the button is disabled, so the check
             // cannot rely on the button alone.
             if(!this.SendInviteToPlayer.IsEnabled) { return; }
-            InputDialog dialog = new(InputDialog.InputType.ComboBox, Strings.InvitePlayer, Strings.Label_PleaseSelectAPlayerToInviteToYourTeam);
+            InputDialog dialog = new(InputDialog.InputType.Player, Strings.InvitePlayer, Strings.Label_PleaseSelectAPlayerToInviteToYourTeam);
             dialog.ShowDialog();
             if(!dialog.Validated) { return; }
             this.HandleResponse(
@@ -267,7 +267,7 @@ namespace PriroLin.Client.Controls.Menu {
         private async Task GetLeaderboard() {
             await this.Client.ChangeState(
                 this,
-                ClientState.Leaderboard,
+                ClientState.MenuScoresLeaderboard,
                 GenerateScoreboardText.GenerateLeaderboard(this.Client.ClientData.GalaxyData.SelectedGalaxy, await this.Client.ClientData.FlightServiceClient.GetScoreboardPlayers().ConfigureAwait(true))
             ).ConfigureAwait(true);
         }
@@ -275,7 +275,7 @@ namespace PriroLin.Client.Controls.Menu {
         private async Task GetScoreboardPlayers() {
             await this.Client.ChangeState(
                 this,
-                ClientState.PlayersScoreboard,
+                ClientState.MenuScoresPlayers,
                 GenerateScoreboardText.GenerateScoreboardPlayers(this.Client.ClientData.GalaxyData.SelectedGalaxy, await this.Client.ClientData.FlightServiceClient.GetScoreboardPlayers().ConfigureAwait(true))
             ).ConfigureAwait(true);
         }
@@ -283,13 +283,13 @@ namespace PriroLin.Client.Controls.Menu {
         private async Task GetScoreboardTeams() {
             await this.Client.ChangeState(
                 this,
-                ClientState.TeamsScoreboard,
+                ClientState.MenuScoresTeams,
                 GenerateScoreboardText.GenerateScoreboardTeams(this.Client.ClientData.GalaxyData.SelectedGalaxy, await this.Client.ClientData.FlightServiceClient.GetScoreboardTeams().ConfigureAwait(true))
             ).ConfigureAwait(true);
         }
 
         private async Task GetScoreboardPlayer() {
-            InputDialog dialog = new(InputDialog.InputType.ComboBox, Strings.LookupPlayerScore, Strings.Label_PleaseSelectAPlayerToView);
+            InputDialog dialog = new(InputDialog.InputType.Player, Strings.LookupPlayerScore, Strings.Label_PleaseSelectAPlayerToView);
             dialog.ShowDialog();
             if(!dialog.Validated) { return; }
             // The chosen player is passed on to ChangeState along with the text, so the next state
@@ -297,20 +297,20 @@ namespace PriroLin.Client.Controls.Menu {
             ThreePartId player = (ThreePartId)((Selector)dialog.Input).SelectedItem;
             await this.Client.ChangeState(
                 this,
-                ClientState.PlayerScore,
+                ClientState.MenuScoresPlayer,
                 GenerateScoreboardText.GenerateScoreboardPlayer(this.Client.ClientData.GalaxyData.SelectedGalaxy, await this.Client.ClientData.FlightServiceClient.GetScoreboardPlayer(player.Number).ConfigureAwait(true)),
                 player
             ).ConfigureAwait(true);
         }
 
         private async Task GetScoreboardTeam() {
-            InputDialog dialog = new(InputDialog.InputType.ComboBoxMulti, Strings.LookupTeamScore, Strings.Label_PleaseSelectATeamToView);
+            InputDialog dialog = new(InputDialog.InputType.Team, Strings.LookupTeamScore, Strings.Label_PleaseSelectATeamToView);
             dialog.ShowDialog();
             if(!dialog.Validated) { return; }
             ThreePartId team = (ThreePartId)((Selector)dialog.Input).SelectedItem;
             await this.Client.ChangeState(
                 this,
-                ClientState.TeamScore,
+                ClientState.MenuScoresTeam,
                 GenerateScoreboardText.GenerateScoreboardTeam(this.Client.ClientData.GalaxyData.SelectedGalaxy, await this.Client.ClientData.FlightServiceClient.GetScoreboardTeam(team.Number).ConfigureAwait(true)),
                 team
             ).ConfigureAwait(true);
@@ -323,7 +323,7 @@ namespace PriroLin.Client.Controls.Menu {
             if(!this.ViewFinalScoreboard.IsEnabled) { return; }
             await this.Client.ChangeState(
                 this,
-                ClientState.FinalScoreboard,
+                ClientState.MenuScoresFinal,
                 GenerateScoreboardText.GenerateScoreboardFinal(this.Client.ClientData.GalaxyData.SelectedGalaxy, await this.Client.ClientData.FlightServiceClient.GetScoreboardFinal().ConfigureAwait(true))
             ).ConfigureAwait(true);
         }
@@ -392,13 +392,13 @@ namespace PriroLin.Client.Controls.Menu {
                 case TeamManagementResult.LackTeamControl:
                     SEMessageBox.Show(Strings.TeamManagementResult_LackTeamControl);
                     break;
-                case TeamManagementResult.RespondedTo:
+                case TeamManagementResult.AlreadyRespondedTo:
                     SEMessageBox.Show(Strings.TeamManagementResult_AlreadyRespondedTo);
                     break;
-                case TeamManagementResult.AlreadyRegistered:
+                case TeamManagementResult.AlreadyManageTeam:
                     SEMessageBox.Show(Strings.TeamManagementResult_AlreadyManageTeam);
                     break;
-                case TeamManagementResult.AlreadyOnTeam:
+                case TeamManagementResult.MustLeaveCurrentTeam:
                     SEMessageBox.Show(Strings.TeamManagementResult_MustLeaveCurrentTeam);
                     break;
                 case TeamManagementResult.TeamFull:

@@ -114,13 +114,13 @@ public class FlightServiceClient : IFlightServiceClient, IFlightServiceClientCal
     }
 
     /// <summary>
-    /// Tells the server that the client leaves, then closes the socket.
+    /// Tells the server that a logged-in client leaves, then closes the socket.
     /// </summary>
     public async Task LocalDisconnect()
     {
         try
         {
-            if (Connected)
+            if (Connected && _client.ClientData.GeneralState != ClientGeneralState.Disconnected)
             {
                 await CanDisconnect();
             }
@@ -321,6 +321,7 @@ public class FlightServiceClient : IFlightServiceClient, IFlightServiceClientCal
             return;
         }
 
+        _client.ClientData.GeneralState = ClientGeneralState.Disconnected;
         await _client.ChangeState(this, ClientState.LogIn);
     }
 

@@ -137,7 +137,7 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
 
         private async Task Cancel()
         {
-            await this.Client.ChangeState(this, ClientState.Local_PlanetaryManagement);
+            await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
         }
 
         private async void UpdateClick(object sender, RoutedEventArgs e)
@@ -158,9 +158,9 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
             Collection<UpdateUserSettingResult> results = await this.Client.ClientData.FlightServiceClient.UpdatePlanet(_planetUserSetting);
             if (results.Count == 1)
             {
-                if (results.Any(uusr => uusr == UpdateUserSettingResult.NoChange))
+                if (results.Any(uusr => uusr == UpdateUserSettingResult.Success))
                 {
-                    await this.Client.ChangeState(this, ClientState.Local_PlanetaryManagement);
+                    await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
                     return;
                 }
             }
@@ -168,7 +168,7 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
             _ = SEMessageBox.Show(string.Join(Environment.NewLine, ParseUpdate.Parse(results, out bool success)));
             if (success)
             {
-                await this.Client.ChangeState(this, ClientState.Local_PlanetaryManagement);
+                await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
             }
         }
 
@@ -195,7 +195,7 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
             if (this.Client.ClientData.GalaxyData.SelectedPlanetaryManagementBase == null)
             {
                 _ = SEMessageBox.Show("Invalid Planet");
-                await this.Client.ChangeState(this, ClientState.Local_PlanetaryManagement);
+                await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
                 return;
             }
 
@@ -213,7 +213,7 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
             if (this.Client.ClientData.GalaxyData.SelectedPlanetaryManagementPlanet == null || this.Client.ClientData.GalaxyData.SelectedPlanetaryManagementPlanet.UserSetting == null || this.Client.ClientData.GalaxyData.SelectedPlanetaryManagementPlanet.Value == null)
             {
                 _ = SEMessageBox.Show("Invalid Planet");
-                await this.Client.ChangeState(this, ClientState.Local_PlanetaryManagement);
+                await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
                 return;
             }
 

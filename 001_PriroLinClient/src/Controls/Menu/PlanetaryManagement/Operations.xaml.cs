@@ -83,7 +83,7 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
 
         private async Task Cancel()
         {
-            await this.Client.ChangeState(this, ClientState.Menu);
+            await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
         }
 
         private async void UpdateClick(object sender, RoutedEventArgs e)
@@ -116,7 +116,7 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
                     // in that list.
                     this.Client.ClientData.GalaxyData.MyBases.First(mb => mb.PlanetId == _planetUserSetting.PlanetId).ColonyName =
                         _planetUserSetting.ColonyName;
-                    await this.Client.ChangeState(this, ClientState.Menu);
+                    await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
                     return;
                 }
             }
@@ -129,7 +129,7 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
 
             if (logout)
             {
-                await this.Client.ChangeState(this, ClientState.Menu);
+                await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
             }
         }
 
@@ -154,7 +154,7 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
             if (this.Client.ClientData.GalaxyData.SelectedPlanetaryManagementBase == null)
             {
                 SEMessageBox.Show("Invalid Planet");
-                await this.Client.ChangeState(this, ClientState.Menu);
+                await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
                 return;
             }
 
@@ -171,7 +171,7 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
                 || this.Client.ClientData.GalaxyData.SelectedPlanetaryManagementPlanet.UserSetting == null)
             {
                 SEMessageBox.Show("Invalid Planet");
-                await this.Client.ChangeState(this, ClientState.Menu);
+                await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
                 return;
             }
 

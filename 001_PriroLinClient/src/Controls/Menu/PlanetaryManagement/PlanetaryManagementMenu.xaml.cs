@@ -61,7 +61,7 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
         #region Methods
         private void SelectColony()
         {
-            Client.ChangeState(this, ClientState.PlanetaryManagementSelectColony, string.Empty, null);
+            Client.ChangeState(this, ClientState.MenuPlanetaryManagementSelectColony, string.Empty, null);
         }
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
         {
             if (Client.ClientData.GalaxyData.SelectedPlanetaryManagementBase != null)
             {
-                Client.ChangeState(this, ClientState.PlanetaryManagementPlanetaryOperations, string.Empty, null);
+                Client.ChangeState(this, ClientState.MenuPlanetaryManagementOperations, string.Empty, null);
             }
         }
 
@@ -80,7 +80,7 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
         {
             if (Client.ClientData.GalaxyData.SelectedPlanetaryManagementBase != null)
             {
-                Client.ChangeState(this, ClientState.PlanetaryManagementLaborAssignments, string.Empty, null);
+                Client.ChangeState(this, ClientState.MenuPlanetaryManagementLabor, string.Empty, null);
             }
         }
 
@@ -88,7 +88,7 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
         {
             if (Client.ClientData.GalaxyData.SelectedPlanetaryManagementBase != null)
             {
-                Client.ChangeState(this, ClientState.PlanetaryManagementCommoditiesStockpiles, string.Empty, null);
+                Client.ChangeState(this, ClientState.MenuPlanetaryManagementStockpiles, string.Empty, null);
             }
         }
 
@@ -96,7 +96,7 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
         {
             if (Client.ClientData.GalaxyData.SelectedPlanetaryManagementBase != null)
             {
-                Client.ChangeState(this, ClientState.PlanetaryManagementShipBuildingLabor, string.Empty, null);
+                Client.ChangeState(this, ClientState.MenuPlanetaryManagementShipyards, string.Empty, null);
             }
         }
 
@@ -112,7 +112,7 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
             }
 
             var report = await Client.ClientData.FlightServiceClient.GetEconomicReport(Client.ClientData.GalaxyData.SelectedPlanetaryManagementBase.PlanetId);
-            await Client.ChangeState(this, ClientState.PlanetaryManagementPlanetaryEconomicReport, report, null);
+            await Client.ChangeState(this, ClientState.MenuPlanetaryManagementEconomicReport, report, null);
         }
 
         private async Task LoadEconomicReportAll()
@@ -121,7 +121,7 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
             if (!Client.ClientData.GalaxyData.MyBases.IsEmpty)
             {
                 var report = await Client.ClientData.FlightServiceClient.GetAllEconomicReports();
-                await Client.ChangeState(this, ClientState.PlanetaryManagementEconomicReport, report, null);
+                await Client.ChangeState(this, ClientState.MenuPlanetaryManagementEconomicReportAll, report, null);
             }
             else
             {

@@ -74,7 +74,7 @@ internal sealed partial class SelectColony : UserControl
     {
 		// Returns to the menu without touching the stored selection, so any earlier choice stays
 		// in effect.
-		await Client.ChangeState(this, ClientState.PlanetaryManagementMenu, string.Empty, null);
+		await Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu, string.Empty, null);
 	}
 	#endregion
 
@@ -89,7 +89,7 @@ internal sealed partial class SelectColony : UserControl
                 // The selection is stored before returning to the menu, whose constructor reads it
                 // to enable the colony actions.
                 Client.ClientData.GalaxyData.SelectedPlanetaryManagementBase = baseData;
-                Client.ChangeState(this, ClientState.PlanetaryManagementMenu, string.Empty, null);
+                Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu, string.Empty, null);
             }
         }
     }

@@ -70,7 +70,7 @@ internal sealed partial class Shipyards
 
 	private async Task Cancel()
 	{
-		await this.Client.ChangeState(this, ClientState.Menu_PlanetaryManagement);
+		await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
 	}
 
 	/// <summary>
@@ -95,7 +95,7 @@ internal sealed partial class Shipyards
 		// message.
 		if (results.Count == 1 && results.Any(uusr => uusr == UpdateUserSettingResult.Success))
 		{
-			await this.Client.ChangeState(this, ClientState.Menu_PlanetaryManagement);
+			await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
 		}
 		else
 		{
@@ -105,7 +105,7 @@ internal sealed partial class Shipyards
 
 			if (success)
 			{
-				await this.Client.ChangeState(this, ClientState.Menu_PlanetaryManagement);
+				await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
 			}
 		}
 	}
@@ -128,7 +128,7 @@ internal sealed partial class Shipyards
 		if (this.Client.ClientData.GalaxyData.SelectedPlanetaryManagementBase == null)
 		{
 			SEMessageBox.Show("Invalid Planet");
-			await this.Client.ChangeState(this, ClientState.Menu_PlanetaryManagement);
+			await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
 			return;
 		}
 
@@ -147,7 +147,7 @@ internal sealed partial class Shipyards
 		if (this.Client.ClientData.GalaxyData.SelectedPlanetaryManagementPlanet == null)
 		{
 			SEMessageBox.Show("Invalid Planet");
-			await this.Client.ChangeState(this, ClientState.Menu_PlanetaryManagement);
+			await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
 			return;
 		}
 
@@ -158,7 +158,7 @@ internal sealed partial class Shipyards
 		{
 			// Only active, non-free ships of this class that have a shipyard id get an allocation
 			// row.
-			if (shipConfiguration is { Active: true, IsFree: false, Class: ShipBaselineClass.CorvetteNimbleScout, ShipyardShipId: not 0 })
+			if (shipConfiguration is { Active: true, IsFree: false, Class: ShipBaselineClass.Ship, ShipyardShipId: not 0 })
 			{
 				var rd = new RowDefinition
 				{

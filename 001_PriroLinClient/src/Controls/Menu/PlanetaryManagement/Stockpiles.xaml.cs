@@ -63,7 +63,7 @@ internal sealed partial class Stockpiles
 
 	private async Task Cancel()
 	{
-		await this.Client.ChangeState(this, ClientState.Menu_PlanetaryManagement);
+		await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
 	}
 
 	private async void UpdateClick(object? sender, RoutedEventArgs e)
@@ -90,7 +90,7 @@ internal sealed partial class Stockpiles
 			// message.
 			if (results.Count == 1 && results.Any(uusr => uusr == UpdateUserSettingResult.Success))
 			{
-				await this.Client.ChangeState(this, ClientState.Menu_PlanetaryManagement);
+				await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
 			}
 			else
 			{
@@ -100,7 +100,7 @@ internal sealed partial class Stockpiles
 
 				if (success)
 				{
-					await this.Client.ChangeState(this, ClientState.Menu_PlanetaryManagement);
+					await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
 				}
 			}
 		}
@@ -128,7 +128,7 @@ internal sealed partial class Stockpiles
 		if (this.Client.ClientData.GalaxyData.SelectedPlanetaryManagementBase == null)
 		{
 			SEMessageBox.Show("Invalid Planet");
-			await this.Client.ChangeState(this, ClientState.Menu_PlanetaryManagement);
+			await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
 			return;
 		}
 
@@ -148,7 +148,7 @@ internal sealed partial class Stockpiles
 		if (this.Client.ClientData.GalaxyData.SelectedPlanetaryManagementPlanet is not { UserSetting: not null, Value: not null })
 		{
 			SEMessageBox.Show("Invalid Planet");
-			await this.Client.ChangeState(this, ClientState.Menu_PlanetaryManagement);
+			await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
 			return;
 		}
 
