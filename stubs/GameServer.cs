@@ -45,7 +45,7 @@ public sealed class GameServer(string dataFile, TimeSpan pingInterval) : IDispos
     {
         _listener.Prefixes.Add($"http://127.0.0.1:{port}/");
         _listener.Start();
-        _ = AcceptAsync();
+        new Thread(Accept) { IsBackground = true, Name = "accept" }.Start();
     }
 
     public void Dispose()
@@ -56,14 +56,19 @@ public sealed class GameServer(string dataFile, TimeSpan pingInterval) : IDispos
 
     private void Say(string line) => Log?.Invoke(line);
 
-    private async Task AcceptAsync()
+    /// <summary>
+    /// On its own thread, which wakes the moment a handshake completes: the proxy starts reading
+    /// in its constructor and drops what arrives before the handler is attached, and the client
+    /// sends its negotiate request as soon as it has the handshake answer.
+    /// </summary>
+    private void Accept()
     {
         while (!_stop.IsCancellationRequested)
         {
             HttpListenerContext context;
             try
             {
-                context = await _listener.GetContextAsync();
+                context = _listener.GetContext();
             }
             catch (Exception) when (_stop.IsCancellationRequested)
             {
@@ -80,7 +85,7 @@ public sealed class GameServer(string dataFile, TimeSpan pingInterval) : IDispos
             HttpListenerWebSocketContext webSocket;
             try
             {
-                webSocket = await context.AcceptWebSocketAsync(null);
+                webSocket = context.AcceptWebSocketAsync(null).GetAwaiter().GetResult();
             }
             catch (Exception ex)
             {
@@ -93,6 +98,7 @@ public sealed class GameServer(string dataFile, TimeSpan pingInterval) : IDispos
             session.Proxy.SocketClosed += (_, _) => _sessions.TryRemove(session, out _);
             session.Proxy.SocketReceiveError += (_, e) => Say($"receive error: {e.Exception.Message}");
             _sessions.TryAdd(session, 0);
+            if (session.Proxy.BytesReceived > 0) System.IO.File.AppendAllText("/tmp/lost.txt", $"lost {session.Proxy.BytesReceived}\n");
             Say($"connection from {session.Proxy.IPAddress}");
         }
     }

@@ -220,20 +220,20 @@ namespace PriroLin.Client.Classes
         #region PROPERTIES
 
         /// <summary>
-        /// The target depends on enum order. At or above StellarAnalysis it is the selected star;
-        /// from Probe up to that point it is the selected ship, if one exists. Below Probe, the id
-        /// stays 0.
+        /// The target depends on enum order. From the science computers on it is the selected star;
+        /// from the tactical computers up to them it is the selected ship, if one exists. Below the
+        /// tactical computers, the id stays 0.
         /// </summary>
         private async Task HighlightItem(SEColor color)
         {
             ColorType type = ColorType.Star;
             int id = 0;
-            if (ComputerMenu.SelectedComputer >= ComputerMenuItem.ScienceSystemScan)
+            if (ComputerMenu.SelectedComputer >= ComputerMenuItem.ScienceComputer)
             {
                 type = ColorType.Star;
                 id = Client.ClientData.GalaxyData.SelectedStar;
             }
-            else if (ComputerMenu.SelectedComputer >= ComputerMenuItem.ScienceProbes && Client.ClientData.GalaxyData.SelectedShip != null)
+            else if (ComputerMenu.SelectedComputer >= ComputerMenuItem.TacticalComputer && Client.ClientData.GalaxyData.SelectedShip != null)
             {
                 type = ColorType.Ship;
                 id = Client.ClientData.GalaxyData.SelectedShip.Id;
@@ -541,8 +541,8 @@ namespace PriroLin.Client.Classes
         }
 
         /// <summary>
-        /// Before sending, runs up to two confirmation checks, and only when State is Cockpit or
-        /// later in enum order. Declining either prompt returns before anything is echoed or sent;
+        /// Before sending, runs up to two confirmation checks, and only when State is GalaxyRadioRoom
+        /// or later in enum order. Declining either prompt returns before anything is echoed or sent;
         /// otherwise the command is always passed to FlightServiceClient.
         /// </summary>
         public async Task SendCommandToServer(string command, object sender)
@@ -637,7 +637,7 @@ namespace PriroLin.Client.Classes
             {
                 if (!(command.Length > 1 && command[1] == '/')) { UpdateInfo(command, SEColors.LightBlue); }
             }
-            Client.ClientData.FlightServiceClient.SendCommandToServer(command);
+            await Client.ClientData.FlightServiceClient.SendCommandToServer(command);
         }
 
         public Task SetActiveComputerText(string activeComputerText)

@@ -222,22 +222,24 @@ internal static class Resources
                 {
                     OverallBackground.Stop();
                 }
-                // Movement sound
-                if (WPFClient.Settings.SoundPreferences.PlayShipIdleSound && SEMath.Equals(client.ClientData.GalaxyData.PlayerStatusSelf.Velocity, 0f))
+                // Movement sound. The global radio room has no galaxy loaded and so no ship, which
+                // counts as standing still.
+                var velocity = client.ClientData.SelectedGalaxyId == 0 ? 0f : client.ClientData.GalaxyData.PlayerStatusSelf.Velocity;
+                if (WPFClient.Settings.SoundPreferences.PlayShipIdleSound && SEMath.Equals(velocity, 0f))
                 {
                     ShipIdleBackground.PlayLoop();
                 }
-                else if (SEMath.Equals(client.ClientData.GalaxyData.PlayerStatusSelf.Velocity, 0f))
+                else if (SEMath.Equals(velocity, 0f))
                 {
                     ShipIdleBackground.Stop();
                 }
                 // The moving loop is also gated by PlayShipIdleSound; no separate preference is
                 // read for it.
-                if (WPFClient.Settings.SoundPreferences.PlayShipIdleSound && !SEMath.Equals(client.ClientData.GalaxyData.PlayerStatusSelf.Velocity, 0f))
+                if (WPFClient.Settings.SoundPreferences.PlayShipIdleSound && !SEMath.Equals(velocity, 0f))
                 {
                     ShipMovingBackground.PlayLoop();
                 }
-                else if (!SEMath.Equals(client.ClientData.GalaxyData.PlayerStatusSelf.Velocity, 0f))
+                else if (!SEMath.Equals(velocity, 0f))
                 {
                     ShipMovingBackground.Stop();
                 }

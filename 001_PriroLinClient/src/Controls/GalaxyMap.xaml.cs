@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
@@ -33,6 +34,8 @@ internal sealed partial class GalaxyMap : Window, IGalaxyMap
     public GalaxyMap()
     {
         InitializeComponent();
+        // The background follows the display preferences; ResourcesClient rebuilds it when they change.
+        GalaxyCanvas.SetBinding(Panel.BackgroundProperty, new Binding(nameof(ResourcesClient.GalaxyMapBackground)) { Source = Classes.Resources.Images.Client });
         _galaxyWidthHeight = Client.ClientData.GalaxyData.SelectedGalaxy.GalaxyWidthHeight;
         _impList = ImpList.GetImpNumList(Client.ClientData.GalaxyData.SelectedGalaxy.ImpList);
         _provinceBase = Client.ClientData.GalaxyData.SelectedGalaxy.ProvinceBase;
@@ -148,7 +151,7 @@ internal sealed partial class GalaxyMap : Window, IGalaxyMap
         }
 
         // A star is drawn if it is important, one of our bases, the current find result, in a
-        // surveyed list, or marked with a Monocle colour item.
+        // surveyed list, or marked with a star colour item.
         var starList = Client.ClientData.GalaxyData.GalaxyStars.Stars.Values.Where(sl =>
             _impList.Contains(sl.Id) ||
             MyBases.Contains(sl.Id) ||

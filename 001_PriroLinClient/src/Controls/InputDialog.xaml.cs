@@ -337,7 +337,7 @@ internal sealed partial class InputDialog : Window
 
                 var letter = 'a';
                 // Uses the galaxy radio while in a galaxy, and the global channels otherwise.
-                var lastKnownRadioChannels = Client.ClientData.GalaxyData.PlayerStatusSelf != null ? Client.ClientData.GalaxyData.PlayerStatusSelf.Radio : Client.ClientData.GlobalData.GlobalSelf.GlobalRadioChannels;
+                var lastKnownRadioChannels = Client.ClientData.SelectedGalaxyId > 0 && Client.ClientData.GalaxyData.PlayerStatusSelf != null ? Client.ClientData.GalaxyData.PlayerStatusSelf.Radio : Client.ClientData.GlobalData.GlobalSelf.GlobalRadioChannels;
                 var selectedChannel = 'a';
                 // The checked channel is read before the buttons are rebuilt, so a reload keeps
                 // the same choice; the first load falls back to 'a'.
@@ -397,7 +397,7 @@ internal sealed partial class InputDialog : Window
         {
             // Polls every millisecond until the tuned channel shows the new number, with no time
             // limit, then reloads the channel buttons.
-            while ((Client.ClientData.GalaxyData.PlayerStatusSelf != null ? Client.ClientData.GalaxyData.PlayerStatusSelf.Radio : Client.ClientData.GlobalData.GlobalSelf.GlobalRadioChannels)[tuneDialog.ChannelLetters.SelectedIndex] != int.Parse(tuneDialog.ChannelNumber.Text))
+            while ((Client.ClientData.SelectedGalaxyId > 0 && Client.ClientData.GalaxyData.PlayerStatusSelf != null ? Client.ClientData.GalaxyData.PlayerStatusSelf.Radio : Client.ClientData.GlobalData.GlobalSelf.GlobalRadioChannels)[tuneDialog.ChannelLetters.SelectedIndex] != int.Parse(tuneDialog.ChannelNumber.Text))
             {
                 // ReSharper disable once MethodSupportsCancellation
                 await Task.Delay(1);

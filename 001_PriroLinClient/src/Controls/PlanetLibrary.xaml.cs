@@ -54,7 +54,7 @@ public sealed partial class PlanetLibrary : IPlanetLibrary, IDisposable
     
     /// <summary>
     /// Keyed by property type and comparison. A type/action pair with no entry is skipped by
-    /// UpdateFilters, so strings support only Equal and NotEqual, and dates support only the two
+    /// UpdateFilters, so strings support only EqualTo and NotEqualTo, and dates support only the two
     /// range actions.
     /// </summary>
     private static readonly Dictionary<(Type, PlanetLibraryFilterAction), Func<object, string, object, bool>> FilterMap = new()
@@ -604,7 +604,7 @@ public sealed partial class PlanetLibrary : IPlanetLibrary, IDisposable
         var planetLibraryData = (PlanetLibraryData)Library.SelectedItem;
         if (planetLibraryData.TeamId >= 0)
         {
-            await Client.ClientData.GalaxyData.UI.GalaxyMap.ShowTeamsPlanets(planetLibraryData.SurveyInfo.OwnerId);
+            await Client.ClientData.GalaxyData.UI.GalaxyMap.ShowTeamsPlanets(planetLibraryData.TeamId);
         }
     }
     

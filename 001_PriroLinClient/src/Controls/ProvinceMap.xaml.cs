@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
@@ -35,6 +36,8 @@ namespace PriroLin.Client.Controls
 		public ProvinceMap()
 		{
 			InitializeComponent();
+			// The background follows the display preferences; ResourcesClient rebuilds it when they change.
+			ProvCanvas.SetBinding(Panel.BackgroundProperty, new Binding(nameof(ResourcesClient.ProvinceMapBackground)) { Source = Classes.Resources.Images.Client });
 			_gwh = Client.ClientData.GalaxyData.SelectedGalaxy.GalaxyWidthHeight;
 			_pbase = Client.ClientData.GalaxyData.SelectedGalaxy.ProvinceBase;
 			_prov = 1;
@@ -225,7 +228,7 @@ namespace PriroLin.Client.Controls
 					break;
 			}
 			// Sci menu is switched only in flight, where the computer menu exists.
-			if(Client.ClientData.State >= ClientState.Flight) Client.ChangeComputerMenu(ComputerMenuItem.ScienceComputer);
+			if(Client.ClientData.State >= ClientState.Flight) _ = Client.ChangeComputerMenu(ComputerMenuItem.ScienceComputer);
 			UpdateMap();
 		}
 
@@ -233,9 +236,9 @@ namespace PriroLin.Client.Controls
 		{
 			// When hidden, jumps to the province holding the ship. When already shown, it only
 			// redraws the current one.
-			// Without a ship (no status yet) the current province is shown, province 1 at first.
+			// Without a ship the current province is shown, province 1 at first.
 			var pss = Client.ClientData.GalaxyData.PlayerStatusSelf;
-			if(Visibility == Visibility.Hidden && pss != null)
+			if(Visibility == Visibility.Hidden && Client.ClientData.GalaxyData.CurrentShip != null)
 			{
 				Point pp;
 				if(pss.InStar > 0)

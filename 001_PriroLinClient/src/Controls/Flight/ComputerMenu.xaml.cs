@@ -210,7 +210,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                                 // out.
                                 if (Client.ClientData.GalaxyData.SelectedGalaxy.AllowTeamBaseAttacks)
                                     MenuItem1.IsEnabled = true;
-                                // This case also covers Klingon, so the check lets only HumanOw
+                                // This case also covers OwnedTeamClosed, so the check lets only OwnedOpen
                                 // planets use inventory and drydock.
                                 if (Client.ClientData.GalaxyData.CurrentPlanetOwnerType == BasicOwnerInfo.OwnedOpen)
                                     MenuItem2.IsEnabled = MenuItem3.IsEnabled = true;
@@ -223,8 +223,8 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                                 if (Client.ClientData.GalaxyData.SelectedGalaxy.AllowTeamBaseAttacks &&
                                     Client.ClientData.GalaxyData.SelectedGalaxy.AllowImpAttacks)
                                     MenuItem1.IsEnabled = true;
-                                // Inside the EvilEmpOw/GoodEmpOw case this comparison never holds,
-                                // so items 2 and 3 keep the disabled state set above.
+                                // Inside the ImperialBaseTeamClosed/ImperialBaseOther case this comparison
+                                // never holds, so items 2 and 3 keep the disabled state set above.
                                 if (Client.ClientData.GalaxyData.CurrentPlanetOwnerType == BasicOwnerInfo.OwnedOpen)
                                     MenuItem2.IsEnabled = MenuItem3.IsEnabled = true;
                                 break;

@@ -377,7 +377,7 @@ public partial class InputBox : IInputBox
       }
       if (command.StartsWithCaseInsensitive("LAYOUT "))
       {
-        // Only "1" selects Narrow; any other value selects Wide. The layout is saved before it is
+        // Only "1" selects Original; any other value selects Widescreen. The layout is saved before it is
         // applied.
         Settings.Preferences.Layout = command.Split(' ')[1] == "1" ? DisplayLayout.Original : DisplayLayout.Widescreen;
         Settings.Save();

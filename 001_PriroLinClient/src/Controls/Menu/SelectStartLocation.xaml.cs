@@ -72,7 +72,7 @@ namespace PriroLin.Client.Controls.Menu
             {
                 if (button.Tag is string location)
                 {
-                    // Pending does nothing and leaves the screen up; result values not listed here
+                    // SuccessNeedShip does nothing here (the ship choice follows) and leaves the screen up; result values not listed here
                     // are ignored.
                     switch (await this.Client.ClientData.FlightServiceClient.SelectStartLocation(location))
                     {
