@@ -34,7 +34,8 @@ internal sealed partial class GalaxyMap : Window, IGalaxyMap
     public GalaxyMap()
     {
         InitializeComponent();
-        // The background follows the display preferences; ResourcesClient rebuilds it when they change.
+        // The background follows the display preferences: ResourcesClient rebuilds it when they
+        // change.
         GalaxyCanvas.SetBinding(Panel.BackgroundProperty, new Binding(nameof(ResourcesClient.GalaxyMapBackground)) { Source = Classes.Resources.Images.Client });
         _galaxyWidthHeight = Client.ClientData.GalaxyData.SelectedGalaxy.GalaxyWidthHeight;
         _impList = ImpList.GetImpNumList(Client.ClientData.GalaxyData.SelectedGalaxy.ImpList);

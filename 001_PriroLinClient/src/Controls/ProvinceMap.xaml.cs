@@ -36,7 +36,8 @@ namespace PriroLin.Client.Controls
 		public ProvinceMap()
 		{
 			InitializeComponent();
-			// The background follows the display preferences; ResourcesClient rebuilds it when they change.
+			// The background follows the display preferences: ResourcesClient rebuilds it when they
+			// change.
 			ProvCanvas.SetBinding(Panel.BackgroundProperty, new Binding(nameof(ResourcesClient.ProvinceMapBackground)) { Source = Classes.Resources.Images.Client });
 			_gwh = Client.ClientData.GalaxyData.SelectedGalaxy.GalaxyWidthHeight;
 			_pbase = Client.ClientData.GalaxyData.SelectedGalaxy.ProvinceBase;

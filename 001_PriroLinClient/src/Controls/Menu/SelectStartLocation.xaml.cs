@@ -72,8 +72,8 @@ namespace PriroLin.Client.Controls.Menu
             {
                 if (button.Tag is string location)
                 {
-                    // SuccessNeedShip does nothing here (the ship choice follows) and leaves the screen up; result values not listed here
-                    // are ignored.
+                    // SuccessNeedShip does nothing here (the ship choice follows) and leaves the
+                    // screen up; result values not listed here are ignored.
                     switch (await this.Client.ClientData.FlightServiceClient.SelectStartLocation(location))
                     {
                         case SelectStartLocationResult.SuccessNeedShip:
