@@ -5,8 +5,8 @@ namespace PriroLin.Client.Classes;
 internal static class UrlHelper
 {
     /// <summary>
-    /// Opens a web address. Through the shell (the default) it opens in the player's default
-    /// browser; otherwise the address is started as a program.
+    /// Opens a web address. Handed to the shell (the default), it opens in the player's default
+    /// browser.
     /// </summary>
     public static void LaunchUrl(string url, bool useShellExecute = true)
     {
