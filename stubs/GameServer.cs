@@ -45,7 +45,7 @@ public sealed class GameServer(string dataFile, TimeSpan pingInterval) : IDispos
     {
         _listener.Prefixes.Add($"http://127.0.0.1:{port}/");
         _listener.Start();
-        new Thread(Accept) { IsBackground = true, Name = "accept" }.Start();
+        _ = AcceptAsync();
     }
 
     public void Dispose()
@@ -56,19 +56,14 @@ public sealed class GameServer(string dataFile, TimeSpan pingInterval) : IDispos
 
     private void Say(string line) => Log?.Invoke(line);
 
-    /// <summary>
-    /// On its own thread, which wakes the moment a handshake completes: the proxy starts reading
-    /// in its constructor and drops what arrives before the handler is attached, and the client
-    /// sends its negotiate request as soon as it has the handshake answer.
-    /// </summary>
-    private void Accept()
+    private async Task AcceptAsync()
     {
         while (!_stop.IsCancellationRequested)
         {
             HttpListenerContext context;
             try
             {
-                context = _listener.GetContext();
+                context = await _listener.GetContextAsync();
             }
             catch (Exception) when (_stop.IsCancellationRequested)
             {
@@ -85,7 +80,7 @@ public sealed class GameServer(string dataFile, TimeSpan pingInterval) : IDispos
             HttpListenerWebSocketContext webSocket;
             try
             {
-                webSocket = context.AcceptWebSocketAsync(null).GetAwaiter().GetResult();
+                webSocket = await context.AcceptWebSocketAsync(null);
             }
             catch (Exception ex)
             {
@@ -98,7 +93,6 @@ public sealed class GameServer(string dataFile, TimeSpan pingInterval) : IDispos
             session.Proxy.SocketClosed += (_, _) => _sessions.TryRemove(session, out _);
             session.Proxy.SocketReceiveError += (_, e) => Say($"receive error: {e.Exception.Message}");
             _sessions.TryAdd(session, 0);
-            if (session.Proxy.BytesReceived > 0) System.IO.File.AppendAllText("/tmp/lost.txt", $"lost {session.Proxy.BytesReceived}\n");
             Say($"connection from {session.Proxy.IPAddress}");
         }
     }

@@ -1,9 +1,12 @@
 using System.Collections.ObjectModel;
 using System.Net;
 using System.Net.Sockets;
+using System.Net.WebSockets;
 using PriroLin.Common;
 using PriroLin.Common.Client;
 using PriroLin.Common.FlightService;
+using PriroLin.Common.FlightService.Packets;
+using PriroLin.Common.FlightService.Packets.ClientToServer;
 using PriroLin.Common.GalaxyData;
 using PriroLin.Common.MessageData;
 using PriroLin.Common.Networking;
@@ -298,5 +301,39 @@ public class RequestTimeoutTests
         Assert.True(DateTime.UtcNow - started >= TimeSpan.FromMilliseconds(NetworkSettings.SendReceiveTimeoutMilliseconds - 100));
         await client.WaitFor(nameof(IPriroLinClient.ChangeState), a => (ClientState)a[0] == ClientState.LogIn);
         await client.Server.LocalDisconnect();
+    }
+}
+
+/// <summary>
+/// The stand-in and the client both attach their handler right after building the proxy; a
+/// packet already waiting on the socket must still reach it.
+/// </summary>
+public class WebSocketProxyStartTests
+{
+    [Fact]
+    public async Task PacketWaitingBeforeTheHandlerIsAttachedIsHandled()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        using var listener = new HttpListener();
+        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+        listener.Start();
+        using var socket = new ClientWebSocket();
+        var connecting = socket.ConnectAsync(new Uri($"ws://127.0.0.1:{port}/"), CancellationToken.None);
+        var context = await listener.GetContextAsync();
+        var accepted = await context.AcceptWebSocketAsync(null);
+        await connecting;
+        var generator = new FlightServiceClientPacketGenerator();
+        await new WebSocketProxy<IFlightServiceClientPayload>(generator, socket, CancellationToken.None).SendPacket(new ListGalaxiesPacket(), 7);
+        await Task.Delay(200);
+
+        var server = new WebSocketProxy<IFlightServiceClientPayload>(generator, context, accepted, CancellationToken.None);
+        await Task.Delay(200);
+        var received = new TaskCompletionSource<ushort>();
+        server.HandleIncomingPacket += (_, e) => received.TrySetResult(e.UniquePacketId);
+
+        Assert.Equal(7, await received.Task.WaitAsync(TimeSpan.FromSeconds(5)));
     }
 }

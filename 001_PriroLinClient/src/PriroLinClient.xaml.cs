@@ -189,10 +189,14 @@ namespace PriroLin.Client
 
         /// <summary>
         /// Galaxy menu requests made while the player is in the galaxy radio room or in flight go
-        /// to the MenusWindow, so the flight screen stays up behind it.
+        /// to the MenusWindow, so the flight screen stays up behind it. Other states, such as the
+        /// log-in screen after a lost connection, still replace the flight screen.
         /// </summary>
         private bool IsForMenusWindow(ClientState newState) =>
-            ClientData.State >= ClientState.GalaxyRadioRoom && newState < ClientState.GlobalRadioRoom && ClientData.SelectedGalaxyId != 0;
+            ClientData.State >= ClientState.GalaxyRadioRoom && ClientData.SelectedGalaxyId != 0
+            && newState is ClientState.MenuChangeHandle or ClientState.MenuChangeCommunicationPreferences
+                or ClientState.MenuGalaxyMain or ClientState.MenuGalaxyInfo
+                or (>= ClientState.MenuPlanetaryManagementMenu and <= ClientState.MenuScoresFinal);
 
         private async Task HostState(ClientState s, string info, object dataItem)
         {
@@ -224,6 +228,9 @@ namespace PriroLin.Client
                     MainContent.Children.Add(new UpdateInProgress((UpdateInfo)dataItem));
                     break;
                 case ClientState.LogIn:
+                    // Logging in starts a new session, so a galaxy left from the last one is let go.
+                    await ClientData.DisposeGalaxyData();
+                    await ChangeAppTitle(InitialTitle);
                     MainContent.Children.Add(new LogIn());
                     break;
                 case ClientState.MenuGlobalMain:

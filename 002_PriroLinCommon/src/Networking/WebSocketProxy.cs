@@ -36,6 +36,8 @@ public sealed class WebSocketProxy<TPayload> : IDisposable
 
 	private bool _closeSent;
 
+	private int _receiving;
+
 	private bool _isDisposed;
 
 	/// <summary>
@@ -72,12 +74,6 @@ public sealed class WebSocketProxy<TPayload> : IDisposable
 		_packetGenerator = packetGenerator;
 		_socket = socket;
 		_cancellationToken = cancellationToken;
-
-		if (_socket.State > WebSocketState.None)
-		{
-			// ReSharper disable once MethodSupportsCancellation
-			_ = ReceiveSocketDataAsync();
-		}
 	}
 
 	/// <summary>
@@ -88,6 +84,14 @@ public sealed class WebSocketProxy<TPayload> : IDisposable
 		add
 		{
 			_onHandleIncomingPacketHandler.TryAdd(value, value);
+
+			// Reading starts with the first handler, not in the constructor, so a packet that
+			// arrives at once is not dropped before anyone can handle it.
+			if (_socket.State > WebSocketState.None && Interlocked.Exchange(ref _receiving, 1) == 0)
+			{
+				// ReSharper disable once MethodSupportsCancellation
+				_ = ReceiveSocketDataAsync();
+			}
 		}
 
 		remove
