@@ -15,7 +15,7 @@ namespace PriroLin.StubServer;
 /// One client connection: its proxy, who logged in on it, the galaxy it selected and the room its
 /// chat lines reach (null: none, 0: the global radio room, else the galaxy id).
 /// </summary>
-public sealed class Session(WebSocketProxy<IFlightServiceClientPayload> proxy)
+internal sealed class Session(WebSocketProxy<IFlightServiceClientPayload> proxy)
 {
     public WebSocketProxy<IFlightServiceClientPayload> Proxy { get; } = proxy;
     public Account Account { get; set; }

@@ -15,22 +15,22 @@ namespace PriroLin.StubServer;
 /// <summary>
 /// An account of the data file; the handle, title and email are where its global self starts.
 /// </summary>
-public sealed record Account(int Id, string Username, string Password, string Handle, string Title, string Email);
+internal sealed record Account(int Id, string Username, string Password, string Handle, string Title, string Email);
 
 /// <summary>
 /// A planet of the data file. Owner 0 is the empire: those planets are start locations for anyone
 /// when the galaxy's imperial list names them.
 /// </summary>
-public sealed record PlanetSeed(string Id, int StarId, string Letter, int Owner, string ColonyName, double Population, float Hab, float Met);
+internal sealed record PlanetSeed(string Id, int StarId, string Letter, int Owner, string ColonyName, double Population, float Hab, float Met);
 
-public sealed record GalaxySeed(GalaxyInfo Info, List<Star> Stars, List<ShipConfiguration> Ships, List<PlanetSeed> Planets, List<int> Invited);
+internal sealed record GalaxySeed(GalaxyInfo Info, List<Star> Stars, List<ShipConfiguration> Ships, List<PlanetSeed> Planets, List<int> Invited);
 
-public sealed record DataFile(List<int> RadioChannels, List<Account> Accounts, List<GalaxySeed> Galaxies);
+internal sealed record DataFile(List<int> RadioChannels, List<Account> Accounts, List<GalaxySeed> Galaxies);
 
 /// <summary>
 /// One account's state in one galaxy; the account id is its ship number.
 /// </summary>
-public sealed class Player
+internal sealed class Player
 {
     public Account Account { get; init; }
     public GalaxySeed Galaxy { get; init; }
@@ -47,7 +47,7 @@ public sealed class Player
     public bool InFlight { get; set; }
 }
 
-public sealed class Team
+internal sealed class Team
 {
     public int Id { get; init; }
     public int GalaxyId { get; init; }
@@ -59,7 +59,7 @@ public sealed class Team
 /// Everything the stand-in knows, in memory: the data file plus what players changed since it
 /// started. Not thread-safe; the server locks it around each request.
 /// </summary>
-public sealed partial class GameState
+internal sealed partial class GameState
 {
     private const int MaxHandle = 16, MaxTitle = 32;
     private readonly DataFile _data;

@@ -11,7 +11,7 @@ namespace PriroLin.StubServer;
 /// Team rules. A team's id is its leader's ship number. Control levels are compared as numbers,
 /// as the client compares them: a member acts only on members ranked strictly below.
 /// </summary>
-public sealed partial class GameState
+internal sealed partial class GameState
 {
     private Team TeamOf(Player p) => _teams.FirstOrDefault(t => t.Id == p.TeamId && t.GalaxyId == p.Galaxy.Info.Id);
 
