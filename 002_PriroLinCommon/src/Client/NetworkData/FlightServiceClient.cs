@@ -493,8 +493,7 @@ public class FlightServiceClient : IFlightServiceClient, IFlightServiceClientCal
             await socket.ConnectAsync(ServerAddress, timeout.Token);
         }
 
-        // The proxy only starts reading a socket that is already open, and drops what arrives before
-        // a handler is attached; the server sends nothing before the negotiate request.
+        // The proxy only starts reading a socket that is already open, from the first handler on.
         _proxy = new WebSocketProxy<IFlightServiceClientPayload>(new FlightServiceClientPacketGenerator(), socket, CancellationToken.None);
         _proxy.HandleIncomingPacket += ProxyHandleIncomingPacket;
         _proxy.SocketClosed += ProxySocketClosed;
