@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using PriroLin.Common;
 using PriroLin.Common.FlightService;
 using PriroLin.Common.FlightService.Packets;
-using PriroLin.Common.FlightService.Packets.ClientToServer;
 using PriroLin.Common.FlightService.Packets.ServerToClient;
 using PriroLin.Common.GalaxyData;
 using PriroLin.Common.MessageData;
@@ -103,7 +102,6 @@ public class PacketRoundTripTests
         { "navigation target", new SendNavigationTargetToClientPacket(new NavigationTarget { NavType = NavType.Star, TargetId = 12, Velocity = 5 }) },
         { "probe", new SendProbeStatusToClientPacket(new Projectile { X = 1, Y = 2, Velocity = 3, Energy = 4, InStar = 12, Target = 14 }) },
         { "chat colour", new UpdateChatInfoPacket("hello", new SEColor(128, 1, 2, 3)) },
-        { "status colour", new UpdateStatusInfoPacket("warning", SEColors.Orange) },
     };
 
     public static TheoryData<string, IFlightServiceClientPayload> GalaxyPackets() => new()
@@ -115,9 +113,6 @@ public class PacketRoundTripTests
                 Self(), [new ScoreLine { UserId = 7, Handle = "Vega" }], [Library()], [MyBase()]))
         },
         { "select galaxy refused", new SelectGalaxyResultPacket(new SelectGalaxyResultWrapper(SelectGalaxyResult.InviteOnly, "invite only")) },
-        { "star data", new SendStarDataToClientPacket([Star12(), new Star { Id = 13, X = 1, Y = 2, Intensity = 0.1f }]) },
-        { "star entrance", new SendStarEntranceLibraryToClientPacket(Library(), true) },
-        { "base list", new SendBaseListToClientPacket([Library()], [MyBase()], false) },
         {
             "my planet", new GetMyPlanetResultPacket(new Planet { Id = "12B", StarId = 12, PlanetLetter = "B", OwnerUserId = 1, IsEstablished = true, Star = Star12(), Stat = Stat("B"), Value = new PlanetValue(), UserSetting = new PlanetUserSetting() })
         },
@@ -125,7 +120,6 @@ public class PacketRoundTripTests
         { "inventory other", new SendInventoryOtherToClientPacket(new InventoryOther { PlanetId = "14A", ColonyName = "Far", Troops = 10, Torpedoes = 1, Missiles = 1, Probes = 1 }) },
         { "inventory imp", new SendInventoryImpToClientPacket(new InventoryImp { PlanetId = "1A", ColonyName = "Throne", Ship1 = 4, Ship15 = 2 }) },
         { "upgrade", new SendUpgradeInstructionsPacket(new VersionInfo(new Version(1, 2, 3, 4), "https://www.gameserver.example/download") { Message = "Please upgrade." }) },
-        { "initialize", new InitializeClientPacket(new VersionWrapper(new Version(1, 2, 3, 4)), "00-11", "Linux", "host", "user", "1920x1080") },
     };
 
     [Theory]

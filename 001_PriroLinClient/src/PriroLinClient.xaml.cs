@@ -611,7 +611,8 @@ namespace PriroLin.Client
 
         private async void FrmClientPreviewKeyDown(object sender, KeyEventArgs e)
         {
-            switch (e.Key)
+            // Ctrl+F1 to Ctrl+F12 are the flight macros, so they are left to the flight screen.
+            switch (Keyboard.Modifiers == ModifierKeys.Control ? Key.None : e.Key)
             {
                 case Key.F1:
                     // In the flight group, F1 asks the server for help. The key is not marked
@@ -966,8 +967,10 @@ namespace PriroLin.Client
             if (isShip)
             {
                 // Only the player's own ship entering a star replaces CurrentStar. A probe's entry
-                // is just reported.
+                // is just reported. The star entered stays the last star once the ship is back in
+                // hyperspace, for RET and the nav buttons.
                 ClientData.GalaxyData.CurrentStar = systemLibrary;
+                ClientData.GalaxyData.LastStarNumber = systemLibrary.Star.Id;
             }
             else
             {

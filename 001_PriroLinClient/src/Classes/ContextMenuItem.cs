@@ -59,6 +59,7 @@ internal class ContextMenuItem : MenuItem
                 Client.ClientData.GalaxyData.UI.ProvinceMap.StarClick(star, null);
                 break;
             case StarspaceStar _:
+            case HyperspaceStar _:
                 ((FlightView)Client.UI.FlightCollection.FlightView).StarClick(_item, null);
                 break;
         }

@@ -389,7 +389,10 @@ namespace PriroLin.Client.Classes
                     await Client.UI.InputBox.ToggleInputMethod();
                     break;
                 case Key.Back:
-                    await Client.UI.InputBox.ProcessCommand("-", false, false, true, false);
+                    // "-" and "+" go into the command buffer, because InputBox rewrites their own
+                    // (last) entry there; left out, "-" throws on an empty buffer and "+" repeats
+                    // the command before the last.
+                    await Client.UI.InputBox.ProcessCommand("-", false, false, true);
                     break;
                 case Key.Subtract:
                 case Key.OemMinus:
@@ -426,7 +429,7 @@ namespace PriroLin.Client.Classes
                     }
                     break;
                 case Key.OemBackslash:
-                    await Client.UI.InputBox.ProcessCommand("+", false, false, true, false);
+                    await Client.UI.InputBox.ProcessCommand("+", false, false, true);
                     break;
                 case Key.OemComma:
                     await FlightView.ZoomIn();

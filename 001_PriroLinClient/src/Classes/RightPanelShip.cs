@@ -324,7 +324,7 @@ internal class RightPanelShip : StackPanel
                     // Environment and library requests go through the input box's command
                     // processing instead of straight to the server, and return so they are not
                     // sent a second time below.
-                    await Client.UI.InputBox.ProcessCommand(command, false, false);
+                    await Client.UI.InputBox.ProcessCommand(command, false, false, true);
                     return;
 
                 case "PRO DES":

@@ -19,4 +19,10 @@ public class PlayerTeamInfo
     /// </summary>
     [DataMember(Order = 2)]
     public TeamControlFlags Flags { get; set; }
+
+    /// <summary>
+    /// The member's name, shown and sorted in the team management list.
+    /// </summary>
+    [DataMember(Order = 3)]
+    public string Name { get; set; }
 }

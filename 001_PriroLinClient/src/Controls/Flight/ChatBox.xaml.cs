@@ -143,9 +143,9 @@ namespace PriroLin.Client.Controls.Flight
 
         private async void AutoLogChat(string text)
         {
-            // The file name depends on the client state; outside global chat a galaxy must be
-            // selected.
-            var log = Client.ClientData.State == ClientState.GlobalRadioRoom ?
+            // Text arriving while no galaxy is loaded (global radio room and global menus) goes to
+            // the global log; otherwise to the selected galaxy's log.
+            var log = Client.ClientData.SelectedGalaxyId == 0 ?
                 $"{this.GetParentClient().BaseDataPath}\\ChatLog_GlobalChat_AutoLog.txt" :
                 $"{this.GetParentClient().BaseDataPath}\\ChatLog_{Client.ClientData.GalaxyData.SelectedGalaxy!.FullWarFileName}_AutoLog.txt";
 

@@ -1657,7 +1657,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                     var ship = Client.ClientData.GalaxyData.SelectedShip.Id;
                     Client.ClientData.GalaxyData.SelectedShip = null;
 
-                    await Client.UI.InputBox.ProcessCommand($@"TAR {ship}", false, false);
+                    await Client.UI.InputBox.ProcessCommand($@"TAR {ship}", false, false, true);
                     // Returns to the regular Tactical layout, which switches to projectile again
                     // if the new target is one.
                     await DrawComputer(ComputerMenuItem.TacticalComputer);

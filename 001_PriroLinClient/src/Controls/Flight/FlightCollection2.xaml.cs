@@ -16,7 +16,8 @@ namespace PriroLin.Client.Controls.Flight {
 
     private void GridSizeChanged(object sender, SizeChangedEventArgs e)
     {
-      ChatBox.Height += ChatSizer.ActualHeight;
+      // A shrink is taken back off the chat box, as ChatSizer is empty by then and cannot give it.
+      ChatBox.Height = Math.Max(0, ChatBox.Height + ChatSizer.ActualHeight - Math.Max(0, e.PreviousSize.Height - e.NewSize.Height));
     }
   }
 }

@@ -239,7 +239,7 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
 
         Client.ClientData.GalaxyData.SelectedStar = Client.ClientData.GalaxyData.CurrentStar.Star.Id;
         Client.ClientData.GalaxyData.SelectedItem = SelectedItem.Star;
-        Client.ChangeComputerMenu(ComputerMenuItem.ScienceSystemScan);
+        Client.ChangeComputerMenu(ComputerMenuItem.ScienceComputer);
     }
 
     private void SelectPlanetMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -669,7 +669,7 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
         Client.ClientData.GalaxyData.SelectedStar = starId.Value;
         Client.ClientData.GalaxyData.SelectedItem = SelectedItem.Star;
 
-        Client.ChangeComputerMenu(ComputerMenuItem.ScienceSystemScan);
+        Client.ChangeComputerMenu(ComputerMenuItem.ScienceComputer);
 
         if (Client.ClientData.GalaxyData.PlayerStatusSelf.InStarspace)
             UIThread.UISyncContext.Post(async _ => await DrawStarspaceStarAndPlanets(), null);

@@ -617,15 +617,16 @@ public partial class InputBox : IInputBox
           var assembledCmd = string.Empty;
           switch(Client.ClientData.GalaxyData.SelectedShip.Class)
           {
-            case ShipBaselineClass.Probe:
+            case ShipBaselineClass.Missile:
               assembledCmd = "-";
               break;
-            case ShipBaselineClass.Ship:
+            case ShipBaselineClass.Probe:
               assembledCmd = "+";
               break;
           }
-          // The argument keeps its leading comma, so "MIS ,5" with a selected player ship 12
-          // becomes "MIS +12,5". A probe gets "-" and any other class gets no prefix.
+          // The argument keeps its leading comma, so "MIS ,5" with a selected probe 12 becomes
+          // "MIS +12,5", as SelectedShip.ToStringShort names targets. A missile gets "-" and a
+          // ship no prefix.
           command = $"{firstCommands[0]} {assembledCmd}{Client.ClientData.GalaxyData.SelectedShip.Id}{(checkTargetOne ? firstCommands[1] : string.Empty)}";
         }
       }
@@ -656,8 +657,8 @@ public partial class InputBox : IInputBox
         if (Client.ClientData.GalaxyData.PlayerStatusSelf.InStarspace && !Client.ClientData.GalaxyData.PlayerStatusSelf.InOrbit)
         {
           // Pops out by warping then navigating back into the same star, as two colon-separated
-          // orders.
-          ProcessCommand("WAR:NAV " + Client.ClientData.GalaxyData.PlayerStatusSelf.InStar, false, true);
+          // orders; forced as a command, as only a command is split at the colon.
+          ProcessCommand("WAR:NAV " + Client.ClientData.GalaxyData.PlayerStatusSelf.InStar, false, true, true);
         }
         else
         {
@@ -867,10 +868,10 @@ public partial class InputBox : IInputBox
           var assembledCmd = string.Empty;
           switch (Client.ClientData.GalaxyData.SelectedShip.Class)
           {
-            case ShipBaselineClass.Probe:
+            case ShipBaselineClass.Missile:
               assembledCmd = "-";
               break;
-            case ShipBaselineClass.Ship:
+            case ShipBaselineClass.Probe:
               assembledCmd = "+";
               break;
           }

@@ -112,9 +112,14 @@ public class GalaxyData
 
     public int LastPlanetLetter { get; set; }
 
-    public double ViewSizeHyperspace { get; set; }
+    /// <summary>
+    /// The span the flight view shows, which its zoom halves or doubles (80 to 640 light-years in
+    /// hyperspace, 10 to 320 AU in starspace). Both start inside those limits, as a zero span
+    /// gives the view an infinite scale.
+    /// </summary>
+    public double ViewSizeHyperspace { get; set; } = 80;
 
-    public double ViewSizeStarspace { get; set; }
+    public double ViewSizeStarspace { get; set; } = 80;
 
     public double CenterOffsetX { get; set; }
 
