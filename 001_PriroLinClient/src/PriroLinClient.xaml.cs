@@ -538,6 +538,7 @@ namespace PriroLin.Client
                 return;
             }
             await UI.FlightCollection.FlightView.UpdateSelectionsAndColors();
+            await ClientData.GalaxyData.UI.PlanetLibrary.UpdateStarColorList(ids);
             if (ClientData.GalaxyData.UI.GalaxyMap.IsVisible)
             {
                 await ClientData.GalaxyData.UI.GalaxyMap.DrawNeededStars();
@@ -976,6 +977,7 @@ namespace PriroLin.Client
             {
                 await UI.FlightCollection.UpdateInfo(string.Format("Probe has entered star {0}.", systemLibrary.Star), SEColors.LawnGreen);
             }
+            await ClientData.GalaxyData.UI.PlanetLibrary.AddNewLibrary(systemLibrary);
             await DrawScreen();
             if (ClientData.GalaxyData.UI.ProvinceMap.IsVisible)
             {
@@ -1095,6 +1097,7 @@ namespace PriroLin.Client
             // While the galaxy is still loading its windows do not exist yet.
             if (ClientData.GalaxyData.UI != null)
             {
+                await ClientData.GalaxyData.UI.PlanetLibrary.AddNewLibraries(libraries ?? [], true);
                 await ClientData.GalaxyData.UI.GalaxyMap.DrawNeededStars();
                 await ClientData.GalaxyData.UI.ProvinceMap.UpdateMap();
             }
@@ -1118,6 +1121,11 @@ namespace PriroLin.Client
 
         public Task ReceiveMessageHeaders(Collection<MessageHeader> messageHeaders) => OnUIThread(async () =>
         {
+            // Mail can arrive outside a galaxy; loading one fetches its headers anyway.
+            if (ClientData.SelectedGalaxyId == 0)
+            {
+                return;
+            }
             ClientData.GalaxyData.Messages = [.. messageHeaders];
             await UpdateNewMail();
         });
