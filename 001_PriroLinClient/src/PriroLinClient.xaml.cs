@@ -1130,7 +1130,13 @@ namespace PriroLin.Client
             await UpdateNewMail();
         });
 
-        public Task ReceiveSurvey(ISurveyGeneric survey) => UpdateRightPanel(survey);
+        public Task ReceiveSurvey(ISurveyGeneric survey) => OnUIThread(async () =>
+        {
+            // Each survey also joins the galaxy's survey history, which the planet library shows.
+            await ClientData.GalaxyData.SurveyLibraryList.Add(new SurveyLibrary(survey));
+            await ClientData.GalaxyData.UI.PlanetLibrary.UpdateSurveyInfo(survey.PlanetId);
+            await UpdateRightPanel(survey);
+        });
 
         public Task ForceFlightState() => OnUIThread(() => HostState(ClientState.Flight, string.Empty, null));
 
