@@ -1,6 +1,6 @@
 namespace PriroLin.Client.Controls.Menu;
 
-using System.Net;
+using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows;
 using PriroLin.Client.Classes;
@@ -35,7 +35,7 @@ public partial class CheckingForUpdates {
                     await this.Client.ChangeState(this, ClientState.UpdateInProgress, "", newVersion);
                     return;
                 }
-            } catch (WebException e) when (e.Message.Contains("Unable to connect to the remote server") || e.Message.Contains("The remote name could not be resolved") || e.Message.Contains("The underlying connection was closed: Could not establish trust relationship for the SSL/TLS secure channel.")) {
+            } catch (HttpRequestException e) when (e.HttpRequestError is HttpRequestError.NameResolutionError or HttpRequestError.ConnectionError or HttpRequestError.SecureConnectionError) {
                 // The first matching network error switches to the alternate port and retries
                 // without using up an attempt; a second one on that port ends the loop.
                 if (!Website.UseAlternatePort) {
