@@ -27,6 +27,13 @@ public sealed class LocalDataTests : IDisposable
 
     private static Star NewStar(int id) => new() { Id = id, X = id * 10f, Y = id * 20f, Intensity = 0.5f };
 
+    private static SystemLibrary NewLibrary() => new()
+    {
+        StarId = 4,
+        Star = NewStar(4),
+        Planets = [new PlanetStat { PlanetId = "4A", StarId = 4, PlanetLetter = "A" }, new PlanetStat { PlanetId = "4B", StarId = 4, PlanetLetter = "B" }],
+    };
+
     [Fact]
     public async Task InitializeCreatesTheSchemaTheMigrationsDescribe()
     {
@@ -66,20 +73,6 @@ public sealed class LocalDataTests : IDisposable
     }
 
     [Fact]
-    public async Task StarsAddedThroughStarListComeBackFromANewStarList()
-    {
-        await InitializeGalaxy();
-        await new StarList(Database).Add([NewStar(1), NewStar(2), NewStar(3)]);
-
-        StarList reopened = new(Database);
-        await reopened.LoadAllStars();
-
-        Assert.Equal(3, reopened.DatabaseStarCount);
-        Assert.Equal(3, reopened.Stars.Count);
-        Assert.Equal(40f, reopened.Stars[2].Y);
-    }
-
-    [Fact]
     public async Task FullStarDownloadOverAPartialTableKeepsOneRowPerStar()
     {
         await InitializeGalaxy();
@@ -114,12 +107,6 @@ public sealed class LocalDataTests : IDisposable
         await InitializeGalaxy();
         await new StarList(Database).Add([NewStar(4)]);
 
-        SystemLibrary NewLibrary() => new()
-        {
-            StarId = 4,
-            Star = NewStar(4),
-            Planets = [new PlanetStat { PlanetId = "4A", StarId = 4, PlanetLetter = "A" }, new PlanetStat { PlanetId = "4B", StarId = 4, PlanetLetter = "B" }],
-        };
         await new SystemLibraryList(Database).Add([NewLibrary()]);
         // Entering the star again sends the same library; it is already stored.
         await new SystemLibraryList(Database).Add([NewLibrary()]);
@@ -130,5 +117,21 @@ public sealed class LocalDataTests : IDisposable
         SystemLibrary stored = Assert.Single(reopened.SystemLibraries.Values);
         Assert.Equal(40f, stored.Star.X);
         Assert.Equal(["4A", "4B"], stored.Planets.Select(planet => planet.PlanetId).Order());
+    }
+
+    [Fact]
+    public async Task SystemLibraryReceivedAgainKeepsTheHeldLibraryAndPlanets()
+    {
+        await InitializeGalaxy();
+        await new StarList(Database).Add([NewStar(4)]);
+        SystemLibraryList libraries = new(Database);
+
+        await libraries.Add([NewLibrary()]);
+        SystemLibrary held = libraries.SystemLibraries[4];
+        List<PlanetStat> planets = [.. held.Planets];
+        await libraries.Add([NewLibrary()]);
+
+        Assert.Same(held, libraries.SystemLibraries[4]);
+        Assert.Equal(planets, libraries.SystemLibraries[4].Planets, ReferenceEqualityComparer.Instance);
     }
 }

@@ -233,9 +233,7 @@ internal static class Resources
                 {
                     ShipIdleBackground.Stop();
                 }
-                // The moving loop is also gated by PlayShipIdleSound; no separate preference is
-                // read for it.
-                if (WPFClient.Settings.SoundPreferences.PlayShipIdleSound && !SEMath.Equals(velocity, 0f))
+                if (WPFClient.Settings.SoundPreferences.PlayShipMovingSound && !SEMath.Equals(velocity, 0f))
                 {
                     ShipMovingBackground.PlayLoop();
                 }

@@ -31,8 +31,9 @@ public sealed class SystemLibraryList
     }
 
     /// <summary>
-    /// The newest copy of each library replaces the one held in memory. Only libraries not yet
-    /// stored are written, since a system's planets do not change within a galaxy.
+    /// A library already held keeps the object it has, since a system's planets do not change
+    /// within a galaxy and PlanetLibrary finds its rows by reference. Only libraries not yet stored
+    /// are written.
     /// </summary>
     public async Task Add(IEnumerable<SystemLibrary> systemLibraries)
     {
@@ -43,7 +44,7 @@ public sealed class SystemLibraryList
         foreach (SystemLibrary systemLibrary in systemLibraries)
         {
             int starId = systemLibrary.StarId;
-            SystemLibraries[starId] = systemLibrary;
+            if (!SystemLibraries.TryAdd(starId, systemLibrary)) { continue; }
 
             if (await database.SystemLibrary.AnyAsync(library => library.StarId == starId)) { continue; }
 
