@@ -1,3 +1,6 @@
+// Part of the stand-in for the game server (see Program.cs): the WebSocket listener, the sessions
+// and the answer to each request.
+
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Net;
@@ -124,7 +127,8 @@ public sealed class GameServer(string dataFile, TimeSpan pingInterval) : IDispos
             try
             {
                 result = Answer(s, request, pushes);
-                pushes.AddRange(_state.Outbox.SelectMany(o => _sessions.Keys.Where(x => x.Account?.Id == o.AccountId).Select(x => (x, o.Push))));
+                pushes.AddRange(_state.Outbox.SelectMany(o => _sessions.Keys
+                    .Where(x => x.Account?.Id == o.AccountId && (o.GalaxyId == 0 || x.Player?.Galaxy.Info.Id == o.GalaxyId)).Select(x => (x, o.Push))));
             }
             catch (Exception ex)
             {
@@ -269,8 +273,8 @@ public sealed class GameServer(string dataFile, TimeSpan pingInterval) : IDispos
 
     /// <summary>
     /// A line "x/text" is chat on radio x, heard by everyone in the same room tuned to its
-    /// channel. "TUN x,n" tunes radio x, "SEN n,text" sends a private line to ship n. Whatever
-    /// happens is told back as status text.
+    /// channel. "TUN x,n" tunes radio x, "SEN n,text" sends a private line to ship n, "END" leaves
+    /// the radio room or flight for the menus. Whatever else happens is told back as status text.
     /// </summary>
     private void Command(Session s, string line, List<(Session, IFlightServiceClientPayload)> pushes)
     {
@@ -315,6 +319,11 @@ public sealed class GameServer(string dataFile, TimeSpan pingInterval) : IDispos
                 break;
             case "SEN":
                 Status($"{(args.Length > 0 ? args[0].Trim() : "That player")} is not online here.", SEColors.Red);
+                break;
+            case "END":
+                s.Room = null;
+                if (s.Player is not null) s.Player.InFlight = false;
+                pushes.Add((s, new ExitToMenuPacket(ExitToMenuReason.ClientEnded)));
                 break;
             default:
                 Status($"Unknown command {verb}.", SEColors.Red);

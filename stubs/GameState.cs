@@ -1,3 +1,6 @@
+// Part of the stand-in for the game server (see Program.cs): what it knows, in memory, and the
+// rules it answers by.
+
 using System.Collections.ObjectModel;
 using System.Text;
 using System.Text.Json;
@@ -81,9 +84,13 @@ internal sealed partial class GameState
     }
 
     /// <summary>
-    /// Pushes the last request caused, by account id; the server sends and clears them.
+    /// Pushes the last request caused, by account id and galaxy id; the server sends and clears
+    /// them. A galaxy's push reaches the account's session in that galaxy, a global one (galaxy 0)
+    /// every session of the account.
     /// </summary>
-    public List<(int AccountId, IFlightServiceClientPayload Push)> Outbox { get; } = [];
+    public List<(int AccountId, int GalaxyId, IFlightServiceClientPayload Push)> Outbox { get; } = [];
+
+    private void Push(Player to, IFlightServiceClientPayload push) => Outbox.Add((to.Id, to.Galaxy.Info.Id, push));
 
     private static DateTimeOffset Now => DateTimeOffset.UtcNow;
 
@@ -174,11 +181,11 @@ internal sealed partial class GameState
         if (me.Galaxy.Info.FlightStart > Now || Closed(me)) return TakeFlightResult.GalaxyNotOpenForFlight;
         if (me.InFlight)
         {
-            Outbox.Add((me.Id, new EnterSpacePacket()));
+            Push(me, new EnterSpacePacket());
             return TakeFlightResult.Success;
         }
 
-        Outbox.Add((me.Id, new SendStartingLocationsToClientPacket(StartLocations(me))));
+        Push(me, new SendStartingLocationsToClientPacket(StartLocations(me)));
         return TakeFlightResult.FurtherInformationNeeded;
     }
 
@@ -192,7 +199,7 @@ internal sealed partial class GameState
         me.StartLocation = planetId;
         if (me.ShipId == 0)
         {
-            Outbox.Add((me.Id, new SendStartingShipsToClientPacket(StartingShips(me))));
+            Push(me, new SendStartingShipsToClientPacket(StartingShips(me)));
             return SelectStartLocationResult.SuccessNeedShip;
         }
 
@@ -213,8 +220,8 @@ internal sealed partial class GameState
     private void EnterSpace(Player me)
     {
         me.InFlight = true;
-        Outbox.Add((me.Id, new SendGalaxySelfStatusToClientPacket(Status(me))));
-        Outbox.Add((me.Id, new EnterSpacePacket()));
+        Push(me, new SendGalaxySelfStatusToClientPacket(Status(me)));
+        Push(me, new EnterSpacePacket());
     }
 
     private static HandleChangeResult CheckHandle(int myId, ThreePartId id, IEnumerable<string> otherHandles) =>
@@ -230,7 +237,7 @@ internal sealed partial class GameState
         if (result != HandleChangeResult.Success) return result;
         var self = GlobalSelf(me);
         (self.GlobalHandle, self.GlobalTitle) = (id.Handle.Trim(), id.Name ?? string.Empty);
-        Outbox.Add((me.Id, new SendGlobalSelfStatusToClientPacket(self)));
+        Outbox.Add((me.Id, 0, new SendGlobalSelfStatusToClientPacket(self)));
         return result;
     }
 
@@ -241,7 +248,7 @@ internal sealed partial class GameState
         if (result == HandleChangeResult.Success && me.InFlight) result = HandleChangeResult.PlayerCurrentlyActive;
         if (result != HandleChangeResult.Success) return result;
         (me.Handle, me.Title) = (id.Handle.Trim(), id.Name ?? string.Empty);
-        Outbox.Add((me.Id, new SendGalaxySelfStatusToClientPacket(Status(me))));
+        Push(me, new SendGalaxySelfStatusToClientPacket(Status(me)));
         return result;
     }
 
@@ -262,7 +269,7 @@ internal sealed partial class GameState
         if (!ValidPreferences(email, preferences)) return false;
         var self = GlobalSelf(me);
         (self.AlternateCommunicationEmail, self.CommunicationPreferences) = (email?.Trim() ?? string.Empty, preferences);
-        Outbox.Add((me.Id, new SendGlobalSelfStatusToClientPacket(self)));
+        Outbox.Add((me.Id, 0, new SendGlobalSelfStatusToClientPacket(self)));
         return true;
     }
 
@@ -270,7 +277,7 @@ internal sealed partial class GameState
     {
         if (me is null || !ValidPreferences(email, preferences)) return false;
         (me.Email, me.Preferences) = (email?.Trim() ?? string.Empty, preferences);
-        Outbox.Add((me.Id, new SendGalaxySelfStatusToClientPacket(Status(me))));
+        Push(me, new SendGalaxySelfStatusToClientPacket(Status(me)));
         return true;
     }
 
@@ -316,7 +323,7 @@ internal sealed partial class GameState
             FromName = from?.Handle ?? to.Galaxy.Info.Name, TeamId = teamId, Timestamp = Now, ActionResult = MessageActionResult.Unprocessed
         };
         _mail.Add((to.Galaxy.Info.Id, message));
-        Outbox.Add((to.Id, new SendMessageHeadersToClientPacket(Headers(to))));
+        Push(to, new SendMessageHeadersToClientPacket(Headers(to)));
         return message;
     }
 
@@ -417,7 +424,7 @@ internal sealed partial class GameState
 
         setting.LastUpdate = Now;
         _settings[$"{me.Galaxy.Info.Id}:{planet.Id}"] = setting;
-        Outbox.Add((me.Id, new SendBaseListToClientPacket(Libraries(me), Bases(me), false)));
+        Push(me, new SendBaseListToClientPacket(Libraries(me), Bases(me), false));
         return [UpdateUserSettingResult.Success];
     }
 

@@ -1,3 +1,5 @@
+// Part of the stand-in for the game server (see Program.cs): the team rules.
+
 using System.Collections.ObjectModel;
 using PriroLin.Common.FlightService;
 using PriroLin.Common.FlightService.Packets.ServerToClient;
@@ -32,7 +34,7 @@ internal sealed partial class GameState
     private void SetTeam(Player p, int teamId, TeamControlFlags flags)
     {
         (p.TeamId, p.Flags) = (teamId, flags);
-        Outbox.Add((p.Id, new SendGalaxySelfStatusToClientPacket(Status(p))));
+        Push(p, new SendGalaxySelfStatusToClientPacket(Status(p)));
     }
 
     /// <summary>
@@ -162,7 +164,7 @@ internal sealed partial class GameState
         if (Refuse(me, false) is not null || TeamOf(me) is not { } team || me.Flags < TeamControlFlags.UpdateTeamInfo) return false;
         if (!ValidText(handle, MaxHandle) || !ValidText(name, MaxTitle) || HandleTaken(me, handle, team)) return false;
         (team.Handle, team.Name) = (handle.Trim(), name.Trim());
-        Members(team).ForEach(p => Outbox.Add((p.Id, new SendGalaxySelfStatusToClientPacket(Status(p)))));
+        Members(team).ForEach(p => Push(p, new SendGalaxySelfStatusToClientPacket(Status(p))));
         return true;
     }
 

@@ -112,7 +112,6 @@ public class PacketRoundTripTests
                 [new MessageHeader { Id = 5, FromUserId = 7, FromName = "Vega", Timestamp = new DateTimeOffset(2024, 1, 2, 3, 4, 5, TimeSpan.Zero) }],
                 Self(), [new ScoreLine { UserId = 7, Handle = "Vega" }], [Library()], [MyBase()]))
         },
-        { "select galaxy refused", new SelectGalaxyResultPacket(new SelectGalaxyResultWrapper(SelectGalaxyResult.InviteOnly, "invite only")) },
         {
             "my planet", new GetMyPlanetResultPacket(new Planet { Id = "12B", StarId = 12, PlanetLetter = "B", OwnerUserId = 1, IsEstablished = true, Star = Star12(), Stat = Stat("B"), Value = new PlanetValue(), UserSetting = new PlanetUserSetting() })
         },

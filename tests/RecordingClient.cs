@@ -46,6 +46,11 @@ public sealed class RecordingClient : IPriroLinClient
         }
     }
 
+    public bool Received(string name)
+    {
+        lock (_calls) return _calls.Any(c => c.Name == name);
+    }
+
     private Task Record(object[] args, [CallerMemberName] string name = null)
     {
         lock (_calls) _calls.Add((name, args));

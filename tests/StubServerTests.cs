@@ -115,6 +115,19 @@ public class StubServerTests : IDisposable
     }
 
     [Fact]
+    public async Task EndLeavesTheRadioRoomForTheMenus()
+    {
+        var alice = await LogIn("alice", "alpha");
+        Assert.True(await alice.Server.EnterGlobalRadioRoom());
+
+        await alice.Server.SendCommandToServer("END");
+
+        await alice.WaitFor(nameof(IPriroLinClient.ExitToMenu), a => (ExitToMenuReason)a[0] == ExitToMenuReason.ClientEnded);
+        await alice.Server.SendCommandToServer("a/still here?");
+        await alice.WaitFor(nameof(IPriroLinClient.AddInfoText), a => (string)a[0] == "You are not in a radio room.");
+    }
+
+    [Fact]
     public async Task FlightNeedsAStartLocationAndAShip()
     {
         var alice = await LogIn("alice", "alpha", 1);
@@ -146,6 +159,20 @@ public class StubServerTests : IDisposable
         Assert.True(Assert.Single(await bob.Server.GetMessageHeaders()).MarkedAsRead);
         Assert.True(await bob.Server.DeleteMessage(header.Id));
         Assert.Empty(await bob.Server.GetMessageHeaders());
+    }
+
+    [Fact]
+    public async Task GalaxyPushReachesOnlyTheAccountsSessionInThatGalaxy()
+    {
+        var alice = await LogIn("alice", "alpha", 1);
+        var bobInOrion = await LogIn("bob", "bravo", 1);
+        var bobInLyra = await LogIn("bob", "bravo", 2);
+
+        Assert.True(await alice.Server.SendMessage(1002, MessageType.Normal, "Supplies", "Meet me at star 2."));
+
+        await bobInOrion.WaitFor(nameof(IPriroLinClient.ReceiveMessageHeaders));
+        Assert.Empty(await bobInLyra.Server.GetMessageHeaders());
+        Assert.False(bobInLyra.Received(nameof(IPriroLinClient.ReceiveMessageHeaders)));
     }
 
     [Fact]
