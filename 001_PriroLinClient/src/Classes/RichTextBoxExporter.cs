@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Net;
 using System.Text;
 using System.Windows.Controls;
 using System.Windows.Documents;
@@ -33,8 +34,8 @@ namespace PriroLin.Client.Classes
                     // gradient brush. Alpha is dropped.
                     var c = ((SolidColorBrush)r.Foreground).Color;
                     // Each Run becomes its own block-level div, so consecutive Runs from one
-                    // paragraph appear on separate lines. Run text is not HTML-escaped.
-                    sb.Append("<div style=\"color: rgb(").Append(c.R).Append(',').Append(c.G).Append(',').Append(c.B).Append(");\">").Append(r.Text).AppendLine("</div>");
+                    // paragraph appear on separate lines. Run text is HTML-escaped.
+                    sb.Append("<div style=\"color: rgb(").Append(c.R).Append(',').Append(c.G).Append(',').Append(c.B).Append(");\">").Append(WebUtility.HtmlEncode(r.Text)).AppendLine("</div>");
                 }
             }
                 
