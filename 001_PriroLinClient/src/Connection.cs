@@ -132,8 +132,18 @@ namespace PriroLin.Client
                 }
                 catch (Exception ex)
                 {
-                    // The proxy is dropped, but Connected stays false, so a later attempt builds a
-                    // new channel.
+                    // The channel and proxy are aborted and Connected is false, so a later attempt
+                    // builds a new channel.
+                    var channel = (IChannel)_flightService;
+                    if (channel != null)
+                    {
+                        channel.Faulted -= FlightServiceFaulted;
+                        channel.Closed -= FlightServiceClosed;
+                        channel.Abort();
+                    }
+                    _proxy.Abort();
+                    Connected = false;
+                    _flightService = null;
                     _proxy = null;
 
                     if (ex.InnerException != null)
