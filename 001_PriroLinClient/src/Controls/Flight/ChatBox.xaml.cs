@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -22,6 +23,8 @@ namespace PriroLin.Client.Controls.Flight
     internal sealed partial class ChatBox : IChatBox
     {
         private bool _isScrollBarAtBottom = true;
+
+        private static readonly SemaphoreSlim _autoLogLock = new(1, 1);
 
         public ChatBox()
         {
@@ -149,12 +152,20 @@ namespace PriroLin.Client.Controls.Flight
                 $"{this.GetParentClient().BaseDataPath}\\ChatLog_GlobalChat_AutoLog.txt" :
                 $"{this.GetParentClient().BaseDataPath}\\ChatLog_{Client.ClientData.GalaxyData.SelectedGalaxy!.FullWarFileName}_AutoLog.txt";
 
-            // Creates the log file on first use so later lines append to the same file per galaxy
-            // or for global chat.
-            if (!File.Exists(log)) File.Create(log).Close();
+            await _autoLogLock.WaitAsync();
+            try
+            {
+                // Creates the log file on first use so later lines append to the same file per galaxy
+                // or for global chat.
+                if (!File.Exists(log)) File.Create(log).Close();
 
-            await using var writer = File.AppendText(log);
-            await writer.WriteLineAsync(text);
+                await using var writer = File.AppendText(log);
+                await writer.WriteLineAsync(text);
+            }
+            finally
+            {
+                _autoLogLock.Release();
+            }
         }
 
         #endregion
@@ -172,7 +183,7 @@ namespace PriroLin.Client.Controls.Flight
                 url = "http://" + url;
             }
 
-            link.NavigateUri = new Uri(url);
+            if (Uri.TryCreate(url, UriKind.Absolute, out var uri)) link.NavigateUri = uri;
             link.Cursor = Cursors.Hand;
             link.ForceCursor = true;
 
@@ -191,7 +202,7 @@ namespace PriroLin.Client.Controls.Flight
                 return;
             }
 
-            if (sender is not Hyperlink link) return;
+            if (sender is not Hyperlink link || link.NavigateUri == null) return;
 
             var inputBox = new InputDialog(InputDialog.InputType.YesNo, Strings.OpenWebLinkTitle, Strings.OpenWebLinkMessage);
 
