@@ -1356,8 +1356,8 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                     if (menuInfo.ObjectData != null)
                         _scanSystem = (int)menuInfo.ObjectData;
                     // A sundive is recognised by the label text, so it depends on how
-                    // Strings.Sundive is worded.
-                    if (textBlock.Text.EndsWith(@"Sundive"))
+                    // Strings.Sundive and Strings.SundiveTo are worded.
+                    if (textBlock.Text.EndsWith(@"Sundive") || textBlock.Text.StartsWith($"(2) {Strings.SundiveTo} "))
                     {
                         if (Client.ClientData.GalaxyData.CurrentStar != null)
                         {
