@@ -314,7 +314,7 @@ internal sealed partial class DisplayBars : UserControl, IDisplayBars
 
         // The command format is prefix, a space, a comma, then the velocity, for example "IMP
         // ,25".
-        Client.SendCommandToServer($"{prefix} ,{velocity}", this);
+        Client.SendCommandToServer(FormattableString.Invariant($"{prefix} ,{velocity}"), this);
     }
     #endregion
 
