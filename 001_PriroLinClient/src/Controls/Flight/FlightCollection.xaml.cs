@@ -75,8 +75,9 @@ namespace PriroLin.Client.Controls.Flight
             }
             else
             {
-                // Earlier entries for the same id and type are not removed first, so repeated tags
-                // pile up in the list.
+                // Earlier entries for the same id and type are removed first, so only the latest
+                // tag is kept.
+                CData.ColorsList.ColorItems.RemoveAll (ci => ci.Id == id && ci.Type == ct);
                 CData.ColorsList.ColorItems.Add (new ColorItem (id, ct, r, g, b));
             }
 
