@@ -95,12 +95,17 @@ internal sealed partial class InfoBox : UserControl, IInfoBox
             // [PlanetId] has been abandoned.
             var split = text.Split(' ');
 
-            // The planet id is taken as the first space-separated word of the message. Last throws
-            // if no survey exists for that planet, and OrderBy makes it pick the most recently
-            // updated one.
+            // The planet id is taken as the first space-separated word of the message. Nothing is
+            // updated if no survey exists for that planet, and OrderBy makes it pick the most
+            // recently updated one.
             var lastKnownSurvey =
                 Client.ClientData.GalaxyData.SurveyLibraryList.SurveyLibraries
-                .OrderBy(sll => sll.LastUpdate).Last(sll => sll.PlanetId == split[0]);
+                .OrderBy(sll => sll.LastUpdate).LastOrDefault(sll => sll.PlanetId == split[0]);
+
+            if (lastKnownSurvey == null)
+            {
+                return;
+            }
 
             // A new survey entry with owner 0 is added rather than editing the old one, carrying
             // over only the population from the last known survey.
