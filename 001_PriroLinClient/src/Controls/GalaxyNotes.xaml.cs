@@ -75,6 +75,7 @@ public partial class GalaxyNotes : Window, IGalaxyNotes
     {
         if (_dispose)
         {
+            Save();
             return;
         }
 
