@@ -337,6 +337,10 @@ namespace PriroLin.Client.Controls
                     if ((FilterActionList.SelectedValue as IComboBoxBinder)?.Text == action.GetDisplayDescription())
                     {
                         FilterActionList.SelectedIndex = 0;
+
+                        // The index reset above re-runs FilterSelectionChanged, which refills the
+                        // value list; the caller refills it again, so drop the inner copy.
+                        FilterValueList.Items.Clear();
                     }
                 }
             }
