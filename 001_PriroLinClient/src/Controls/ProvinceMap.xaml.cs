@@ -248,12 +248,12 @@ namespace PriroLin.Client.Controls
 					pp = new Point(ps.X, ps.Y);
 				}
 				else pp = new Point(pss.X, pss.Y);
-				// Position as a whole percentage of the galaxy, bucketed into rows. With _gwh 400
-				// and _pbase 4, Y 250 gives 62 / 25 = 2, so 8.
-				var y = (((int)((pp.Y / _gwh) * 100)) / (100 / _pbase)) * _pbase;
-				// Same for columns, plus 1 for numbering from 1. X 150 gives 37 / 25 + 1 = 2, so
+				// Position scaled to the grid and kept inside it, bucketed into rows. With _gwh 400
+				// and _pbase 4, Y 250 gives 1000 / 400 = 2, so 8.
+				var y = Math.Min((int)(pp.Y * _pbase / _gwh), _pbase - 1) * _pbase;
+				// Same for columns, plus 1 for numbering from 1. X 150 gives 600 / 400 + 1 = 2, so
 				// province 10.
-				var x = ((int)((pp.X / _gwh) * 100)) / (100 / _pbase) + 1;
+				var x = Math.Min((int)(pp.X * _pbase / _gwh), _pbase - 1) + 1;
 				return ChangeToProv(y + x);
 			}
 			return ChangeToProv(_prov);
