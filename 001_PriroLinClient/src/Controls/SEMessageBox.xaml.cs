@@ -29,8 +29,8 @@ internal sealed partial class SEMessageBox : Window
         foreach (var window in Application.Current.Windows.OfType<Window>().Where(w => w.IsActive))
         {
             dialog.Owner = window;
-            dialog.MaxHeight = Math.Max(window.ActualHeight, dialog.MaxHeight);
-            dialog.MaxWidth = Math.Max(window.ActualWidth, dialog.MaxWidth);
+            dialog.MaxHeight = double.IsInfinity(dialog.MaxHeight) ? window.ActualHeight : Math.Max(window.ActualHeight, dialog.MaxHeight);
+            dialog.MaxWidth = double.IsInfinity(dialog.MaxWidth) ? window.ActualWidth : Math.Max(window.ActualWidth, dialog.MaxWidth);
         }
 
         // No active window, e.g. the app is in the background: fall back to the main window, or to
