@@ -78,6 +78,8 @@ namespace PriroLin.Common.Client.WPFClient
             {
                 // Switches the location for this and all later loads and saves.
                 _useLocal = Preferences.UseGameFolderForData;
+                if (!_useLocal && !Directory.Exists(_databaseNonLocalPath))
+                    Directory.CreateDirectory(_databaseNonLocalPath);
                 await SaveInternal();
             }
         }
