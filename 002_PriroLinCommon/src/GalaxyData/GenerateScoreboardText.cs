@@ -296,8 +296,8 @@ public static class GenerateScoreboardText
         var emperor = teamList.FirstOrDefault(teamScoreLine => teamScoreLine.Value > 0).Key;
         // Every title requires a strictly positive value. Zero or negative scores leave the title
         // Vacant rather than giving it to the top of an all-zero list.
-        var president = scores.OrderByDescending(scoreLine => scoreLine.GetFullScore)
-            .FirstOrDefault(scoreLine => scoreLine.GetFullScore > 0);
+        var president = scores.OrderByDescending(scoreLine => scoreLine.PlanetaryScore).ThenByDescending(scoreLine => scoreLine.GetFullScore)
+            .FirstOrDefault(scoreLine => scoreLine.PlanetaryScore > 0);
         // Ties on the primary score go to the higher full score. Remaining ties keep input order,
         // because OrderByDescending is a stable sort.
         var warlord = scores.OrderByDescending(scoreLine => scoreLine.GetAdjustedCombatScore).ThenByDescending(scoreLine => scoreLine.GetFullScore).FirstOrDefault(scoreLine => scoreLine.GetAdjustedCombatScore > 0);
