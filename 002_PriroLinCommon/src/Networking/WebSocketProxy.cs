@@ -219,8 +219,14 @@ public sealed class WebSocketProxy<TPayload> : IDisposable
 			}
 
 			await _pendingWrite.WaitAsync();
-			await _socket!.SendAsync(new ArraySegment<byte>(packetBytes.ToArray()), WebSocketMessageType.Binary, true, _cancellationToken);
-			_pendingWrite.Release();
+			try
+			{
+				await _socket!.SendAsync(new ArraySegment<byte>(packetBytes.ToArray()), WebSocketMessageType.Binary, true, _cancellationToken);
+			}
+			finally
+			{
+				_pendingWrite.Release();
+			}
 
 			BytesSent += packetBytes.Count;
 
