@@ -1094,6 +1094,7 @@ namespace PriroLin.Common.PlanetaryData
 				case "LimitMissile":
 				case "LimitProbe":
 				case "LimitTorpedo":
+				case "TradeSurplus":
 					UpdateAdjustedLimits();
 					break;
 				case "TaxRate":
