@@ -6,6 +6,7 @@ using PriroLin.Common.PlanetaryData;
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -23,6 +24,8 @@ namespace PriroLin.Client.Controls.Flight;
 internal sealed partial class InfoBox : UserControl, IInfoBox
 {
     private bool _isScrollBarAtBottom = true;
+
+    private static readonly SemaphoreSlim _autoLogLock = new(1, 1);
 
     public InfoBox()
     {
@@ -206,16 +209,24 @@ internal sealed partial class InfoBox : UserControl, IInfoBox
         var logFile = $"{this.GetParentClient().BaseDataPath}" +
             $@"\InfoLog_{Client.ClientData.GalaxyData.SelectedGalaxy.FullWarFileName}_AutoLog.txt";
 
-        if (!File.Exists(logFile))
+        await _autoLogLock.WaitAsync();
+        try
         {
-            // Create returns an open stream, which is closed at once so AppendText can open the
-            // file.
-            File.Create(logFile).Close();
+            if (!File.Exists(logFile))
+            {
+                // Create returns an open stream, which is closed at once so AppendText can open the
+                // file.
+                File.Create(logFile).Close();
+            }
+
+            using var sw = File.AppendText(logFile);
+
+            await sw.WriteLineAsync(text);
         }
-
-        using var sw = File.AppendText(logFile);
-
-        await sw.WriteLineAsync(text);
+        finally
+        {
+            _autoLogLock.Release();
+        }
     }
 
     private void UserControlPreviewKeyDown(object sender, KeyEventArgs e)
