@@ -1533,7 +1533,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
                 case Action.RaiseShields:
                     // Requests the larger of the two arcs' available strength. The server is
                     // expected to apply it to both arcs.
-                    await Client.SendCommandToServer($@"SHI {Math.Max(Client.ClientData.GalaxyData.PlayerStatusSelf.ShieldForeAvailable, Client.ClientData.GalaxyData.PlayerStatusSelf.ShieldAftAvailable)}", this);
+                    await Client.SendCommandToServer(FormattableString.Invariant($@"SHI {Math.Max(Client.ClientData.GalaxyData.PlayerStatusSelf.ShieldForeAvailable, Client.ClientData.GalaxyData.PlayerStatusSelf.ShieldAftAvailable)}"), this);
                     break;
 
                 case Action.DropShields:

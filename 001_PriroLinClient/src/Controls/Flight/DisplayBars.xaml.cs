@@ -406,7 +406,7 @@ internal sealed partial class DisplayBars : UserControl, IDisplayBars
                 Client.ClientData.GalaxyData.NavigationTarget.NavType == NavType.Planet)
                 prefix = "NAV";
 
-        Client.SendCommandToServer($"{prefix} ,{velocity}", this);
+        Client.SendCommandToServer(FormattableString.Invariant($"{prefix} ,{velocity}"), this);
     }
 
     /// <summary>

@@ -160,7 +160,7 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
             var point = e.GetPosition(flightView);
 
             // A right-click on the ring sends a heading only, measured from the ring's centre.
-            Client.SendCommandToServer($"{(Client.ClientData.GalaxyData.PlayerStatusSelf.InStarspace ? "IMP" : "WAR")} @{SEMath.PointToGradian(point.X - flightView.Width / 2, (flightView.Height / 2) - point.Y)}", this);
+            Client.SendCommandToServer(FormattableString.Invariant($"{(Client.ClientData.GalaxyData.PlayerStatusSelf.InStarspace ? "IMP" : "WAR")} @{SEMath.PointToGradian(point.X - flightView.Width / 2, (flightView.Height / 2) - point.Y)}"), this);
         }
     }
 
@@ -1594,7 +1594,7 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
         {
             // The heading comes from the click's offset from the clip centre, with Y flipped so up
             // is positive.
-            ret = $"{(Client.ClientData.GalaxyData.PlayerStatusSelf.InStarspace ? "IMP" : "WAR")} @{SEMath.PointToGradian(point.X - ActualViewClip.Width / 2, (ActualViewClip.Height / 2) - point.Y)}";
+            ret = FormattableString.Invariant($"{(Client.ClientData.GalaxyData.PlayerStatusSelf.InStarspace ? "IMP" : "WAR")} @{SEMath.PointToGradian(point.X - ActualViewClip.Width / 2, (ActualViewClip.Height / 2) - point.Y)}");
         }
         else
         {
@@ -1614,7 +1614,7 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
                     }   
                 }
             }
-            ret = $"{launchCommand} @{SEMath.PointToGradian(point.X - ActualViewClip.Width / 2, (ActualViewClip.Height / 2) - point.Y)},{launchVelocity}";
+            ret = FormattableString.Invariant($"{launchCommand} @{SEMath.PointToGradian(point.X - ActualViewClip.Width / 2, (ActualViewClip.Height / 2) - point.Y)},{launchVelocity}");
         }
 
         return ret;
