@@ -72,9 +72,8 @@ public static class SEMath
     /// </summary>
     public static int CalculateProvinceNumber(IStarLocation star, IGalaxyInfo galaxyInfo)
     {
-        var rowSpan = 100 / galaxyInfo.ProvinceBase;
-        var column = (int)(star.X / galaxyInfo.GalaxyWidthHeight * 100) / rowSpan;
-        var row = (int)(star.Y / galaxyInfo.GalaxyWidthHeight * 100) / rowSpan;
+        var column = Math.Min((int)(star.X * galaxyInfo.ProvinceBase / galaxyInfo.GalaxyWidthHeight), galaxyInfo.ProvinceBase - 1);
+        var row = Math.Min((int)(star.Y * galaxyInfo.ProvinceBase / galaxyInfo.GalaxyWidthHeight), galaxyInfo.ProvinceBase - 1);
         return row * galaxyInfo.ProvinceBase + column + 1;
     }
 }
