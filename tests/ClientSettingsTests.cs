@@ -72,6 +72,13 @@ public sealed class ClientSettingsTests : IDisposable
         Settings.Macros.Macro1 = string.Empty;
         await Settings.Initialize(_userFolder);
         Assert.Equal("second", Settings.Macros.Macro1);
+
+        // Turned off again, the settings go to a user folder that no load has made yet.
+        var newUserFolder = Path.Combine(_userFolder, "moved");
+        await Settings.Initialize(newUserFolder);
+        Settings.Preferences.UseGameFolderForData = false;
+        await Settings.Save();
+        Assert.Equal("second", ReadMacro1(Path.Combine(newUserFolder, "settings.db")));
     }
 
     private static string ReadMacro1(string databaseFile)

@@ -352,3 +352,53 @@ public class WebSocketProxyStartTests
         Assert.Equal(7, await received.Task.WaitAsync(TimeSpan.FromSeconds(5)));
     }
 }
+
+/// <summary>
+/// A send that fails, as when the peer drops mid-send, must not keep the sends queued behind it
+/// waiting.
+/// </summary>
+public class WebSocketProxySendTests
+{
+    [Fact]
+    public async Task SendQueuedBehindAFailedSendEnds()
+    {
+        var socket = new FailingSendSocket();
+        var proxy = new WebSocketProxy<IFlightServiceClientPayload>(new FlightServiceClientPacketGenerator(), socket, CancellationToken.None);
+        var first = proxy.SendPacket(new ListGalaxiesPacket(), 1);
+        var second = proxy.SendPacket(new ListGalaxiesPacket(), 2);
+        socket.Fail.SetResult();
+
+        await Task.WhenAll(first, second).WaitAsync(TimeSpan.FromSeconds(5));
+    }
+
+    /// <summary>Open until closed; each send waits for Fail, then throws.</summary>
+    private sealed class FailingSendSocket : WebSocket
+    {
+        public readonly TaskCompletionSource Fail = new();
+        private WebSocketState _state = WebSocketState.Open;
+        public override WebSocketCloseStatus? CloseStatus => null;
+        public override string CloseStatusDescription => null;
+        public override WebSocketState State => _state;
+        public override string SubProtocol => null;
+        public override void Abort() => _state = WebSocketState.Aborted;
+        public override void Dispose() { }
+
+        public override Task CloseAsync(WebSocketCloseStatus closeStatus, string statusDescription, CancellationToken cancellationToken)
+        {
+            _state = WebSocketState.Closed;
+            return Task.CompletedTask;
+        }
+
+        public override Task CloseOutputAsync(WebSocketCloseStatus closeStatus, string statusDescription, CancellationToken cancellationToken) =>
+            CloseAsync(closeStatus, statusDescription, cancellationToken);
+
+        public override Task<WebSocketReceiveResult> ReceiveAsync(ArraySegment<byte> buffer, CancellationToken cancellationToken) =>
+            throw new NotSupportedException();
+
+        public override async Task SendAsync(ArraySegment<byte> buffer, WebSocketMessageType messageType, bool endOfMessage, CancellationToken cancellationToken)
+        {
+            await Fail.Task;
+            throw new WebSocketException(WebSocketError.ConnectionClosedPrematurely);
+        }
+    }
+}
