@@ -165,8 +165,8 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
                 }
             }
 
-            _ = SEMessageBox.Show(string.Join(Environment.NewLine, ParseUpdate.Parse(results, out bool success)));
-            if (success)
+            _ = SEMessageBox.Show(string.Join(Environment.NewLine, ParseUpdate.Parse(results, out bool leaveScreen)));
+            if (leaveScreen)
             {
                 await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
             }

@@ -122,12 +122,12 @@ namespace PriroLin.Client.Controls.Menu.PlanetaryManagement
             }
 
             // ParseUpdate turns every returned result into a message line and reports through
-            // logout whether the player must leave this screen; the screen closes only after the
+            // leaveScreen whether the player must leave this screen; the screen closes only after the
             // message box is dismissed.
             SEMessageBox.Show(
-                string.Join(Environment.NewLine, ParseUpdate.Parse(result, out var logout)));
+                string.Join(Environment.NewLine, ParseUpdate.Parse(result, out var leaveScreen)));
 
-            if (logout)
+            if (leaveScreen)
             {
                 await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
             }

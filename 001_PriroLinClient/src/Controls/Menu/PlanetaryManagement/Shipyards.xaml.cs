@@ -100,10 +100,10 @@ internal sealed partial class Shipyards
 		else
 		{
 			// Mixed or failing results are shown to the player. The screen still closes when Parse
-			// reports overall success.
-			SEMessageBox.Show(string.Join(Environment.NewLine, results.Parse(out bool success)));
+			// reports that it is to be left.
+			SEMessageBox.Show(string.Join(Environment.NewLine, results.Parse(out bool leaveScreen)));
 
-			if (success)
+			if (leaveScreen)
 			{
 				await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
 			}

@@ -95,10 +95,10 @@ internal sealed partial class Stockpiles
 			else
 			{
 				// Other results are listed for the player. The screen still closes if Parse
-				// reports overall success.
-				SEMessageBox.Show(string.Join(Environment.NewLine, results.Parse(out bool success)));
+				// reports that it is to be left.
+				SEMessageBox.Show(string.Join(Environment.NewLine, results.Parse(out bool leaveScreen)));
 
-				if (success)
+				if (leaveScreen)
 				{
 					await this.Client.ChangeState(this, ClientState.MenuPlanetaryManagementMenu);
 				}
