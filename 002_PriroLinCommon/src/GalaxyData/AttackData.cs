@@ -10,21 +10,21 @@ public sealed class AttackData
     }
 
     /// <summary>由攻击类型初始化 <see cref="AttackData"/> 类的新实例。</summary>
-    /// <param name="attackAttackType">攻击类型。</param>
-    public AttackData(AttackType attackAttackType)
+    /// <param name="attackType">攻击类型。</param>
+    public AttackData(AttackType attackType)
     {
         // Every other constructor chains through this one, so Type is always set before the
         // overload-specific fields. Members no constructor touches keep 0, false or the enum's
         // default value.
-        Type = attackAttackType;
+        Type = attackType;
     }
 
     /// <summary>由指定参数初始化 <see cref="AttackData"/> 类的新实例。</summary>
-    /// <param name="attackAttackType">攻击类型。</param>
+    /// <param name="attackType">攻击类型。</param>
     /// <param name="shipNumber">做出攻击的舰队编号。</param>
     /// <param name="fightersLaunched">出动的战斗机数量。</param>
     /// <param name="troopsLaunched">出动的伞兵数量。</param>
-    public AttackData(AttackType attackAttackType, int shipNumber, int fightersLaunched, int troopsLaunched) : this(attackAttackType)
+    public AttackData(AttackType attackType, int shipNumber, int fightersLaunched, int troopsLaunched) : this(attackType)
     {
         // The type of the fourth argument picks the overload. An int there records launches, while
         // a ShipyardState selects the overload that records guns killed instead.
@@ -34,11 +34,11 @@ public sealed class AttackData
     }
 
     /// <summary>由指定参数初始化 <see cref="AttackData"/> 类的新实例。</summary>
-    /// <param name="attackAttackType">攻击类型。</param>
+    /// <param name="attackType">攻击类型。</param>
     /// <param name="shipNumber">做出攻击的舰队编号。</param>
     /// <param name="gunsKilled">被消灭的炮塔数量。</param>
     /// <param name="shipyardState">造船厂状态。</param>
-    public AttackData(AttackType attackAttackType, int shipNumber, int gunsKilled, ShipyardState shipyardState) : this(attackAttackType)
+    public AttackData(AttackType attackType, int shipNumber, int gunsKilled, ShipyardState shipyardState) : this(attackType)
     {
         // The third argument here is guns killed, not fighters launched, even though both
         // overloads take (type, number, int, ...).
@@ -48,13 +48,13 @@ public sealed class AttackData
     }
 
     /// <summary>由指定参数初始化 <see cref="AttackData"/> 类的新实例。</summary>
-    /// <param name="attackAttackType">攻击类型。</param>
+    /// <param name="attackType">攻击类型。</param>
     /// <param name="fightersLaunched">出动的战斗机数量。</param>
     /// <param name="troopsLaunched">出动的伞兵数量。</param>
     /// <param name="shipyardState">造船厂状态。</param>
     /// <param name="colonyOwnershipState">星球所有权归属。</param>
     /// <param name="remainingTroopsEstimate">战后缺省的预估剩余兵力。</param>
-    public AttackData(AttackType attackAttackType, int fightersLaunched, int troopsLaunched, ShipyardState shipyardState, ColonyOwnershipState colonyOwnershipState, int remainingTroopsEstimate) : this(attackAttackType)
+    public AttackData(AttackType attackType, int fightersLaunched, int troopsLaunched, ShipyardState shipyardState, ColonyOwnershipState colonyOwnershipState, int remainingTroopsEstimate) : this(attackType)
     {
         // This overload sets no attacker, so AttackerId stays 0. Returned counts, kills, houses
         // and AirSuperiority also keep their defaults for later assignment.

@@ -24,17 +24,17 @@ namespace PriroLin.Common.GalaxyData
         public void Serialize(string filename)
         {
             // Remove duplicates prior to serializing
-            List<int[]> list = new List<int[]>();
+            List<int[]> seenKeys = new List<int[]>();
 
             // Walking backwards keeps RemoveAt from shifting entries not yet visited. When
             // duplicates occur, the later one in the list is kept.
             for (int i = ColorItems.Count - 1; i >= 0; i--)
             {
-                int[] li = new int[2];
-                li[0] = ColorItems[i].Id;
-                li[1] = (byte)ColorItems[i].Type;
+                int[] key = new int[2];
+                key[0] = ColorItems[i].Id;
+                key[1] = (byte)ColorItems[i].Type;
 
-                if (list.Exists(li2 => { return ((li2[0] == li[0]) && (li2[1] == li[1])); }))
+                if (seenKeys.Exists(seenKey => { return ((seenKey[0] == key[0]) && (seenKey[1] == key[1])); }))
                 {
                     // Duplicate
                     ColorItems.RemoveAt(i);
@@ -42,7 +42,7 @@ namespace PriroLin.Common.GalaxyData
                 else
                 {
                     // New
-                    list.Add(li);
+                    seenKeys.Add(key);
                 }
             }
 

@@ -176,22 +176,22 @@ namespace PriroLin.Common.PlanetaryData
                 // different head counts.
                 double people = TotalPopulation + (Troops * 0.65);
 
-                double d = 0.0;
+                double standardOfLiving = 0.0;
 
                 // This is a weighted sum of employment shares in which Rd and Bu contribute
                 // nothing. For example, 1000 people with no troops, 100 in Sv and 500 in Ag give
                 // 0.3 + 0.22 = 0.52. Zero people gives NaN or Infinity.
-                d += (EmployedHy / people) * 0.88;
-                d += (EmployedAg / people) * 0.44;
-                d += (EmployedSv / people) * 3.0;
-                d += (EmployedMi / people) * 0.15;
-                d += (EmployedEng / people) * 0.33;
-                d += (EmployedAr / people) * 0.40;
-                d += (EmployedSy / people) * 0.55;
-                d += (EmployedHo / people) * 0.25;
-                d += (EmployedUe / people) * 0.10;
+                standardOfLiving += (EmployedHy / people) * 0.88;
+                standardOfLiving += (EmployedAg / people) * 0.44;
+                standardOfLiving += (EmployedSv / people) * 3.0;
+                standardOfLiving += (EmployedMi / people) * 0.15;
+                standardOfLiving += (EmployedEng / people) * 0.33;
+                standardOfLiving += (EmployedAr / people) * 0.40;
+                standardOfLiving += (EmployedSy / people) * 0.55;
+                standardOfLiving += (EmployedHo / people) * 0.25;
+                standardOfLiving += (EmployedUe / people) * 0.10;
 
-                return d;
+                return standardOfLiving;
             }
         }
 
