@@ -258,9 +258,11 @@ internal sealed partial class GameState
     /// </summary>
     private static bool ValidPreferences(string email, CommunicationPreferences preferences)
     {
-        const int alternateBits = 2 | 8 | 32 | 128 | 512;
+        const CommunicationPreferences alternateBits = CommunicationPreferences.PersonalMessagesAlternateEmail
+            | CommunicationPreferences.PlanetaryAttacksAlternateEmail | CommunicationPreferences.RiotMessagesAlternateEmail
+            | CommunicationPreferences.TeamMessagesAlternateEmail | CommunicationPreferences.TeamDispatchMessagesAlternateEmail;
         return string.IsNullOrWhiteSpace(email)
-            ? ((int)preferences & alternateBits) == 0
+            ? (preferences & alternateBits) == 0
             : email.IndexOf('@') is > 0 and var at && email.IndexOf('.', at) > at + 1 && !email.Contains(' ');
     }
 

@@ -44,8 +44,7 @@ namespace PriroLin.Common.GalaxyData
                     return false;
                 }
 
-                var now = DateTimeOffset.UtcNow;
-                return (now >= freeAfter);
+                return DateTimeOffset.UtcNow >= freeAfter;
             }
         }
 

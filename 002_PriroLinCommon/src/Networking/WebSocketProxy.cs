@@ -237,9 +237,7 @@ public sealed class WebSocketProxy<TPayload> : IDisposable
 		}
 		catch (Exception ex)
 		{
-			var socketSendErrorHandlers = _onSocketSendErrorHandlers.Values;
-
-			foreach (var handler in socketSendErrorHandlers)
+			foreach (var handler in _onSocketSendErrorHandlers.Values)
 			{
 				handler(this, new SocketErrorEventArgs(ex));
 			}
@@ -342,9 +340,7 @@ public sealed class WebSocketProxy<TPayload> : IDisposable
 			}
 			catch (Exception ex)
 			{
-				var socketReceiveErrorHandlers = _onSocketReceiveErrorHandlers.Values;
-
-				foreach (var handler in socketReceiveErrorHandlers)
+				foreach (var handler in _onSocketReceiveErrorHandlers.Values)
 				{
 					handler(this, new SocketErrorEventArgs(ex));
 				}
@@ -358,9 +354,7 @@ public sealed class WebSocketProxy<TPayload> : IDisposable
 
 		BytesReceived += packetData.Length;
 
-		var receivePacketHandlers = _onHandleIncomingPacketHandler.Values;
-
-		foreach (var handler in receivePacketHandlers)
+		foreach (var handler in _onHandleIncomingPacketHandler.Values)
 		{
 			handler(this, new HandlePacketEventArgs<TPayload>(packet));
 		}

@@ -1156,7 +1156,7 @@ namespace PriroLin.Common.PlanetaryData
 		{
 			// Bureaucrats take a base 10% plus half the tax rate. Example: tax 0.2 gives 0.10 +
 			// 0.10 = 0.20; tax 1.0 gives 0.60.
-			var newLabor = (double)0.10 + (_taxRate / 2);
+			var newLabor = 0.10 + (_taxRate / 2);
 
 			if( Math.Abs( newLabor - _laborAssignedBu ) > 0.0000000000001 )
 			{

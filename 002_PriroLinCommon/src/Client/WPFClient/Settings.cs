@@ -103,29 +103,21 @@ namespace PriroLin.Common.Client.WPFClient
                 // table holds more than one row.
                 if (await settingsDataContext.Preferences.AnyAsync())
                 {
-                    var pref = Preferences;
-                    var loaded = await settingsDataContext.Preferences.SingleAsync();
                     // Copies values into the existing instance rather than replacing it, so UI
                     // bindings to the static properties stay attached.
-                    pref.Update(loaded);
+                    Preferences.Update(await settingsDataContext.Preferences.SingleAsync());
                 }
                 if (await settingsDataContext.SoundPreferences.AnyAsync())
                 {
-                    var soundPref = SoundPreferences;
-                    var loaded = await settingsDataContext.SoundPreferences.SingleAsync();
-                    soundPref.Update(loaded);
+                    SoundPreferences.Update(await settingsDataContext.SoundPreferences.SingleAsync());
                 }
                 if (await settingsDataContext.Macros.AnyAsync())
                 {
-                    var macroSet = Macros;
-                    var loaded = await settingsDataContext.Macros.SingleAsync();
-                    macroSet.Update(loaded);
+                    Macros.Update(await settingsDataContext.Macros.SingleAsync());
                 }
                 if (await settingsDataContext.UserDictionary.AnyAsync())
                 {
-                    var userDict = UserDictionary;
-                    var loaded = await settingsDataContext.UserDictionary.SingleAsync();
-                    userDict.Update(loaded);
+                    UserDictionary.Update(await settingsDataContext.UserDictionary.SingleAsync());
                 }
             }
         }

@@ -61,9 +61,7 @@ public abstract class Packet<TPayload> : IPacket<TPayload>
 			}
 		}
 
-		var headerBytes = SerializeHeader(Serialization, header);
-
-		HeaderBytes = headerBytes.ToReadOnlyCollection();
+		HeaderBytes = SerializeHeader(Serialization, header).ToReadOnlyCollection();
 
 		PayloadSizeCompressed = PayloadBytes.Count;
 	}
@@ -74,9 +72,7 @@ public abstract class Packet<TPayload> : IPacket<TPayload>
 
 		Header = DeserializeHeader(serialization, packetBytes);
 
-		var headerBytes = SerializeHeader(serialization, Header);
-
-		HeaderBytes = headerBytes.ToReadOnlyCollection();
+		HeaderBytes = SerializeHeader(serialization, Header).ToReadOnlyCollection();
 
 		PayloadSizeCompressed = packetBytes.Length - HeaderBytes.Count;
 
@@ -253,17 +249,17 @@ public abstract class Packet<TPayload> : IPacket<TPayload>
 
 		using var compressedStream = new MemoryStream(input);
 
-		Stream compressor = method switch
+		Stream decompressor = method switch
 		{
 			PacketCompressionMethod.Deflate => new DeflateStream(compressedStream, CompressionMode.Decompress),
 			PacketCompressionMethod.Gzip => new GZipStream(compressedStream, CompressionMode.Decompress),
 			_ => throw new NotSupportedException($"Unknown packet compression method: {method}"),
 		};
 
-		using (compressor)
+		using (decompressor)
 		using (var uncompressedStream = new MemoryStream())
 		{
-			compressor.CopyTo(uncompressedStream);
+			decompressor.CopyTo(uncompressedStream);
 
 			// Return the decompressed data
 			return uncompressedStream.ToArray();

@@ -20,8 +20,7 @@ namespace PriroLin.Common.Client.WPFClient.ClientSettings
         {
             // Uses the runtime type, so the properties of the derived settings class are
             // enumerated, including Id.
-            var refType = GetType();
-            foreach (var prop in refType.GetProperties())
+            foreach (var prop in GetType().GetProperties())
             {
                 // Matches properties by name on the source. A property the source lacks, or whose
                 // value is null, is left unchanged.
