@@ -676,8 +676,7 @@ namespace PriroLin.Client
 
         private void MiPreferencesClick(object sender, RoutedEventArgs e)
         {
-            var prefsdlg = new Controls.Preferences { Owner = this };
-            prefsdlg.Show();
+            new Controls.Preferences { Owner = this }.Show();
         }
 
         private async void MiFullscreenClick(object sender, RoutedEventArgs e)

@@ -27,23 +27,23 @@ public static class AudioManager
         // opened and the call does nothing.
         if (!LoadedFiles.ContainsKey(path))
         {
-            var mp3 = false;
+            var fileFound = false;
             var ext = ".mp3";
             if (File.Exists(path + ext))
             {
-                mp3 = true;
+                fileFound = true;
             }
 
-            if (!mp3)
+            if (!fileFound)
             {
                 ext = ".wav";
                 if (File.Exists(path + ext))
                 {
-                    mp3 = true;
+                    fileFound = true;
                 }
             }
 
-            if (mp3)
+            if (fileFound)
             {
                 // The path itself is the MCI alias, so later play and stop commands must use the
                 // same string the sound was opened with.

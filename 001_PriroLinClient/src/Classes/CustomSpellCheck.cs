@@ -67,9 +67,9 @@ internal static class CustomSpellCheck
         if (sender is TextBox textBox)
         {
             // remove the previously added ContextMenu controls
-            foreach (var control in ((ContextMenu)textBox.ContextMenu).Items.Cast<Control>().Where(i => i.Tag is CustomSpellCheckTag).ToList())
+            foreach (var control in textBox.ContextMenu.Items.Cast<Control>().Where(i => i.Tag is CustomSpellCheckTag).ToList())
             {
-                ((ContextMenu)textBox.ContextMenu).Items.Remove(control);
+                textBox.ContextMenu.Items.Remove(control);
             }
 
             // Spelling entries are inserted from the top of the menu, above its existing items,
@@ -83,15 +83,15 @@ internal static class CustomSpellCheck
                 {
                     foreach (string suggestion in errors.Suggestions)
                     {
-                        ((ContextMenu)textBox.ContextMenu).Items.Insert(insertAt++, new MenuItem { Header = suggestion, FontWeight = FontWeights.Bold, Command = EditingCommands.CorrectSpellingError, CommandParameter = suggestion, CommandTarget = textBox, Tag = new CustomSpellCheckTag() });
+                        textBox.ContextMenu.Items.Insert(insertAt++, new MenuItem { Header = suggestion, FontWeight = FontWeights.Bold, Command = EditingCommands.CorrectSpellingError, CommandParameter = suggestion, CommandTarget = textBox, Tag = new CustomSpellCheckTag() });
                     }
                 }
                 else
                 {
-                    ((ContextMenu)textBox.ContextMenu).Items.Insert(insertAt++, new MenuItem { Header = "(" + Strings.NoSpellingSuggestions + ")", IsEnabled = false, Tag = new CustomSpellCheckTag() });
+                    textBox.ContextMenu.Items.Insert(insertAt++, new MenuItem { Header = "(" + Strings.NoSpellingSuggestions + ")", IsEnabled = false, Tag = new CustomSpellCheckTag() });
                 }
 
-                ((ContextMenu)textBox.ContextMenu).Items.Insert(insertAt++, new Separator { Opacity = 0.25, Tag = new CustomSpellCheckTag() });
+                textBox.ContextMenu.Items.Insert(insertAt++, new Separator { Opacity = 0.25, Tag = new CustomSpellCheckTag() });
 
                 MenuItem menuItem = new()
                 {
@@ -101,9 +101,9 @@ internal static class CustomSpellCheck
                 // Only this item's tag holds the TextBox, which the click handler needs in order
                 // to find the word.
                 menuItem.Click += IgnoreSpellingErrorMenuItemClick;
-                ((ContextMenu)textBox.ContextMenu).Items.Insert(insertAt++, menuItem);
+                textBox.ContextMenu.Items.Insert(insertAt++, menuItem);
 
-                ((ContextMenu)textBox.ContextMenu).Items.Insert(insertAt++, new Separator { Opacity = 0.25, Tag = new CustomSpellCheckTag() });
+                textBox.ContextMenu.Items.Insert(insertAt++, new Separator { Opacity = 0.25, Tag = new CustomSpellCheckTag() });
             }
         }
     }

@@ -12,12 +12,11 @@ namespace PriroLin.Client.Classes;
 public static class FieldViewHitTest
 {
     /// <summary>
-    /// Hit testing ge standarton a HyperspaceStar általános publikus Ship. vagy Planet típusú adattípusaiban
-    /// (PublicPlayerInfo/PlanetInfo) tölti fel a <see cref="HitTestResultsList"/>nevű listát .
+    /// The stars, planets and ships found by the last hit test, each listed once.
     /// </summary>
     public static readonly List<DependencyObject> HitTestResultsList = [];
 
-    public static HitTestResultBehavior MyHitTestResult(HitTestResult result)
+    public static HitTestResultBehavior CollectHitTestResult(HitTestResult result)
     {
         DependencyObject dependencyObject = result.VisualHit;
         if (dependencyObject is FrameworkElement fe)
@@ -50,7 +49,7 @@ public static class FieldViewHitTest
         VisualTreeHelper.HitTest(
             (Visual) sender,
             null,
-            MyHitTestResult,
+            CollectHitTestResult,
             new PointHitTestParameters(point));
 
         // With one or no selectable objects there is nothing to choose between, so no menu opens
@@ -82,7 +81,7 @@ public static class FieldViewHitTest
         VisualTreeHelper.HitTest(
             (Visual) sender,
             null,
-            MyHitTestResult,
+            CollectHitTestResult,
             new PointHitTestParameters(point));
         // An empty list is returned when no star lies under the point.
         if (HitTestResultsList.OfType<HyperspaceStar>().Any())

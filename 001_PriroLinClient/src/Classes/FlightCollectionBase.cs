@@ -86,9 +86,9 @@ namespace PriroLin.Client.Classes
         {
             // Detaches the shared boxes before the child components are disposed.
             ClearChatInfoVisuals();
-            ((IDisposable)ComputerMenu)?.Dispose();
-            ((IDisposable)RightPanel)?.Dispose();
-            ((IDisposable)FlightView)?.Dispose();
+            ComputerMenu?.Dispose();
+            RightPanel?.Dispose();
+            FlightView?.Dispose();
         }
 
         #endregion
@@ -565,7 +565,7 @@ namespace PriroLin.Client.Classes
                         // so "NAV 12,40" gives destination "12".
                         string destination = command.ToLower().Split(' ')[1];
                         if (destination.Contains(',')) { destination = destination.Split(',')[0]; }
-                        if (int.TryParse(destination, out int stardID) && stardID != Client.ClientData.GalaxyData.PlayerStatusSelf.InStar) { doSafetyCheck = true; }
+                        if (int.TryParse(destination, out int starId) && starId != Client.ClientData.GalaxyData.PlayerStatusSelf.InStar) { doSafetyCheck = true; }
                     }
                     if (doSafetyCheck)
                     {
@@ -610,7 +610,7 @@ namespace PriroLin.Client.Classes
                         {
                             string destination = command.ToLower().Split(' ')[1];
                             if (destination.Contains(',')) { destination = destination.Split(',')[0]; }
-                            if (int.TryParse(destination, out int stardID) && stardID != Client.ClientData.GalaxyData.PlayerStatusSelf.InStar) { doSafetyCheck = true; }
+                            if (int.TryParse(destination, out int starId) && starId != Client.ClientData.GalaxyData.PlayerStatusSelf.InStar) { doSafetyCheck = true; }
                         }
                     }
                     if (doSafetyCheck)

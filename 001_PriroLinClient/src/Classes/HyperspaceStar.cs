@@ -199,18 +199,18 @@ internal sealed class HyperspaceStar : Canvas
 			Highlight.Fill = null;
 		}
 
-		var bases = Client.ClientData.GalaxyData.MyBases.Any(ps => ps.StarId == Info.Id);
+		var hasMyBase = Client.ClientData.GalaxyData.MyBases.Any(ps => ps.StarId == Info.Id);
 
 		// The branches run in order, so an own base outranks an imperial base, and that outranks a
 		// visited system.
-		if (!_isMyBase & bases)
+		if (!_isMyBase & hasMyBase)
 		{
 			Label.Background = SEColors.BaseTagSelf.ToBrushColor();
 			Label.Foreground = SEColors.White.ToBrushColor();
 			Label.Padding = new Thickness(4, 1, 4, 1);
 			_isMyBase = true;
 		}
-		else if (_isMyBase && !bases)
+		else if (_isMyBase && !hasMyBase)
 		{
 			Label.Background = SEColors.TransparentBlack.ToBrushColor();
 			Label.Foreground = SEColors.LawnGreen.ToBrushColor();

@@ -156,25 +156,25 @@ internal class RightPanelShip : StackPanel
         if (sender is RightPanelShip item)
         {
             var cm = new ContextMenu();
-            var cdm = Client.ClientData.GalaxyData.GalaxyShips.Single(gs => gs.Id == item.PlayerStatusOther.ShipConfigurationId);
+            var shipConfiguration = Client.ClientData.GalaxyData.GalaxyShips.Single(gs => gs.Id == item.PlayerStatusOther.ShipConfigurationId);
             // Prefix put before the target id in LOC, TOR and MIS commands: "+" when the clicked
             // entity is a PRO, "-" when it is a MIS, empty for other ships, e.g. "MIS -12" or "TOR
             // 5".
-            var angleSign = "";
-            switch (cdm.ShortName)
+            var targetIdPrefix = "";
+            switch (shipConfiguration.ShortName)
             {
                 case "PRO":
-                    angleSign = "+";
+                    targetIdPrefix = "+";
                     break;
 
                 case "MIS":
-                    angleSign = "-";
+                    targetIdPrefix = "-";
                     break;
             }
             if (item.PlayerStatusOther.Id == Client.ClientData.GalaxyData.PlayerStatusSelf.Id)
             {
                 // entity is self -- show command to self
-                switch (cdm.ShortName)
+                switch (shipConfiguration.ShortName)
                 {
                     case "PRO":
                         // show probe-specific options
@@ -199,7 +199,7 @@ internal class RightPanelShip : StackPanel
                             if (Client.ClientData.GalaxyData.LockedShip?.IsMatch(item.PlayerStatusOther, Client.ClientData.GalaxyData.GalaxyShips) != true)
                             {
                                 // ship isn't locked or probe not selected, show a lock and fire
-                                cm.Items.Add(CreateMenuItem(Strings.LockAndFire, $"LOC {angleSign}{item.PlayerStatusOther.Id}:FIR"));
+                                cm.Items.Add(CreateMenuItem(Strings.LockAndFire, $"LOC {targetIdPrefix}{item.PlayerStatusOther.Id}:FIR"));
                             }
                             else if (Client.ClientData.GalaxyData.LockedShip?.IsMatch(item.PlayerStatusOther, Client.ClientData.GalaxyData.GalaxyShips) == true)
                             {
@@ -208,7 +208,7 @@ internal class RightPanelShip : StackPanel
                             // Missiles are not offered while we are orbiting a planet.
                             if (Client.ClientData.GalaxyData.PlayerStatusSelf.InOrbit == false)
                             {
-                                cm.Items.Add(CreateMenuItem(Strings.FireMissile, $"MIS {angleSign}{item.PlayerStatusOther.Id}"));
+                                cm.Items.Add(CreateMenuItem(Strings.FireMissile, $"MIS {targetIdPrefix}{item.PlayerStatusOther.Id}"));
                             }
                         }
 
@@ -218,9 +218,9 @@ internal class RightPanelShip : StackPanel
                         {
                             if (item.PlayerStatusOther.InHyperspace)
                             {
-                                cm.Items.Add(CreateMenuItem(Strings.FireTorpedo, $"TOR {angleSign}{item.PlayerStatusOther.Id}"));
+                                cm.Items.Add(CreateMenuItem(Strings.FireTorpedo, $"TOR {targetIdPrefix}{item.PlayerStatusOther.Id}"));
                             }
-                            cm.Items.Add(CreateMenuItem(Strings.FireMissile, $"MIS {angleSign}{item.PlayerStatusOther.Id}"));
+                            cm.Items.Add(CreateMenuItem(Strings.FireMissile, $"MIS {targetIdPrefix}{item.PlayerStatusOther.Id}"));
                         }
 
                         cm.Items.Add(CreateMenuItem(Strings.Destroy, "PRO DES")); // PRO 'DES'
@@ -234,7 +234,7 @@ internal class RightPanelShip : StackPanel
                             if (Client.ClientData.GalaxyData.LockedShip?.IsMatch(item.PlayerStatusOther, Client.ClientData.GalaxyData.GalaxyShips) != true)
                             {
                                 // ship isn't locked or probe not selected, show a lock and fire
-                                cm.Items.Add(CreateMenuItem(Strings.LockAndFire, $"LOC {angleSign}{item.PlayerStatusOther.Id}:FIR"));
+                                cm.Items.Add(CreateMenuItem(Strings.LockAndFire, $"LOC {targetIdPrefix}{item.PlayerStatusOther.Id}:FIR"));
                             }
                             else if (Client.ClientData.GalaxyData.LockedShip?.IsMatch(item.PlayerStatusOther, Client.ClientData.GalaxyData.GalaxyShips) == true)
                             {
@@ -245,7 +245,7 @@ internal class RightPanelShip : StackPanel
                         {
                             if (Client.ClientData.GalaxyData.PlayerStatusSelf.InHyperspace && item.PlayerStatusOther.InHyperspace)
                             {
-                                cm.Items.Add(CreateMenuItem(Strings.FireTorpedo, $"TOR {angleSign}{item.PlayerStatusOther.Id}"));
+                                cm.Items.Add(CreateMenuItem(Strings.FireTorpedo, $"TOR {targetIdPrefix}{item.PlayerStatusOther.Id}"));
                             }
                         }
                         cm.Items.Add(CreateMenuItem(Strings.Destroy, "MIS DES"));
@@ -264,7 +264,7 @@ internal class RightPanelShip : StackPanel
                         if (Client.ClientData.GalaxyData.LockedShip?.IsMatch(item.PlayerStatusOther, Client.ClientData.GalaxyData.GalaxyShips) != true)
                         {
                             // ship isn't locked or probe not selected, show a lock and fire
-                            cm.Items.Add(CreateMenuItem(Strings.LockAndFire, $"LOC {angleSign}{item.PlayerStatusOther.Id}:FIR"));
+                            cm.Items.Add(CreateMenuItem(Strings.LockAndFire, $"LOC {targetIdPrefix}{item.PlayerStatusOther.Id}:FIR"));
                         }
                         else if (Client.ClientData.GalaxyData.LockedShip?.IsMatch(item.PlayerStatusOther, Client.ClientData.GalaxyData.GalaxyShips) == true)
                         {
@@ -273,17 +273,17 @@ internal class RightPanelShip : StackPanel
                     }
                     else
                     {
-                        cm.Items.Add(CreateMenuItem(Strings.FireTorpedo, $"TOR {angleSign}{item.PlayerStatusOther.Id}"));
+                        cm.Items.Add(CreateMenuItem(Strings.FireTorpedo, $"TOR {targetIdPrefix}{item.PlayerStatusOther.Id}"));
                     }
 
                     if (Client.ClientData.GalaxyData.PlayerStatusSelf.InOrbit == false)
                     {
-                        cm.Items.Add(CreateMenuItem(Strings.FireMissile, $"MIS {angleSign}{item.PlayerStatusOther.Id}"));
+                        cm.Items.Add(CreateMenuItem(Strings.FireMissile, $"MIS {targetIdPrefix}{item.PlayerStatusOther.Id}"));
                     }
                 }
                 else if (Client.ClientData.GalaxyData.PlayerStatusSelf.InHyperspace && item.PlayerStatusOther.InStarspace)
                 {
-                    cm.Items.Add(CreateMenuItem(Strings.FireMissile, $"MIS {angleSign}{item.PlayerStatusOther.Id}"));
+                    cm.Items.Add(CreateMenuItem(Strings.FireMissile, $"MIS {targetIdPrefix}{item.PlayerStatusOther.Id}"));
                 }
                 // Identify is offered for every other entity, whatever its position.
                 cm.Items.Add(CreateMenuItem(Strings.IdentifyShip, $"WHO {item.PlayerStatusOther.Id}"));

@@ -31,17 +31,17 @@ internal static class ScreenCapture
         var filenameVal = $"SE{currentScreenshot + 1:000000}.png";
         // Half the gap between the full screen height and the work area, used as the fallback
         // offset when there is no main window.
-        var height = (int)(SystemParameters.MaximizedPrimaryScreenHeight - SystemParameters.WorkArea.Height) / 2;
+        var fallbackOffset = (int)(SystemParameters.MaximizedPrimaryScreenHeight - SystemParameters.WorkArea.Height) / 2;
         var window = Application.Current.MainWindow;
         var dpi = window is null ? new DpiScale(1, 1) : System.Windows.Media.VisualTreeHelper.GetDpi(window);
         var origin = window?.PointToScreen(new System.Windows.Point(0, 0));
-        var width = (int)(window?.ActualWidth * dpi.DpiScaleX ?? SystemParameters.MaximizedPrimaryScreenWidth - (height * 2));
-        var height2 = (int)(window?.ActualHeight * dpi.DpiScaleY ?? SystemParameters.MaximizedPrimaryScreenHeight - (height * 2));
-        using var printscreen = new Bitmap(width, height2);
+        var width = (int)(window?.ActualWidth * dpi.DpiScaleX ?? SystemParameters.MaximizedPrimaryScreenWidth - (fallbackOffset * 2));
+        var height = (int)(window?.ActualHeight * dpi.DpiScaleY ?? SystemParameters.MaximizedPrimaryScreenHeight - (fallbackOffset * 2));
+        using var printscreen = new Bitmap(width, height);
         using var graphics = Graphics.FromImage(printscreen);
         // Copies from the window's top-left corner, so only the area the window covers is
         // captured.
-        graphics.CopyFromScreen((int?)origin?.X ?? height, (int?)origin?.Y ?? height, 0, 0, new Size(width, height2));
+        graphics.CopyFromScreen((int?)origin?.X ?? fallbackOffset, (int?)origin?.Y ?? fallbackOffset, 0, 0, new Size(width, height));
         using var adjustGamma = AdjustGamma(printscreen, 1.15);
         adjustGamma.Save(client.BaseDataPath + "\\" + filenameVal, ImageFormat.Png);
 

@@ -26,9 +26,9 @@ internal sealed class Ship : Canvas
         Info = ship;
         ShipIcon = new ShipIcon(ship);
         ShipIcon.SetValue(Canvas.LeftProperty, 0.0);
-        ShipIcon.SetValue(Canvas.TopProperty, (double)((Height / 2.0) - (ShipIcon.Height / 2.0)));
+        ShipIcon.SetValue(Canvas.TopProperty, (Height / 2.0) - (ShipIcon.Height / 2.0));
         Children.Add(ShipIcon);
-        var stackPanel = new TextBlock
+        var label = new TextBlock
         {
             Foreground = SEColors.AntiqueWhite.ToBrushColor(),
             Text = $"{ship.Id} - {ship.Handle}"
@@ -36,20 +36,20 @@ internal sealed class Ship : Canvas
 
         // Arranging once gives the text block an ActualHeight before it is added, so its top can
         // be worked out.
-        stackPanel.Arrange(new Rect());
-        stackPanel.SetValue(Canvas.LeftProperty, ShipIcon.Width * 0.8);
-        stackPanel.SetValue(Canvas.TopProperty, (double)((Height / 2.0) - stackPanel.ActualHeight));
+        label.Arrange(new Rect());
+        label.SetValue(Canvas.LeftProperty, ShipIcon.Width * 0.8);
+        label.SetValue(Canvas.TopProperty, (Height / 2.0) - label.ActualHeight);
 
         if (Client.ClientData.GalaxyData.PlayerStatusSelf.Id == ship.Id)
         {
             // The player's own ship is drawn as a square icon with no label, so only the icon can
             // be clicked.
             Width = Height;
-            stackPanel.Visibility = Visibility.Collapsed;
-            stackPanel.IsHitTestVisible = false;
+            label.Visibility = Visibility.Collapsed;
+            label.IsHitTestVisible = false;
         }
 
-        Children.Add(stackPanel);
+        Children.Add(label);
         Update(ship);
         // Moves the marker back by half the icon size so Canvas.Left and Canvas.Top mark the
         // icon's centre.
