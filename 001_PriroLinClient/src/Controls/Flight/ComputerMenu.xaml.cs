@@ -1084,7 +1084,7 @@ internal sealed partial class ComputerMenu : IComputerMenu, IDisposable
         // Timer callbacks run on a pool thread, so the refresh is posted to the UI context. Only
         // flight with a loaded self status and a client state of at least 35 triggers it.
         if (Client is { ClientData.GeneralState: ClientGeneralState.Galaxy } &&
-            Client.ClientData.GalaxyData.PlayerStatusSelf != null && (int)Client.ClientData.State >= 35)
+            Client.ClientData.GalaxyData.PlayerStatusSelf != null && Client.ClientData.State >= ClientState.Flight)
             await UpdateComputerMenu();
     }, null);
 

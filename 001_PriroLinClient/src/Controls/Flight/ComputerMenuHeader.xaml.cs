@@ -126,7 +126,7 @@ internal sealed partial class ComputerMenuHeader : UserControl, IComputerMenuHea
 
         // In starspace the weapon area shows lasers. Elsewhere it shows torpedo tubes.
         WeaponLabel.Text =
-            ((PlayerStatusLocation)this.Client.ClientData.GalaxyData.PlayerStatusSelf).InStarspace
+            this.Client.ClientData.GalaxyData.PlayerStatusSelf.InStarspace
                 ? "- " + Strings.Lasers + " -"
                 : "- " + Strings.Torpedoes + " -";
 
@@ -149,7 +149,7 @@ internal sealed partial class ComputerMenuHeader : UserControl, IComputerMenuHea
 
             ShipIcon.Children.Add(shipIcon);
 
-            _lastShipId = ((PlayerStatusLocation)this.Client.ClientData.GalaxyData.PlayerStatusSelf).ShipConfigurationId;
+            _lastShipId = this.Client.ClientData.GalaxyData.PlayerStatusSelf.ShipConfigurationId;
             _maxTorpedo = this.Client.ClientData.GalaxyData.CurrentShip.MaxTorpedo;
             _maxMissile = this.Client.ClientData.GalaxyData.CurrentShip.MaxMissile;
             _maxProbe = this.Client.ClientData.GalaxyData.CurrentShip.MaxProbe;
@@ -182,7 +182,7 @@ internal sealed partial class ComputerMenuHeader : UserControl, IComputerMenuHea
         {
             _lastForeShieldPercentage = this.Client.ClientData.GalaxyData.PlayerStatusSelf.ShieldForeActive /
                                         this.Client.ClientData.GalaxyData.GalaxyShips
-                                            .Single(s => s.Id == ((PlayerStatusLocation)this.Client.ClientData.GalaxyData.PlayerStatusSelf).ShipConfigurationId)
+                                            .Single(s => s.Id == this.Client.ClientData.GalaxyData.PlayerStatusSelf.ShipConfigurationId)
                                             .MaxShieldFore;
 
             // The shield fraction is split into thirds. Above about 2/3 is green, above about 1/3
@@ -216,7 +216,7 @@ internal sealed partial class ComputerMenuHeader : UserControl, IComputerMenuHea
         {
             _lastAftShieldPercentage = this.Client.ClientData.GalaxyData.PlayerStatusSelf.ShieldAftActive /
                                        this.Client.ClientData.GalaxyData.GalaxyShips
-                                           .First(s => s.Id == ((PlayerStatusLocation)this.Client.ClientData.GalaxyData.PlayerStatusSelf).ShipConfigurationId)
+                                           .First(s => s.Id == this.Client.ClientData.GalaxyData.PlayerStatusSelf.ShipConfigurationId)
                                            .MaxShieldAft;
 
             if (_lastAftShieldPercentage > 0.6666)
@@ -363,7 +363,7 @@ internal sealed partial class ComputerMenuHeader : UserControl, IComputerMenuHea
         #endregion
         #region Weapons
 
-        if (((PlayerStatusLocation)this.Client.ClientData.GalaxyData.PlayerStatusSelf).InStarspace)
+        if (this.Client.ClientData.GalaxyData.PlayerStatusSelf.InStarspace)
         {
             // In starspace every tube is hidden, leaving only the two laser circles.
             foreach (Path path in WeaponCanvas.Children.OfType<Path>().Where(uii => uii.Visibility == System.Windows.Visibility.Visible))

@@ -174,23 +174,23 @@ internal sealed partial class DisplayBars : UserControl, IDisplayBars
 
         if (Client.ClientData.GalaxyData.CurrentShip == null) return;
 
-        var velocityBush = new LinearGradientBrush
+        var velocityBrush = new LinearGradientBrush
         {
             StartPoint = new System.Windows.Point(0, VelocityCanvas.Height / 2),
             EndPoint = new System.Windows.Point(1, VelocityCanvas.Height / 2)
         };
         var clr = SEColors.Green.ToMediaColor();
         clr.G = 64;
-        velocityBush.GradientStops.Add(new GradientStop(clr, 0.0));
+        velocityBrush.GradientStops.Add(new GradientStop(clr, 0.0));
 
         var gridMarkOffset = 15.0;
         if (Client.ClientData.GalaxyData.PlayerStatusSelf.InStarspace)
         {
-            velocityBush.GradientStops.Add(new GradientStop(SEColors.Green.ToMediaColor(),
+            velocityBrush.GradientStops.Add(new GradientStop(SEColors.Green.ToMediaColor(),
                 Client.ClientData.GalaxyData.PlayerStatusSelf.Velocity /
                 Client.ClientData.GalaxyData.CurrentShip.MaxImpulse));
             // Both stops share one offset, so the green fill ends in a hard edge with no blend.
-            velocityBush.GradientStops.Add(new GradientStop(SEColors.Black.ToMediaColor(),
+            velocityBrush.GradientStops.Add(new GradientStop(SEColors.Black.ToMediaColor(),
                 Client.ClientData.GalaxyData.PlayerStatusSelf.Velocity /
                 Client.ClientData.GalaxyData.CurrentShip.MaxImpulse));
         }
@@ -203,15 +203,15 @@ internal sealed partial class DisplayBars : UserControl, IDisplayBars
             gridMarkOffset =
                 150.0 / Client.ClientData.GalaxyData.GalaxyShips.First(ship =>
                     ship.Id == Client.ClientData.GalaxyData.PlayerStatusSelf.ShipConfigurationId).MaxRedline;
-            velocityBush.GradientStops.Add(new GradientStop(SEColors.Green.ToMediaColor(),
+            velocityBrush.GradientStops.Add(new GradientStop(SEColors.Green.ToMediaColor(),
                 Client.ClientData.GalaxyData.PlayerStatusSelf.Velocity /
                 Client.ClientData.GalaxyData.CurrentShip.MaxRedline));
-            velocityBush.GradientStops.Add(new GradientStop(SEColors.Black.ToMediaColor(),
+            velocityBrush.GradientStops.Add(new GradientStop(SEColors.Black.ToMediaColor(),
                 Client.ClientData.GalaxyData.PlayerStatusSelf.Velocity /
                 Client.ClientData.GalaxyData.CurrentShip.MaxRedline));
         }
 
-        VelocityCanvas.Background = velocityBush;
+        VelocityCanvas.Background = velocityBrush;
 
         // Children are rebuilt on every update, so they must be cleared first or marks would pile
         // up.

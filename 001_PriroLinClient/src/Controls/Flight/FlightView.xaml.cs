@@ -134,18 +134,18 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
 
     private void FlightViewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
     {
-        var location = sender as System.Windows.Controls.Canvas;
+        var canvas = sender as System.Windows.Controls.Canvas;
 
         // Clicks are ignored until a ship is loaded, because building the command reads the
         // current ship.
-        if (location == null || Client.ClientData.GalaxyData.CurrentShip == null)
+        if (canvas == null || Client.ClientData.GalaxyData.CurrentShip == null)
             return;
 
         if (e.ClickCount == 2)
         {
             var point = e.GetPosition(ActualViewClip);
 
-            var command = DetermineLaunchCommand((string)location.Name, point);
+            var command = DetermineLaunchCommand(canvas.Name, point);
 
             Client.SendCommandToServer(command, this);
         }
@@ -298,17 +298,17 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
         if (e.RightButton != MouseButtonState.Pressed || SEMath.Equals(_panX1, -1) || SEMath.Equals(_panY1, -1))
             return;
 
-        var viewScale = ActualViewClip.ActualWidth;
+        var clipWidth = ActualViewClip.ActualWidth;
         var point = e.GetPosition(ActualViewClip);
 
         // A pixel drag is turned into world units by dividing by the clip width and multiplying by
         // the current view size. Example: a 50 px drag on a 500 px clip at view size 80 moves the
         // offset by 8. X is subtracted and Y is added, because the screen Y axis points down.
-        CenterOffsetX = (float)(Client.ClientData.GalaxyData.PlayerStatusSelf.InStarspace ? _panX1 - ((point.X - _panX2) / viewScale * ViewSizeStarspace) : _panX1 - ((point.X - _panX2) / viewScale * ViewSizeHyperspace));
+        CenterOffsetX = (float)(Client.ClientData.GalaxyData.PlayerStatusSelf.InStarspace ? _panX1 - ((point.X - _panX2) / clipWidth * ViewSizeStarspace) : _panX1 - ((point.X - _panX2) / clipWidth * ViewSizeHyperspace));
 
-        var viewScaleY = ActualViewClip.ActualHeight;
+        var clipHeight = ActualViewClip.ActualHeight;
 
-        CenterOffsetY = (float)(Client.ClientData.GalaxyData.PlayerStatusSelf.InStarspace ? _panY1 + ((point.Y - _panY2) / viewScaleY * ViewSizeStarspace) : _panY1 + ((point.Y - _panY2) / viewScaleY * ViewSizeHyperspace));
+        CenterOffsetY = (float)(Client.ClientData.GalaxyData.PlayerStatusSelf.InStarspace ? _panY1 + ((point.Y - _panY2) / clipHeight * ViewSizeStarspace) : _panY1 + ((point.Y - _panY2) / clipHeight * ViewSizeHyperspace));
 
         await UpdateFlightView(true);
     }
@@ -415,7 +415,7 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
 
     public Task UpdateFlightView(bool drawWithoutDelay = false)
     {
-        if ((byte)Client.ClientData.State >= (byte)ClientState.Flight && Client.ClientData.GalaxyData.CurrentShip != null)
+        if (Client.ClientData.State >= ClientState.Flight && Client.ClientData.GalaxyData.CurrentShip != null)
         {
             if (!double.IsNaN(ActualViewClip.Height))
             {
@@ -431,7 +431,7 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
 
                 // With no previous draw, the view is placed at once rather than animated from a
                 // stale position.
-                if ((byte)_lastDrawType == (byte)LastDrawType.None)
+                if (_lastDrawType == LastDrawType.None)
                     drawWithoutDelay = true;
 
                 if (Client.ClientData.GalaxyData.PlayerStatusSelf.InStarspace)
@@ -457,7 +457,7 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
     /// </summary>
     public async Task UpdateSelectionsAndColors()
     {
-        if ((byte)Client.ClientData.State >= (byte)ClientState.Flight)
+        if (Client.ClientData.State >= ClientState.Flight)
         {
             await UpdateNavigationLabels();
             await DrawShips();
@@ -496,29 +496,29 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
         {
             case CombatType.Missile:
             {
-                var destroyed = new Ellipse
+                var hitMarker = new Ellipse
                 {
                     Height = 16,
                     Width = 16
                 };
-                destroyed.SetValue(System.Windows.Controls.Panel.ZIndexProperty, 3);
+                hitMarker.SetValue(System.Windows.Controls.Panel.ZIndexProperty, 3);
                 // The offset moves the 16x16 ellipse so its centre, not its top-left corner, sits
                 // on the point.
-                destroyed.RenderTransform = new TranslateTransform(-destroyed.Width / 2, -destroyed.Height / 2);
+                hitMarker.RenderTransform = new TranslateTransform(-hitMarker.Width / 2, -hitMarker.Height / 2);
 
-                System.Windows.Controls.Canvas.SetLeft(destroyed, Scale * (DrawingOffsetX + startPoint.X));
-                System.Windows.Controls.Canvas.SetTop(destroyed, Scale * (YInversion - (DrawingOffsetY + startPoint.Y)));
+                System.Windows.Controls.Canvas.SetLeft(hitMarker, Scale * (DrawingOffsetX + startPoint.X));
+                System.Windows.Controls.Canvas.SetTop(hitMarker, Scale * (YInversion - (DrawingOffsetY + startPoint.Y)));
 
                 if (damageLineLocation != DamageLineLocation.None)
                 {
-                    destroyed.Fill = SEColors.Orange.ToBrushColor();
-                    destroyed.Opacity = .75;
+                    hitMarker.Fill = SEColors.Orange.ToBrushColor();
+                    hitMarker.Opacity = .75;
                     tempMilliseconds = 400;
                     // The expiry is kept in Tag because ClearCombatVisuals removes only "Damage"
                     // shapes whose Tag time has passed.
-                    destroyed.Tag = DateTimeOffset.UtcNow.AddMilliseconds(400);
-                    destroyed.Name = "Damage";
-                    ActualView.Children.Add(destroyed);
+                    hitMarker.Tag = DateTimeOffset.UtcNow.AddMilliseconds(400);
+                    hitMarker.Name = "Damage";
+                    ActualView.Children.Add(hitMarker);
                 }
 
                 break;
@@ -541,34 +541,34 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
                 line.SetValue(System.Windows.Controls.Panel.ZIndexProperty, 3);
                 ActualView.Children.Add(line);
 
-                var destroyed = new Ellipse
+                var hitMarker = new Ellipse
                 {
                     Height = 16,
                     Width = 16
                 };
-                destroyed.SetValue(System.Windows.Controls.Panel.ZIndexProperty, 3);
-                destroyed.RenderTransform = new TranslateTransform(-destroyed.Width / 2, -destroyed.Height / 2);
+                hitMarker.SetValue(System.Windows.Controls.Panel.ZIndexProperty, 3);
+                hitMarker.RenderTransform = new TranslateTransform(-hitMarker.Width / 2, -hitMarker.Height / 2);
                 // When the location is None, the marker is neither placed nor added to the view.
-                switch ((byte)damageLineLocation)
+                switch (damageLineLocation)
                 {
-                    case (byte)DamageLineLocation.Start:
-                        System.Windows.Controls.Canvas.SetTop(destroyed, line.Y1);
-                        System.Windows.Controls.Canvas.SetLeft(destroyed, line.X1);
+                    case DamageLineLocation.Start:
+                        System.Windows.Controls.Canvas.SetTop(hitMarker, line.Y1);
+                        System.Windows.Controls.Canvas.SetLeft(hitMarker, line.X1);
                         break;
-                    case (byte)DamageLineLocation.End:
-                        System.Windows.Controls.Canvas.SetTop(destroyed, line.Y2);
-                        System.Windows.Controls.Canvas.SetLeft(destroyed, line.X2);
+                    case DamageLineLocation.End:
+                        System.Windows.Controls.Canvas.SetTop(hitMarker, line.Y2);
+                        System.Windows.Controls.Canvas.SetLeft(hitMarker, line.X2);
                         break;
                 }
 
                 if (damageLineLocation != DamageLineLocation.None)
                 {
-                    destroyed.Fill = SEColors.Orange.ToBrushColor();
-                    destroyed.Opacity = .75;
+                    hitMarker.Fill = SEColors.Orange.ToBrushColor();
+                    hitMarker.Opacity = .75;
                     tempMilliseconds = 300;
-                    destroyed.Tag = DateTimeOffset.UtcNow.AddMilliseconds(300);
-                    destroyed.Name = "Damage";
-                    ActualView.Children.Add(destroyed);
+                    hitMarker.Tag = DateTimeOffset.UtcNow.AddMilliseconds(300);
+                    hitMarker.Name = "Damage";
+                    ActualView.Children.Add(hitMarker);
                 }
 
                 break;
@@ -740,7 +740,7 @@ internal sealed partial class FlightView : UserControl, Common.Client.IFlightVie
             return;
         }
 
-        var targetGradian = (float)Client.ClientData.GalaxyData.NavigationTarget.TargetId;
+        var targetGradian = Client.ClientData.GalaxyData.NavigationTarget.TargetId;
 
         switch (Client.ClientData.GalaxyData.NavigationTarget.NavType)
         {

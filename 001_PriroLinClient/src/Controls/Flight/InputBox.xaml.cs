@@ -279,8 +279,8 @@ public partial class InputBox : IInputBox
             // In orbit the origin is the orbited planet's current position, because the ship's X/Y
             // is not used as the origin here.
             var currentPlanetPoint = PlanetRotation.GetPlanetPosition(Client.ClientData.GalaxyData.SelectedGalaxy.FlightStart, Client.ClientData.ServerTimeOffset, Client.ClientData.GalaxyData.CurrentStar!.Planets.First(p => p.PlanetLetter.ToPlanetLetterChar() == Client.ClientData.GalaxyData.PlayerStatusSelf.OnPlanet), Client.ClientData.GalaxyData.SelectedGalaxy.StarspaceCenter);
-            var distPlanetPoint90 = PlanetRotation.GetPlanetPosition(Client.ClientData.GalaxyData.SelectedGalaxy.FlightStart, Client.ClientData.ServerTimeOffset, Client.ClientData.GalaxyData.CurrentStar.Planets.First(p => p.PlanetLetter.ToPlanetLetterChar() == planetLetter), Client.ClientData.GalaxyData.SelectedGalaxy.StarspaceCenter);
-            Client.AddInfoText($"The distance to planet {planetLetter} is {SEMath.CalcDistance(currentPlanetPoint.X, currentPlanetPoint.Y, distPlanetPoint90.X, distPlanetPoint90.Y):#,##0.##} {Strings.Unit_AU} at heading {SEMath.PointToGradian((distPlanetPoint90.X - currentPlanetPoint.X), (distPlanetPoint90.Y - currentPlanetPoint.Y)):#.##}.");
+            var targetPlanetPoint = PlanetRotation.GetPlanetPosition(Client.ClientData.GalaxyData.SelectedGalaxy.FlightStart, Client.ClientData.ServerTimeOffset, Client.ClientData.GalaxyData.CurrentStar.Planets.First(p => p.PlanetLetter.ToPlanetLetterChar() == planetLetter), Client.ClientData.GalaxyData.SelectedGalaxy.StarspaceCenter);
+            Client.AddInfoText($"The distance to planet {planetLetter} is {SEMath.CalcDistance(currentPlanetPoint.X, currentPlanetPoint.Y, targetPlanetPoint.X, targetPlanetPoint.Y):#,##0.##} {Strings.Unit_AU} at heading {SEMath.PointToGradian((targetPlanetPoint.X - currentPlanetPoint.X), (targetPlanetPoint.Y - currentPlanetPoint.Y)):#.##}.");
             return Task.CompletedTask;
           }
 
@@ -737,8 +737,8 @@ public partial class InputBox : IInputBox
 
           if (!string.IsNullOrWhiteSpace(dirAndSpeed[0]))
           {
-            var isCounterClockwise = dirAndSpeed[0].ToLower();
-            if (isCounterClockwise is "counterclockwise" or "counter-clockwise" or "ccw" or "left")
+            var direction = dirAndSpeed[0].ToLower();
+            if (direction is "counterclockwise" or "counter-clockwise" or "ccw" or "left")
               spinDirection = "-999";
             if (dirAndSpeed[0].StartsWithCaseInsensitive("-"))
               spinDirection = "-999";

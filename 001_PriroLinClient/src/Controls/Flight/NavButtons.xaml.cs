@@ -195,15 +195,15 @@ namespace PriroLin.Client.Controls.Flight
                 // makes IndexOf return -1 and the range throw, and a non-numeric prefix makes
                 // Convert.ToInt32 throw.
                 int id = Convert.ToInt32(s[..s.IndexOf('.')]);
-                Star starYou = Client.ClientData.GalaxyData.GalaxyStars.Stars[id];
+                Star impStar = Client.ClientData.GalaxyData.GalaxyStars.Stars[id];
                 inputMi = new MenuItem()
                 {
                     Header = BuildMenuItem(
                         $"{Strings.Imp} {id}",
-                        SEMath.CalcDistance(p0, new SEPoint(starYou.X, starYou.Y)).ToString("#,##0"),
+                        SEMath.CalcDistance(p0, new SEPoint(impStar.X, impStar.Y)).ToString("#,##0"),
                         Strings.Unit_LY,
-                        SEMath.PointToGradian(starYou.X - p0.X, starYou.Y - p0.Y)),
-                    Uid = starYou.Id.ToString()
+                        SEMath.PointToGradian(impStar.X - p0.X, impStar.Y - p0.Y)),
+                    Uid = impStar.Id.ToString()
                 };
                 inputMi.Click += NavMenuItemClick;
                 cm.Items.Add(inputMi);

@@ -148,14 +148,13 @@ internal sealed partial class RightPanel : IRightPanel
         }
         // Minimum size fills the scroll viewer, and the hit-detecting transparent background lets
         // a click anywhere on the card reach the MouseDown handler that closes it.
-        StackPanel u = new()
+        Panel panel = new StackPanel
         {
             Name = SlideName,
             MinHeight = ScrollViewer.ActualHeight,
             MinWidth = ScrollViewer.ActualWidth,
             Background = SEColors.TransparentBlackWithHitDetection.ToBrushColor()
         };
-        Panel panel = u;
 
         switch (objects[0])
         {
@@ -165,13 +164,12 @@ internal sealed partial class RightPanel : IRightPanel
             case PlanetStat planetStat:
                 // Planet stats use a Canvas sized to the content area, because the rating bars are
                 // placed absolutely from the panel's Height and Width.
-                Canvas c = new()
+                panel = new Canvas
                 {
                     Name = SlideName,
                     Height = MainContent.ActualHeight,
                     Width = MainContent.ActualWidth
                 };
-                panel = c;
                 GeneratePlanetStats(panel, planetStat);
                 break;
             case PlayerStatusSelf player:
@@ -275,7 +273,7 @@ internal sealed partial class RightPanel : IRightPanel
         panel.Children.Add(t);
     }
 
-    private static void GeneratePlanetStats(Panel planet, PlanetStat planetStat)
+    private static void GeneratePlanetStats(Panel panel, PlanetStat planetStat)
     {
         // The background is found by reflection: a property on the slide image set must be named
         // exactly like the planet type. If none matches, the canvas keeps its default background.
@@ -286,7 +284,7 @@ internal sealed partial class RightPanel : IRightPanel
                 // AlignmentY 0 anchors the image at the top. This changes the shared brush for
                 // every later use.
                 ib.AlignmentY = 0;
-                planet.Background = ib;
+                panel.Background = ib;
             }
         }
 
@@ -296,14 +294,14 @@ internal sealed partial class RightPanel : IRightPanel
         Rectangle habRect = new()
         {
             Width = 30,
-            Height = planet.Height * planetStat.HabitabilityRating,
+            Height = panel.Height * planetStat.HabitabilityRating,
             Stroke = SEColors.LawnGreen.ToBrushColor()
         };
-        habRect.SetValue(Canvas.TopProperty, planet.Height - habRect.Height);
+        habRect.SetValue(Canvas.TopProperty, panel.Height - habRect.Height);
         // With a canvas width W the habitability bar sits at W - 80 and the metal bar at W - 40.
         // For W = 300 that is 220 and 260, which leaves 10 px between the bars and 10 px at the
         // right edge.
-        habRect.SetValue(Canvas.LeftProperty, planet.Width - habRect.Width * 2 - 20);
+        habRect.SetValue(Canvas.LeftProperty, panel.Width - habRect.Width * 2 - 20);
         habRect.Fill = new LinearGradientBrush
         {
             GradientStops = new GradientStopCollection
@@ -312,7 +310,7 @@ internal sealed partial class RightPanel : IRightPanel
                 new GradientStop(SEColors.Black.ToMediaColor(), 1.0)
             }
         };
-        planet.Children.Add(habRect);
+        panel.Children.Add(habRect);
 
         TextBlock hab = new()
         {
@@ -325,16 +323,16 @@ internal sealed partial class RightPanel : IRightPanel
         // Bottom 0.010 pins the label to the bottom of the canvas, below the bar's base.
         hab.SetValue(Canvas.BottomProperty, 0.010);
         hab.SetValue(Canvas.LeftProperty, habRect.GetValue(Canvas.LeftProperty));
-        planet.Children.Add(hab);
+        panel.Children.Add(hab);
 
         Rectangle metRect = new()
         {
             Width = 30,
-            Height = planet.Height * planetStat.MetalRating,
+            Height = panel.Height * planetStat.MetalRating,
             Stroke = SEColors.Red.ToBrushColor()
         };
-        metRect.SetValue(Canvas.TopProperty, planet.Height - metRect.Height);
-        metRect.SetValue(Canvas.LeftProperty, planet.Width - metRect.Width - 10);
+        metRect.SetValue(Canvas.TopProperty, panel.Height - metRect.Height);
+        metRect.SetValue(Canvas.LeftProperty, panel.Width - metRect.Width - 10);
         metRect.Fill = new LinearGradientBrush
         {
             GradientStops = new GradientStopCollection
@@ -343,7 +341,7 @@ internal sealed partial class RightPanel : IRightPanel
                 new GradientStop(SEColors.Black.ToMediaColor(), 1.0)
             }
         };
-        planet.Children.Add(metRect);
+        panel.Children.Add(metRect);
 
         TextBlock met = new()
         {
@@ -355,7 +353,7 @@ internal sealed partial class RightPanel : IRightPanel
         };
         met.SetValue(Canvas.BottomProperty, 0.010);
         met.SetValue(Canvas.LeftProperty, metRect.GetValue(Canvas.LeftProperty));
-        planet.Children.Add(met);
+        panel.Children.Add(met);
 
         StackPanel s = new();
         TextBlock id = new()
@@ -422,7 +420,7 @@ internal sealed partial class RightPanel : IRightPanel
 
         // ZIndex 1 keeps the text above the rating bars where they overlap.
         s.SetValue(Panel.ZIndexProperty, 1);
-        planet.Children.Add(s);
+        panel.Children.Add(s);
     }
 
     private static void GenerateSurveyGeneric(Panel panel, ISurveyGeneric survey)
@@ -615,12 +613,12 @@ internal sealed partial class RightPanel : IRightPanel
         return syslibtext.ToString();
     }
 
-    private static string GenerateSurveyHistoryText(SurveyLibraryList systemLibraryList, string planetId)
+    private static string GenerateSurveyHistoryText(SurveyLibraryList surveyLibraryList, string planetId)
     {
         StringBuilder sb = new();
         // Entries are filtered to one planet and listed oldest first. An empty result gives a
         // single "no history" line instead of a heading.
-        var surveyLibraries = systemLibraryList.SurveyLibraries.Where(sl => sl.PlanetId == planetId).OrderBy(sl => sl.LastUpdate).ToList();
+        var surveyLibraries = surveyLibraryList.SurveyLibraries.Where(sl => sl.PlanetId == planetId).OrderBy(sl => sl.LastUpdate).ToList();
         if (surveyLibraries.Count == 0)
         {
             sb.Append("No history results found for ").Append(planetId).AppendLine(".");
@@ -830,10 +828,10 @@ internal sealed partial class RightPanel : IRightPanel
         if (projectile.Target != projectile.InStar && projectile.Target > 0)
         {
             var target = Client.ClientData.GalaxyData.GalaxyStars.Stars[projectile.Target];
-            var dkly = SEMath.CalcDistance(projectile.X, projectile.Y, target.X, target.Y);
+            var distanceLy = SEMath.CalcDistance(projectile.X, projectile.Y, target.X, target.Y);
 
             sb.Append("Target:\t\t").Append(projectile.Target)
-                .Append(" (").AppendFormat("{0:0.##}", dkly).AppendLine(" LY)");
+                .Append(" (").AppendFormat("{0:0.##}", distanceLy).AppendLine(" LY)");
         }
         sb.Append("Energy:\t\t").Append(projectile.Energy).AppendLine()
             .Append("Velocity:\t").Append(projectile.Velocity);
