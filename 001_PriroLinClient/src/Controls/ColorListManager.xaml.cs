@@ -284,7 +284,7 @@ namespace PriroLin.Client.Controls
         {
             if (sender is TextBlock textBlock)
             {
-                if (((FrameworkElement)sender).Tag is ColorType colorType)
+                if (textBlock.Tag is ColorType colorType)
                 {
                     textBlock.Text = colorType.GetDisplayName();
                 }

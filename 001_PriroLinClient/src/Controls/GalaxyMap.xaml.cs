@@ -309,10 +309,10 @@ internal sealed partial class GalaxyMap : Window, IGalaxyMap
 
     private Task DrawGridLines()
     {
-        // The names are swapped: the first value is the row height, used for horizontal lines, and
-        // the second is the column width, used for vertical lines.
-        var galaxyWidth = GalaxyCanvas.ActualHeight / _provinceBase;
-        var galaxyHeight = GalaxyCanvas.ActualWidth / _provinceBase;
+        // The row height spaces the horizontal lines and the column width spaces the vertical
+        // lines.
+        var rowHeight = GalaxyCanvas.ActualHeight / _provinceBase;
+        var columnWidth = GalaxyCanvas.ActualWidth / _provinceBase;
         // Starts at 1 and stops before _provinceBase, so only the inner borders are drawn, not the
         // canvas edges.
         for (var i = 1; i < _provinceBase; i++)
@@ -325,8 +325,8 @@ internal sealed partial class GalaxyMap : Window, IGalaxyMap
                 VerticalAlignment = VerticalAlignment.Stretch,
                 X1 = 0,
                 X2 = ActualWidth,
-                Y1 = galaxyWidth * i,
-                Y2 = galaxyWidth * i
+                Y1 = rowHeight * i,
+                Y2 = rowHeight * i
             };
             GalaxyCanvas.Children.Add(line);
             line = new Line
@@ -337,8 +337,8 @@ internal sealed partial class GalaxyMap : Window, IGalaxyMap
                 VerticalAlignment = VerticalAlignment.Stretch,
                 Y1 = 0,
                 Y2 = ActualHeight,
-                X1 = galaxyHeight * i,
-                X2 = galaxyHeight * i
+                X1 = columnWidth * i,
+                X2 = columnWidth * i
             };
             GalaxyCanvas.Children.Add(line);
         }
@@ -348,7 +348,7 @@ internal sealed partial class GalaxyMap : Window, IGalaxyMap
     private void ToggleAlwaysOnTop()
     {
         Topmost = !Topmost;
-        AlwaysOnTop.Header = Topmost ? (object)Strings.DisableAlwaysOnTop : Strings.AlwaysOnTop;
+        AlwaysOnTop.Header = Topmost ? Strings.DisableAlwaysOnTop : Strings.AlwaysOnTop;
     }
 
     private Task ClearFinds(bool forceRedraw = true)
@@ -420,18 +420,18 @@ internal sealed partial class GalaxyMap : Window, IGalaxyMap
         // Column index is 1-based: the fraction across the canvas is scaled into _provinceBase
         // columns. For example, with _provinceBase 10, a click at 35% of the width gives (int)(35
         // / 10) + 1 = 4.
-        var prov = (int)(mouseWinClick.X / GalaxyCanvas.ActualWidth * 100 / (100f / _provinceBase)) + 1;
+        var column = (int)(mouseWinClick.X / GalaxyCanvas.ActualWidth * 100 / (100f / _provinceBase)) + 1;
         // Rows are counted from the bottom edge to match the flipped galaxy Y axis used when
         // drawing.
         var yCorrected = GalaxyCanvas.ActualHeight - mouseWinClick.Y;
         // Zero-based row from the bottom, times the row length. Added to the column this gives a
         // province number from 1 to _provinceBase squared, so a click in row 2, column 4 of a
         // 10-wide grid gives 24.
-        var bar =
+        var rowOffset =
             (int)(yCorrected / GalaxyCanvas.ActualHeight * 100 /
                   (100f / _provinceBase)) *
             _provinceBase;
-        await Client.ClientData.GalaxyData.UI.ProvinceMap.ChangeToProv(prov + bar);
+        await Client.ClientData.GalaxyData.UI.ProvinceMap.ChangeToProv(column + rowOffset);
     }
 
     private void GalaxyMapPreviewKeyDown(object sender, KeyEventArgs e)

@@ -200,12 +200,10 @@ internal sealed partial class InputDialog : Window
         Input.IsEnabled = false;
 
         // A disabled one-item placeholder list is shown while the player or team list loads.
-        var loader = new List<ThreePartId>
+        Input.ItemsSource = new List<ThreePartId>
         {
             new(0, Strings.Loading, Strings.PleaseWait)
         };
-
-        Input.ItemsSource = loader;
         Input.SelectedIndex = 0;
     }
 

@@ -59,13 +59,13 @@ namespace PriroLin.Client.Controls
         /// throw. These binders are static and shared by every filter row, so enabling or disabling
         /// one here changes the action lists of all rows.
         /// </summary>
-        private static readonly Dictionary<string, PlanetFilterActionBinder> _avialableActions = Enum
+        private static readonly Dictionary<string, PlanetFilterActionBinder> _availableActions = Enum
             .GetValues(typeof(PlanetLibraryFilterAction))
             .OfType<PlanetLibraryFilterAction>()
             .Select(f => new PlanetFilterActionBinder(f.GetDisplayDescription(), true))
             .ToDictionary(f => f.Text, f => f);
 
-        public static Dictionary<string, PlanetFilterActionBinder> AvailableActions => _avialableActions;
+        public static Dictionary<string, PlanetFilterActionBinder> AvailableActions => _availableActions;
 
         private bool _isValid = false;
 
@@ -133,9 +133,9 @@ namespace PriroLin.Client.Controls
             {
                 // Start with every comparison enabled; the attribute cases below disable those
                 // that make no sense for them.
-                foreach (string actionName in _avialableActions.Keys)
+                foreach (string actionName in _availableActions.Keys)
                 {
-                    _avialableActions[actionName].IsEnabled = true;
+                    _availableActions[actionName].IsEnabled = true;
                 }
 
                 bool preSelectedValue = false;
@@ -329,7 +329,7 @@ namespace PriroLin.Client.Controls
         {
             foreach (PlanetLibraryFilterAction action in actionsToDisable)
             {
-                if (_avialableActions.TryGetValue(action.GetDisplayDescription(), out var actionBinder))
+                if (_availableActions.TryGetValue(action.GetDisplayDescription(), out var actionBinder))
                 {
                     actionBinder.IsEnabled = false;
 

@@ -18,15 +18,16 @@ namespace PriroLin.Client.Controls
 	sealed partial class ProvinceMap : Window, IProvinceMap
 	{
 		/// <summary>
-		/// Side length of the whole galaxy in map units; with _pbase it fixes each province's size.
+		/// Side length of the whole galaxy in map units; with _provinceBase it fixes each province's
+		/// size.
 		/// </summary>
-		private readonly int _gwh;
+		private readonly int _galaxyWidthHeight;
 		/// <summary>
-		/// Provinces per side: the galaxy is a _pbase by _pbase grid, numbered 1 to _pbase *
-		/// _pbase.
+		/// Provinces per side: the galaxy is a _provinceBase by _provinceBase grid, numbered 1 to
+		/// _provinceBase * _provinceBase.
 		/// </summary>
-		private readonly int _pbase;
-		private int _prov;
+		private readonly int _provinceBase;
+		private int _province;
 		private bool _dispose;
 
 		/// <summary>
@@ -39,9 +40,9 @@ namespace PriroLin.Client.Controls
 			// The background follows the display preferences: ResourcesClient rebuilds it when they
 			// change.
 			ProvCanvas.SetBinding(Panel.BackgroundProperty, new Binding(nameof(ResourcesClient.ProvinceMapBackground)) { Source = Classes.Resources.Images.Client });
-			_gwh = Client.ClientData.GalaxyData.SelectedGalaxy.GalaxyWidthHeight;
-			_pbase = Client.ClientData.GalaxyData.SelectedGalaxy.ProvinceBase;
-			_prov = 1;
+			_galaxyWidthHeight = Client.ClientData.GalaxyData.SelectedGalaxy.GalaxyWidthHeight;
+			_provinceBase = Client.ClientData.GalaxyData.SelectedGalaxy.ProvinceBase;
+			_province = 1;
 			DrawMap();
 			Visibility = Visibility.Hidden;
 			Activate();
@@ -61,7 +62,7 @@ namespace PriroLin.Client.Controls
 		private void DrawMap()
 		{
 			ProvCanvas.Children.Clear();
-			Title = string.Format("Province {0} Map", _prov);
+			Title = string.Format("Province {0} Map", _province);
 			// Only stars whose X and Y fall inside this province's bounds, edges included, become
 			// clickable markers.
 			foreach(var hs in Client.ClientData.GalaxyData.GalaxyStars.Stars.Values.Where(s => s.X >= MinPoint.X && s.X <= MaxPoint.X && s.Y >= MinPoint.Y && s.Y <= MaxPoint.Y).Select(s => new HyperspaceStar(s)))
@@ -76,20 +77,20 @@ namespace PriroLin.Client.Controls
 		}
 
 		/// <summary>
-		/// Zero-based column. With _pbase 4, province 6 gives (6-1)%4 = 1.
+		/// Zero-based column. With _provinceBase 4, province 6 gives (6-1)%4 = 1.
 		/// </summary>
-		private int Over { get { return (_prov - 1) % _pbase; } }
+		private int Column { get { return (_province - 1) % _provinceBase; } }
 		/// <summary>
-		/// Zero-based row. With _pbase 4, province 6 gives (6-1)/4 = 1.
+		/// Zero-based row. With _provinceBase 4, province 6 gives (6-1)/4 = 1.
 		/// </summary>
-		private int Up { get { return (_prov - 1) / _pbase; } }
+		private int Row { get { return (_province - 1) / _provinceBase; } }
 
 		/// <summary>
-		/// Lower corner in galaxy units. With _gwh 400 and _pbase 4, province 6 spans (100,100) to
-		/// (200,200).
+		/// Lower corner in galaxy units. With _galaxyWidthHeight 400 and _provinceBase 4, province 6
+		/// spans (100,100) to (200,200).
 		/// </summary>
-		private Point MinPoint { get { return new Point(Over * (_gwh / _pbase), Up * (_gwh / _pbase)); } }
-		private Point MaxPoint { get { return new Point((Over * (_gwh / _pbase)) + (_gwh / _pbase), (Up * (_gwh / _pbase)) + (_gwh / _pbase)); } }
+		private Point MinPoint { get { return new Point(Column * (_galaxyWidthHeight / _provinceBase), Row * (_galaxyWidthHeight / _provinceBase)); } }
+		private Point MaxPoint { get { return new Point((Column * (_galaxyWidthHeight / _provinceBase)) + (_galaxyWidthHeight / _provinceBase), (Row * (_galaxyWidthHeight / _provinceBase)) + (_galaxyWidthHeight / _provinceBase)); } }
 
 		private void UpdateSize()
 		{
@@ -97,11 +98,11 @@ namespace PriroLin.Client.Controls
 			// resizes are kept.
 			if(double.IsNaN(Width))
 			{
-				var sz = (double)500;
+				var width = (double)500;
 				// If the main window is not the client, this returns before the stars are positioned.
 				if(Application.Current.MainWindow is not PriroLinClient main) return;
-				if(Client.UI.FlightCollection?.FlightView is FrameworkElement flightView && flightView.ActualWidth > 0) sz = flightView.ActualWidth;
-				Width = sz;
+				if(Client.UI.FlightCollection?.FlightView is FrameworkElement flightView && flightView.ActualWidth > 0) width = flightView.ActualWidth;
+				Width = width;
 				// Adds the caption height so the canvas area stays about square.
 				Height = Width + SystemParameters.CaptionHeight;
 				Top = Math.Max(main.Top, 0);
@@ -109,10 +110,10 @@ namespace PriroLin.Client.Controls
 			}
 			foreach(var c in ProvCanvas.Children.OfType<HyperspaceStar>().Select(u => u))
 			{
-				Canvas.SetLeft(c, (c.Info.X - MinPoint.X) * (ProvCanvas.ActualWidth / ((double)_gwh / _pbase)));
+				Canvas.SetLeft(c, (c.Info.X - MinPoint.X) * (ProvCanvas.ActualWidth / ((double)_galaxyWidthHeight / _provinceBase)));
 				// Y is flipped: higher galaxy Y is nearer the canvas top, so the offset is taken
 				// from MaxPoint.Y.
-				Canvas.SetTop(c, (MaxPoint.Y - c.Info.Y) * (ProvCanvas.ActualHeight / ((double)_gwh / _pbase)));
+				Canvas.SetTop(c, (MaxPoint.Y - c.Info.Y) * (ProvCanvas.ActualHeight / ((double)_galaxyWidthHeight / _provinceBase)));
 				c.PlaceTextLabel(ProvCanvas);
 			}
 			UpdateLocationCircles();
@@ -129,23 +130,23 @@ namespace PriroLin.Client.Controls
 			switch (e.Key)
 			{
 				case Key.Up:
-					_prov += _pbase;
+					_province += _provinceBase;
 					break;
 				case Key.Down:
-					_prov -= _pbase;
+					_province -= _provinceBase;
 					break;
 				case Key.Left:
-					_prov--;
+					_province--;
 					break;
 				case Key.Right:
-					_prov++;
+					_province++;
 					break;
 				default:
 					return;
 			}
-			// Wraps across the grid edge. With _pbase 4, Left from province 1 gives 0, then 16.
-			if (_prov < 1) _prov += _pbase * _pbase;
-			else if (_prov > (_pbase * _pbase)) _prov -= _pbase * _pbase;
+			// Wraps across the grid edge. With _provinceBase 4, Left from province 1 gives 0, then 16.
+			if (_province < 1) _province += _provinceBase * _provinceBase;
+			else if (_province > (_provinceBase * _provinceBase)) _province -= _provinceBase * _provinceBase;
 			// Runs on key up, so holding an arrow moves one province per release.
 			DrawMap();
 		}
@@ -241,27 +242,27 @@ namespace PriroLin.Client.Controls
 			var pss = Client.ClientData.GalaxyData.PlayerStatusSelf;
 			if(Visibility == Visibility.Hidden && Client.ClientData.GalaxyData.CurrentShip != null)
 			{
-				Point pp;
+				Point position;
 				if(pss.InStar > 0)
 				{
-					var ps = Client.ClientData.GalaxyData.GalaxyStars.Stars[pss.InStar];
-					pp = new Point(ps.X, ps.Y);
+					var star = Client.ClientData.GalaxyData.GalaxyStars.Stars[pss.InStar];
+					position = new Point(star.X, star.Y);
 				}
-				else pp = new Point(pss.X, pss.Y);
-				// Position scaled to the grid and kept inside it, bucketed into rows. With _gwh 400
-				// and _pbase 4, Y 250 gives 1000 / 400 = 2, so 8.
-				var y = Math.Min((int)(pp.Y * _pbase / _gwh), _pbase - 1) * _pbase;
+				else position = new Point(pss.X, pss.Y);
+				// Position scaled to the grid and kept inside it, bucketed into rows. With
+				// _galaxyWidthHeight 400 and _provinceBase 4, Y 250 gives 1000 / 400 = 2, so 8.
+				var y = Math.Min((int)(position.Y * _provinceBase / _galaxyWidthHeight), _provinceBase - 1) * _provinceBase;
 				// Same for columns, plus 1 for numbering from 1. X 150 gives 600 / 400 + 1 = 2, so
 				// province 10.
-				var x = Math.Min((int)(pp.X * _pbase / _gwh), _pbase - 1) + 1;
+				var x = Math.Min((int)(position.X * _provinceBase / _galaxyWidthHeight), _provinceBase - 1) + 1;
 				return ChangeToProv(y + x);
 			}
-			return ChangeToProv(_prov);
+			return ChangeToProv(_province);
 		}
 
 		public Task ChangeToProv(int newProvince)
 		{
-			_prov = newProvince;
+			_province = newProvince;
 			DrawMap();
 			if(WindowState == WindowState.Minimized) WindowState = WindowState.Normal;
 			Visibility = Visibility.Visible;
@@ -285,8 +286,8 @@ namespace PriroLin.Client.Controls
 		{
 			foreach(var m in ProvCanvas.Children.OfType<Ellipse>().Where(u => u.Name == "ShipMark").ToList()) ProvCanvas.Children.Remove(m);
 			if(Client.ClientData.State != ClientState.Flight) return Task.CompletedTask;
-			var cellx = ProvCanvas.ActualWidth / (_gwh / (double)_pbase);
-			var celly = ProvCanvas.ActualHeight / (_gwh / (double)_pbase);
+			var cellx = ProvCanvas.ActualWidth / (_galaxyWidthHeight / (double)_provinceBase);
+			var celly = ProvCanvas.ActualHeight / (_galaxyWidthHeight / (double)_provinceBase);
 			foreach(var ship in Client.ClientData.GalaxyData.PlayerStatusOthers.Values.Where(s => s.InHyperspace && s.X >= MinPoint.X && s.X <= MaxPoint.X && s.Y >= MinPoint.Y && s.Y <= MaxPoint.Y))
 			{
 				var mark = new Ellipse
@@ -315,8 +316,8 @@ namespace PriroLin.Client.Controls
 				return Task.CompletedTask;
 			}
 			// Canvas pixels per galaxy unit across one province.
-			var cellx = ProvCanvas.ActualWidth / (_gwh / (double)_pbase);
-			var celly = ProvCanvas.ActualHeight / (_gwh / (double)_pbase);
+			var cellx = ProvCanvas.ActualWidth / (_galaxyWidthHeight / (double)_provinceBase);
+			var celly = ProvCanvas.ActualHeight / (_galaxyWidthHeight / (double)_provinceBase);
 			var pss = Client.ClientData.GalaxyData.PlayerStatusSelf;
 			var ship = Client.ClientData.GalaxyData.CurrentShip;
 			double x = pss.X;
@@ -365,8 +366,8 @@ namespace PriroLin.Client.Controls
 										};
 					// Lowest Z order keeps the rings behind the stars.
 					Panel.SetZIndex(circle,int.MinValue);
-					Canvas.SetLeft(circle, (x - (Over * (_gwh / _pbase))) * cellx);
-					Canvas.SetTop(circle, ((Up + 1) * (_gwh / _pbase) - y) * celly);
+					Canvas.SetLeft(circle, (x - (Column * (_galaxyWidthHeight / _provinceBase))) * cellx);
+					Canvas.SetTop(circle, ((Row + 1) * (_galaxyWidthHeight / _provinceBase) - y) * celly);
 					// Shifts by half the size so the ring is centred on the ship, not anchored by
 					// its corner.
 					circle.RenderTransform = new TranslateTransform(-circle.Width / 2, -circle.Height / 2);
@@ -382,8 +383,8 @@ namespace PriroLin.Client.Controls
 						circle.Height = range * 2 * celly;
 						circle.RenderTransform = new TranslateTransform(-circle.Width / 2, -circle.Height / 2);
 					}
-					Canvas.SetLeft(circle, (x - (Over * (_gwh / _pbase))) * cellx);
-					Canvas.SetTop(circle, ((Up + 1) * (_gwh / _pbase) - y) * celly);
+					Canvas.SetLeft(circle, (x - (Column * (_galaxyWidthHeight / _provinceBase))) * cellx);
+					Canvas.SetTop(circle, ((Row + 1) * (_galaxyWidthHeight / _provinceBase) - y) * celly);
 				}
 			}
 			return Task.CompletedTask;

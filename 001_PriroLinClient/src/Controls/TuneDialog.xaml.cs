@@ -31,11 +31,10 @@ internal sealed partial class TuneDialog
         {
             // Item i maps to letter 'a' + i - 1, so item 1 is "a" shown as "A"; Uid keeps the
             // lowercase letter sent to the server.
-            var item = new ComboBoxItem
+            var channelItem = new ComboBoxItem
             {
                 Content = ((char)('a' + i - 1)).ToString().ToUpper(), Uid = ((char)('a' + i - 1)).ToString()
             };
-            ComboBoxItem channelItem = item;
             ChannelLetters.Items.Add(channelItem);
             // The input box's chat action wins as well, so two items can match; the later one ends
             // up selected and its number shown.

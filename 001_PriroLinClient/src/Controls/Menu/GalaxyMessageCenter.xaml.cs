@@ -63,28 +63,28 @@ namespace PriroLin.Client.Controls.Menu
         /// <summary>
         /// Only these results show a message box. Any other result is ignored here.
         /// </summary>
-        private static void HandleResponse(TeamManagementResult result, MessageType rtype)
+        private static void HandleResponse(TeamManagementResult result, MessageType messageType)
         {
             switch (result)
             {
                 case TeamManagementResult.Success:
                     // The same result needs different text for an invite than for a request, so
                     // the message type picks the string.
-                    if (rtype == MessageType.Invite)
+                    if (messageType == MessageType.Invite)
                     {
                         SEMessageBox.Show(Strings.InviteAccepted);
                     }
-                    else if (rtype == MessageType.Request)
+                    else if (messageType == MessageType.Request)
                     {
                         SEMessageBox.Show(Strings.RequestAccepted);
                     }
                     break;
                 case TeamManagementResult.Declined:
-                    if (rtype == MessageType.Invite)
+                    if (messageType == MessageType.Invite)
                     {
                         SEMessageBox.Show(Strings.InviteDeclined);
                     }
-                    else if (rtype == MessageType.Request)
+                    else if (messageType == MessageType.Request)
                     {
                         SEMessageBox.Show(Strings.RequestDeclined);
                     }
@@ -469,15 +469,15 @@ namespace PriroLin.Client.Controls.Menu
         
         private void NewMessageClick(object sender, RoutedEventArgs e)
         {
-            var message = new InputDialog(InputDialog.InputType.Player, Strings.MessageCenterSendErrorTitle, Strings.MessageCenterProvidePlayerMessage);
-            message.ShowDialog();
+            var dialog = new InputDialog(InputDialog.InputType.Player, Strings.MessageCenterSendErrorTitle, Strings.MessageCenterProvidePlayerMessage);
+            dialog.ShowDialog();
             // A dialog closed without a valid choice does nothing, and so does a selection that is
             // not a ThreePartId.
-            if (!message.Validated)
+            if (!dialog.Validated)
             {
                 return;
             }
-            if (message.Input.SelectedItem is ThreePartId idToMessage)
+            if (dialog.Input.SelectedItem is ThreePartId idToMessage)
             {
                 Client.ChangeState(this, ClientState.MenuSendMessage, string.Empty, new SendMessageBase(idToMessage, MessageType.Normal, string.Empty));
             }
@@ -485,13 +485,13 @@ namespace PriroLin.Client.Controls.Menu
         
         private void NewTeamMessageClick(object sender, RoutedEventArgs e)
         {
-            var message = new InputDialog(InputDialog.InputType.Team, Strings.MessageCenterSendErrorTitle, Strings.MessageCenterProvideTeamMessage);
-            message.ShowDialog();
-            if (!message.Validated)
+            var dialog = new InputDialog(InputDialog.InputType.Team, Strings.MessageCenterSendErrorTitle, Strings.MessageCenterProvideTeamMessage);
+            dialog.ShowDialog();
+            if (!dialog.Validated)
             {
                 return;
             }
-            if (message.Input.SelectedItem is ThreePartId idToMessage)
+            if (dialog.Input.SelectedItem is ThreePartId idToMessage)
             {
                 Client.ChangeState(this, ClientState.MenuSendMessage, string.Empty, new SendMessageBase(idToMessage, MessageType.Team, string.Empty));
             }

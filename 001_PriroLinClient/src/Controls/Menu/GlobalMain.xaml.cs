@@ -3,7 +3,6 @@ namespace PriroLin.Client.Controls.Menu;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 
 using PriroLin.Client.Classes;
@@ -64,7 +63,7 @@ internal sealed partial class GlobalMain
         {
             // The dialog's input control is a Selector whose items are ArchivedGalaxy objects; the
             // selected galaxy also goes to the next screen so the export can name its file.
-            ArchivedGalaxy? selectedGalaxy = (ArchivedGalaxy)((Selector)dlg.Input).SelectedItem;
+            ArchivedGalaxy? selectedGalaxy = (ArchivedGalaxy)dlg.Input.SelectedItem;
             string res = await this.Client.ClientData.FlightServiceClient.GetArchivedGalaxyScoreboard(selectedGalaxy.Id);
             await this.Client.ChangeState(this, ClientState.MenuGlobalArchivedGalaxy, res, selectedGalaxy);
         }

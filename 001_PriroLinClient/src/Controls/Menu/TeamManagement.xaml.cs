@@ -165,12 +165,12 @@ public sealed partial class TeamManagement : UserControl
         // fetched.
         UpdateTeamManagementList();
 
-        var threePartIds = await Client!.ClientData.FlightServiceClient.GetTeamThreePartId(Client!.ClientData.GalaxyData.PlayerStatusSelf.TeamId);
+        var teamThreePartId = await Client!.ClientData.FlightServiceClient.GetTeamThreePartId(Client!.ClientData.GalaxyData.PlayerStatusSelf.TeamId);
 
-        if (threePartIds is not null)
+        if (teamThreePartId is not null)
         {
-            TeamHandle.Text = threePartIds.Handle;
-            TeamName.Text = threePartIds.Name;
+            TeamHandle.Text = teamThreePartId.Handle;
+            TeamName.Text = teamThreePartId.Name;
 
             // The team info fields stay disabled unless the handle and name were loaded and the
             // player holds at least SetTeamInfo.

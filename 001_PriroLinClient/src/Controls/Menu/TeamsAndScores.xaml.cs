@@ -3,7 +3,6 @@ using System.CodeDom.Compiler;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using PriroLin.Client.Classes;
 using PriroLin.Common;
@@ -33,7 +32,7 @@ namespace PriroLin.Client.Controls.Menu {
         public Task UpdateList() {
             // The player leads their own team when its TeamId equals their own location Id; any
             // other positive TeamId means membership, and zero or less means no team.
-            if(this.Client.ClientData.GalaxyData.PlayerStatusSelf.TeamId == ((PlayerStatusLocation)this.Client.ClientData.GalaxyData.PlayerStatusSelf).Id) {
+            if(this.Client.ClientData.GalaxyData.PlayerStatusSelf.TeamId == this.Client.ClientData.GalaxyData.PlayerStatusSelf.Id) {
                 // In managed-team galaxies, players cannot disband, leave, join or create a team
                 // themselves. Team management, however, stays reachable for anyone on a team.
                 this.SetJoinLeaveDisband(
@@ -164,11 +163,11 @@ namespace PriroLin.Client.Controls.Menu {
                         dialog = new(InputDialog.InputType.Team, Strings.SendRequest, Strings.Label_SelectATeamToSendARequestTo);
                         dialog.ShowDialog();
                         if(dialog.Validated) {
-                            // The ComboBoxMulti dialog's Input is expected to be a Selector whose
+                            // The InputDialog's Input is expected to be a Selector whose
                             // SelectedItem is a ThreePartId; only its Number is sent to the
                             // server.
                             this.HandleResponse(
-                                await this.Client.ClientData.FlightServiceClient.SendRequest(((ThreePartId)((Selector)dialog.Input).SelectedItem).Number).ConfigureAwait(true),
+                                await this.Client.ClientData.FlightServiceClient.SendRequest(((ThreePartId)dialog.Input.SelectedItem).Number).ConfigureAwait(true),
                                 action
                             );
                         }
@@ -212,7 +211,7 @@ namespace PriroLin.Client.Controls.Menu {
             dialog.ShowDialog();
             if(!dialog.Validated) { return; }
             this.HandleResponse(
-                await this.Client.ClientData.FlightServiceClient.SendInvite(((ThreePartId)((Selector)dialog.Input).SelectedItem).Number).ConfigureAwait(true),
+                await this.Client.ClientData.FlightServiceClient.SendInvite(((ThreePartId)dialog.Input.SelectedItem).Number).ConfigureAwait(true),
                 Action.Invite
             );
         }
@@ -294,7 +293,7 @@ namespace PriroLin.Client.Controls.Menu {
             if(!dialog.Validated) { return; }
             // The chosen player is passed on to ChangeState along with the text, so the next state
             // knows which player is shown.
-            ThreePartId player = (ThreePartId)((Selector)dialog.Input).SelectedItem;
+            ThreePartId player = (ThreePartId)dialog.Input.SelectedItem;
             await this.Client.ChangeState(
                 this,
                 ClientState.MenuScoresPlayer,
@@ -307,7 +306,7 @@ namespace PriroLin.Client.Controls.Menu {
             InputDialog dialog = new(InputDialog.InputType.Team, Strings.LookupTeamScore, Strings.Label_PleaseSelectATeamToView);
             dialog.ShowDialog();
             if(!dialog.Validated) { return; }
-            ThreePartId team = (ThreePartId)((Selector)dialog.Input).SelectedItem;
+            ThreePartId team = (ThreePartId)dialog.Input.SelectedItem;
             await this.Client.ChangeState(
                 this,
                 ClientState.MenuScoresTeam,
