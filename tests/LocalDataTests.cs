@@ -102,6 +102,22 @@ public sealed class LocalDataTests : IDisposable
     }
 
     [Fact]
+    public void ColorsFileKeepsTheLastColourOfEachObjectAndType()
+    {
+        ColorsList colors = new();
+        colors.ColorItems.AddRange([new ColorItem(1, ColorType.Star, 255, 0, 0), new ColorItem(2, ColorType.Star, 0, 0, 255), new ColorItem(2, ColorType.Star, 0, 255, 0),
+            new ColorItem(1, 3, ColorType.MapLineWithEnds, 9, 9, 9), new ColorItem(1, 4, ColorType.MapLineWithEnds, 9, 9, 9)]);
+        string file = Path.Combine(_folder, "Colors.xml");
+
+        colors.Serialize(file);
+        ColorsList reloaded = new();
+        reloaded.LoadFromFile(file);
+
+        Assert.Equal([(1, 0, 0), (2, 0, 255), (1, 3, 9), (1, 4, 9)],
+            reloaded.ColorItems.Select(item => (item.ColorItemObjectId, item.ColorItemObjectId2, (int)item.Green)));
+    }
+
+    [Fact]
     public async Task SystemLibraryOfAStoredStarComesBackWithItsPlanets()
     {
         await InitializeGalaxy();

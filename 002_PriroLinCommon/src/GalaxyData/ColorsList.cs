@@ -18,7 +18,7 @@ namespace PriroLin.Common.GalaxyData
         }
 
         /// <summary>
-        /// Removes duplicate Id and Type pairs from ColorItems itself, then writes the XML. Because
+        /// Removes entries with the same object ids and Type from ColorItems itself, then writes the XML. Because
         /// of this, calling it changes the in-memory list as well as the file.
         /// </summary>
         public void Serialize(string filename)
@@ -30,11 +30,12 @@ namespace PriroLin.Common.GalaxyData
             // duplicates occur, the later one in the list is kept.
             for (int i = ColorItems.Count - 1; i >= 0; i--)
             {
-                int[] key = new int[2];
-                key[0] = ColorItems[i].Id;
+                int[] key = new int[3];
+                key[0] = ColorItems[i].ColorItemObjectId;
                 key[1] = (byte)ColorItems[i].Type;
+                key[2] = ColorItems[i].ColorItemObjectId2;
 
-                if (seenKeys.Exists(seenKey => { return ((seenKey[0] == key[0]) && (seenKey[1] == key[1])); }))
+                if (seenKeys.Exists(seenKey => { return ((seenKey[0] == key[0]) && (seenKey[1] == key[1]) && (seenKey[2] == key[2])); }))
                 {
                     // Duplicate
                     ColorItems.RemoveAt(i);

@@ -71,13 +71,13 @@ namespace PriroLin.Client.Controls.Flight
             // given ones counts as zero.
             if ((int?)red == null && (int?)green == null && (int?)blue == null)
             {
-                CData.ColorsList.ColorItems.RemoveAll (ci => ci.Id == id && ci.Type == ct);
+                CData.ColorsList.ColorItems.RemoveAll (ci => ci.ColorItemObjectId == id && ci.Type == ct);
             }
             else
             {
                 // Earlier entries for the same id and type are removed first, so only the latest
                 // tag is kept.
-                CData.ColorsList.ColorItems.RemoveAll (ci => ci.Id == id && ci.Type == ct);
+                CData.ColorsList.ColorItems.RemoveAll (ci => ci.ColorItemObjectId == id && ci.Type == ct);
                 CData.ColorsList.ColorItems.Add (new ColorItem (id, ct, r, g, b));
             }
 
