@@ -882,7 +882,8 @@ public partial class InputBox : IInputBox
       }
       // "+" repeats the previous command. The buffer's last entry is this "+" itself, so [^2] is
       // the one before it, and that entry is overwritten so "+" never appears in the recall
-      // history.
+      // history. The repeat is processed again, so local commands and target rewriting apply; a
+      // previous line that itself starts with "+" (sent as chat) is sent as it is.
       if (command.StartsWith("+"))
       {
         // A count of 1 means the only entry is the "+" just added, so there is nothing to repeat.
@@ -891,6 +892,7 @@ public partial class InputBox : IInputBox
         {
           command = _commandBuffer[^2];
           _commandBuffer[^1] = command;
+          if (!command.StartsWith("+")) return ProcessCommand(command, passToInfoBox, clearInput, forceAsCommand, false);
         }
         else
         {
