@@ -601,8 +601,7 @@ public sealed partial class PlanetLibrary : IPlanetLibrary, IDisposable
 
     private async void ShowTeamsPlanetsClick(object sender, RoutedEventArgs e)
     {
-        var planetLibraryData = (PlanetLibraryData)Library.SelectedItem;
-        if (planetLibraryData.TeamId >= 0)
+        if (Library.SelectedItem is PlanetLibraryData { TeamId: >= 0 } planetLibraryData)
         {
             await Client.ClientData.GalaxyData.UI.GalaxyMap.ShowTeamsPlanets(planetLibraryData.TeamId);
         }
@@ -610,6 +609,11 @@ public sealed partial class PlanetLibrary : IPlanetLibrary, IDisposable
     
     private void SelectStarClick(object sender, RoutedEventArgs e)
     {
+        if (Library.SelectedItem == null)
+        {
+            SEMessageBox.Show("No planet selected.");
+            return;
+        }
         var planetLibraryData = (PlanetLibraryData)Library.SelectedItem;
         Client.ClientData.GalaxyData.SelectedStar = planetLibraryData.StarId;
         Client.UI.FlightCollection.UpdateComputerMenu(ComputerMenuItem.ScienceComputer);
@@ -617,6 +621,11 @@ public sealed partial class PlanetLibrary : IPlanetLibrary, IDisposable
 
     private void SendProbeToStarClick(object sender, RoutedEventArgs e)
     {
+        if (Library.SelectedItem == null)
+        {
+            SEMessageBox.Show("No planet selected.");
+            return;
+        }
         var planetLibraryData = (PlanetLibraryData)Library.SelectedItem;
         Client.ClientData.GalaxyData.SelectedStar = planetLibraryData.StarId;
         Client.UI.FlightCollection.SendCommandToServer("PRO " + planetLibraryData.StarId, this);
@@ -625,6 +634,11 @@ public sealed partial class PlanetLibrary : IPlanetLibrary, IDisposable
 
     private void NavToStarClick(object sender, RoutedEventArgs e)
     {
+        if (Library.SelectedItem == null)
+        {
+            SEMessageBox.Show("No planet selected.");
+            return;
+        }
         var planetLibraryData = (PlanetLibraryData)Library.SelectedItem;
         Client.ClientData.GalaxyData.SelectedStar = planetLibraryData.StarId;
         Client.UI.FlightCollection.SendCommandToServer("NAV " + planetLibraryData.StarId, this);
